@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty step view hook.
+/// </summary>
+public class StepView : MonoBehaviour {
+
+    public StepView() {
+
+    }
+
+    void Start() {
+
+    }
+
+    void Update() {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class View : MonoBehaviour
+{
+    public virtual void Display(bool value)
+    {
+        
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WaitForEventModel : StepModel
+{
+    public string EventName;
+    public float PostEventDelayTime;
+}
