@@ -1,9 +1,7 @@
-using State;
 using System;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Popup for buying an area; expects InitialParameters[0] as AreaModel and [1] as the Action run on

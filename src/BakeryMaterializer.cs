@@ -26,7 +26,7 @@ public class BakeryMaterializer : Materializer
     {
         // A block with no neighbours takes the simple singleton roof instead of the shared roof
         // choice.
-        if (Relation == Block.RelationType.NoWallSingleton)
+        if (Relation == Block.RelationType.Singleton)
             return "Roof_Singleton_Simple";
 
         return base.GetRoofName();

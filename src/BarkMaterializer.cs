@@ -17,6 +17,6 @@ public class BarkMaterializer : Materializer
         // Windows are picked from two variations, and the chimney only goes on the relations that
         // allow it.
         DrawWindows(variationsCount: 2);
-        DrawChimney(strictRelationsPlacement: true);
+        DrawChimney(hasVariations: true);
     }
 }

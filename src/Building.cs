@@ -227,7 +227,7 @@ public class Building
         if (HighPoint > approovedHighPoint && HighPoint > 1)
         {
             approovedHighPoint = HighPoint;
-            if (StateController.CurrentState == BuildState.Init)
+            if (StateController.CurrentState == State.init)
             {
                 return;
             }
@@ -259,7 +259,7 @@ public class Building
             Destroy();
             return;
         }
-        if (StateController.CurrentState == BuildState.Init)
+        if (StateController.CurrentState == State.init)
         {
             return; //мы в процессе загрузки игры
         }

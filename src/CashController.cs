@@ -1,6 +1,4 @@
 using UnityEngine;
-using Assets.MainContent._Scripts.Utility.SmartValues.Simple;
-using Assets.MainContent._Scripts.Service.EventAggregator;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.MainContent._Scripts.Service.EventAggregator;
 using Singleton;
 
 /// <summary>

@@ -83,7 +83,7 @@ public class CastleMaterializer : Materializer
     public override void DrawDecore()
     {
         // The roof is drawn first with the castle variant, and the tower basement is drawn last.
-        DrawRoof(isCastleRoof: true);
+        DrawRoof(canDrawUnderTheBlock: true);
         DrawRevement();
         DrawDoor();
         DrawWindows(variationsCount: 1);
@@ -103,7 +103,7 @@ public class CastleMaterializer : Materializer
         // and tower cases leave the current rotation as it is.
         switch (Relation)
         {
-            case Block.RelationType.NoWallSingleton:
+            case Block.RelationType.Singleton:
                 parentBlock.Rot = Vector3.zero;
                 return "Battlement_Def";
             case Block.RelationType.Corner_Outer_BothSided_BackwardLeft:

@@ -42,7 +42,7 @@ public class DefMarketMaterilizer : Materializer
             case Block.RelationType.StraightVert_BothSided:
                 parentBlock.Rot = new Vector3(0, 90, 0);
                 return "Block_Def";
-            case Block.RelationType.NoWallSingleton:
+            case Block.RelationType.Singleton:
                 parentBlock.Rot = Vector3.zero;
                 return "Block_Def";
             default:

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Assets.MainContent._Scripts.Service.EventAggregator;
-using Assets.MainContent.Scripts.Services.EventAggregator.Events.EconomyEvents;
 using Singleton;
 
 

@@ -16,7 +16,7 @@ public class HovelMaterializer : Materializer
         DrawStacks();
         DrawRoof();
         DrawRoofTimber();
-        DrawChimney(strictRelationsPlacement: true);
+        DrawChimney(hasVariations: true);
         DrawRevement();
         DrawWindows();
         DrawPlanks();

@@ -1,4 +1,3 @@
-using Assets._Project.Scripts;
 using Singleton;
 using System;
 using UnityEngine;

@@ -116,7 +116,7 @@ public class MarketBuilding : Building
                 if (BuildController.Blocks[i, 1, j] == null)
                     continue;
 
-                if (BuildController.Blocks[i, 1, j].Type == ObjectTypes.house)
+                if (BuildController.Blocks[i, 1, j].Type == ObjectTypes.HouseBlock)
                     //Если блок принадлежит жилому зданию
                 {
                     Building building = BuildController.Blocks[i, 1, j].Building;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using Singleton;
 
 public class MarketBuilding_Dashboard_Script : BuildingDashboard

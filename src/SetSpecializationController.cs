@@ -1,5 +1,4 @@
 using UnityEngine;
-using Generated.Codegen;
 
 /// <summary>
 /// Step that ends when a building item of the chosen specialization is bought.

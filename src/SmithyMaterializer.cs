@@ -26,7 +26,7 @@ public class SmithyMaterializer : Materializer
 	/// </summary>
 	protected override void DrawChimney(bool hasVariations = true)
 	{
-		if (Relation == RelationToRoad.NOT)
+		if (Relation == Block.RelationType.Undefined)
 			return;
 		base.DrawChimney(hasVariations);
 	}

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Singleton;
-using UnitTestingConvenience;
-using Tweening;
 
 /// <summary>
 /// Shows a 2D arrow on the screen border when the target is off screen, and a 3D arrow above it

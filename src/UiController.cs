@@ -182,7 +182,7 @@ public class UiController : MonoBehaviour
         if (WindowsQueue.Count == 0)
         {
             // The first window is shown at once. The background is not blurred dynamically.
-            setup.Set(withBlurredBackGround: true, mustDisplayimmediately: true, mustBlurDynamically: false);
+            setup.Set(mustBlurWithCustomImage: true, mustDisplayimmediately: true, mustBlurDynamically: false);
         }
         else
         {
@@ -196,12 +196,12 @@ public class UiController : MonoBehaviour
             // blur starts.
             if (CurrentWindow.SubWindows.Contains(windowController))
             {
-                setup.Set(withBlurredBackGround: true, mustDisplayimmediately: false, mustBlurDynamically: true);
+                setup.Set(mustBlurWithCustomImage: true, mustDisplayimmediately: false, mustBlurDynamically: true);
             }
             else if (windowController is SharedPopupController)
             {
                 // Shared popups always open on top at once.
-                setup.Set(withBlurredBackGround: true, mustDisplayimmediately: true, mustBlurDynamically: false);
+                setup.Set(mustBlurWithCustomImage: true, mustDisplayimmediately: true, mustBlurDynamically: false);
             }
             else
             {

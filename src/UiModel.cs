@@ -62,7 +62,7 @@ public class UiModel : Singleton.Singleton<UiModel>
         Ratio = MatchedHeight / height;
     }
 
-    public Vector3 GetScreenPosition(Vector3 worldPos, bool isAnchoredToCenter)
+    public Vector3 GetScreenPosition(Vector3 worldPos, bool isAnchoredToCenter = true)
     {
         var pivotPoint = isAnchoredToCenter ? ScreenCenterPoint : Vector3.zero;
         // Converts a world point to canvas units, measured from the screen centre when anchored to

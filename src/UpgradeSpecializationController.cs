@@ -1,5 +1,4 @@
 using UnityEngine;
-using Generated.Codegen;
 using System;
 
 /// <summary>

@@ -1,0 +1,9 @@
+public enum Currency
+{
+    Soft,
+    Hard,
+    Bread,
+    Meat,
+    Steel,
+    Gold
+}

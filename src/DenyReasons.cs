@@ -1,0 +1,12 @@
+namespace Build
+{
+    public enum DenyReasons
+    {
+        none,
+        RunOutOfMoney,
+        TooClosetoAnotherBuilding,
+        TutorialStepSecondFloor,
+        IsLocked,
+        CancelByUser
+    }
+}

@@ -1,0 +1,13 @@
+public enum FeatureType
+{
+    none,
+    MarketScreen,
+    BuildingScreen,
+    Editing,
+    CameraScroll,
+    UiElement,
+    Area,
+    FirstFloor,
+    Build,
+    Hints
+}

@@ -1,0 +1,4 @@
+public interface IUpgradable
+{
+    void UpdateProgress(long value);
+}

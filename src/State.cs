@@ -1,0 +1,9 @@
+public enum State
+{
+    initial,
+    init,
+    idle,
+    build,
+    ui,
+    externalActivity
+}

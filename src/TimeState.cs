@@ -1,0 +1,6 @@
+public enum TimeState
+{
+    Locked,
+    Proceccing,
+    Unlocked
+}

@@ -1,0 +1,16 @@
+public enum WindowName
+{
+    Building,
+    MarketPlace,
+    Settings,
+    Global,
+    DailyDouble,
+    Dialogue,
+    LockedCity,
+    City,
+    Area,
+    Automation,
+    NotEnoughMoney,
+    NotImplemented,
+    SomethingWentWrong
+}
