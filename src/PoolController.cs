@@ -33,7 +33,7 @@ public class PoolController
             go = pool.Objects.Pop();
         if (go == null)
         {
-            var prefab = Resources.Load(resourcePath);
+            var prefab = Resources.Load(resourcePath, typeof(GameObject));
             if (prefab == null) return null;
             go = (GameObject)Object.Instantiate(prefab);
         }

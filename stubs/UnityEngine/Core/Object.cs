@@ -57,7 +57,7 @@ namespace UnityEngine
             foreach (var c in src.comps)
             {
                 var n = c is Transform ? g.transform : (Component)Activator.CreateInstance(c.GetType(), true);
-                if (n != g.transform) g.Attach(n);
+                if (c is not Transform) g.Attach(n);
                 map[c] = n; pairs.Add((c, n));
             }
             foreach (var k in src.transform.kids) CloneTree(k.gameObject, map, pairs).transform.Attach(g.transform);
@@ -71,9 +71,10 @@ namespace UnityEngine
             if (obj is GameObject g)
             {
                 var all = g.Tree().ToList();
-                foreach (var m in all.SelectMany(x => x.comps).OfType<MonoBehaviour>()) m.Kill(false);
-                foreach (var m in all.SelectMany(x => x.comps).OfType<MonoBehaviour>()) m.Kill(true);
-                foreach (var x in all) { x.dead = true; foreach (var c in x.comps) c.dead = true; Engine.objects.Remove(x); }
+                var ms = all.SelectMany(x => x.comps).OfType<MonoBehaviour>().ToList();
+                foreach (var m in ms) m.Kill(false);
+                foreach (var m in ms) m.Kill(true);
+                foreach (var x in all) { x.dead = true; foreach (var c in x.comps) c.dead = true; }
                 g.transform.par?.kids.Remove(g.transform);
                 g.transform.par = null;
             }
@@ -194,7 +195,7 @@ namespace UnityEngine
         }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Cube = 3, Plane = 4 }
 
     // Copies a component's fields into its clone the way Unity's serializer does.
     static class Cloner

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum LogType { Error, Assert, Warning, Log, Exception }
     public enum SystemLanguage { English = 10, Russian = 30 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -20,13 +20,12 @@ namespace UnityEngine
         public static bool isEditor;
         public static bool isMobilePlatform => !isEditor;
         public static bool isPlaying => true;
-        public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-data");
-        public static string version = "1.0";
-        public static string cloudProjectId = "";
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int targetFrameRate = -1;
+        public static string persistentDataPath, version, cloudProjectId;
+        public static SystemLanguage systemLanguage;
+        public static NetworkReachability internetReachability;
+        public static int targetFrameRate;
         static bool logging;
+        static Application() => Reset();
         internal static void Log(string msg, string stack, LogType type)
         {
             Console.WriteLine(type == LogType.Log ? msg : $"[{type}] {msg}");
@@ -141,8 +140,18 @@ namespace UnityEngine
             {
                 var p = base.CreateProperty(m, s);
                 p.Readable = p.Writable = true;
+                if (!p.PropertyType.IsValueType && p.PropertyType != m.DeclaringType) p.ValueProvider = new NoNull(p.ValueProvider, p.PropertyType);
                 return p;
             }
+        }
+        // Unity writes a null string, list or nested object as an empty one.
+        class NoNull : IValueProvider
+        {
+            readonly IValueProvider inner; readonly Type t;
+            public NoNull(IValueProvider inner, Type t) { this.inner = inner; this.t = t; }
+            public void SetValue(object target, object value) => inner.SetValue(target, value);
+            public object GetValue(object target) => inner.GetValue(target)
+                ?? (t == typeof(string) ? "" : t.IsAbstract ? null : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t, true));
         }
         static readonly JsonSerializerSettings settings = new()
         {
@@ -166,12 +175,6 @@ namespace UnityEngine
     public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) => menuItem = itemName; }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent; }
-}
-
-namespace UnityEngine.SocialPlatforms
-{
-    // Scripts import this namespace without using anything from it; a namespace needs one type to exist.
-    public interface ILocalUser { }
 }
 
 namespace UnityEngine.SceneManagement

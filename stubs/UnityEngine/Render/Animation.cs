@@ -1,7 +1,5 @@
-// Stand-in for UnityEngine's animation types (Animator, legacy Animation, clips, state machine behaviours): they keep the
-// state that was played and its start time; nothing moves.
+// Stand-in for UnityEngine's Animator, legacy Animation, clips and state machine behaviours: they keep the played state and its start; nothing moves.
 using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class AnimationClip : Object { public float length; }

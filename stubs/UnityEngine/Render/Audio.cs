@@ -1,7 +1,5 @@
-// Stand-in for UnityEngine's audio and particle components: they keep what was played (AudioSource.Played lists the
-// clip names for the host to show) and the settings; no sound or particle is made.
+// Stand-in for UnityEngine's AudioSource, AudioClip and ParticleSystem: they keep what was played (AudioSource.Played) and the settings; no sound is made.
 using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class AudioClip : Object { public float length; }

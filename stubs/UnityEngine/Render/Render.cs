@@ -1,7 +1,5 @@
-// Stand-in for UnityEngine's rendering types (renderers, meshes, materials, textures, sprites, text mesh, canvas,
-// quality settings): plain holders of what the scripts set and read back; nothing is drawn.
+// Stand-in for UnityEngine's rendering types (renderers, meshes, materials, textures, sprites, TextMesh, Canvas, QualitySettings): plain holders, nothing is drawn.
 using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Material : Object

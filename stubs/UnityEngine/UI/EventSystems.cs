@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: pointer handler interfaces, EventTrigger, and UiInput, which delivers
-// pointer events to a UI object the host names the way Unity's input module does after its raycast.
+// Stand-in for UnityEngine.EventSystems: pointer handler interfaces, EventTrigger, and UiInput (delivers host-named pointer events as Unity's input module does).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;

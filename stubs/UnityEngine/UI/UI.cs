@@ -40,7 +40,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        bool on = true;
+        bool on;
         public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
         public virtual void OnPointerClick(PointerEventData eventData) { if (Usable) isOn = !isOn; }
     }

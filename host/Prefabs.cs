@@ -1,0 +1,140 @@
+// The game's non-UI prefabs, registered by the Resources paths the scripts load them from, with the
+// components the scripts read from them. Art-only paths are left to the Resources stand-in's blanks.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class Prefabs
+{
+    // Materials the environment view swaps on the districts; the environment prefabs start unlocked.
+    public static readonly Material GroundOpen = new() { name = "Ground" }, GroundLocked = new() { name = "GroundLocked" },
+        AssetsOpen = new() { name = "Assets" }, AssetsLocked = new() { name = "AssetsLocked" },
+        DecalsOpen = new() { name = "Decals" }, DecalsLocked = new() { name = "DecalsLocked" };
+
+    class CountryFile { public string Name; public List<City> Cities; }
+
+    public static void Register()
+    {
+        const string ui = "Prefabs/Objects/UiObjects/";
+        foreach (var country in Scenes.Countries.Select(n => JsonUtility.FromJson<CountryFile>(Scenes.Text("PermanentData/World/" + n))))
+        {
+            foreach (var tag in new[] { "Hovel", "Wooden", "Stone", "Castle", "Bakery", "Bark", "Smithy" })
+                BlockTile($"Prefabs/Objects/{country.Name}/HouseBlock/{tag}_Material/Wall_Singleton");
+            BlockTile($"Prefabs/Objects/{country.Name}/MarketBlock/Def_Material/Wall_Singleton");
+            foreach (var city in country.Cities) CityPrefabs(city);
+        }
+        BlockTile(ui + "HelperObjects/EmptyTiles/Empty");
+        Prefab(ui + "HelperObjects/EmptyTiles/EmptyDecore");
+        Prefab(ui + "HelperObjects/EmptyBlock");
+        Prefab(ui + "Access_Cube", typeof(MeshRenderer));
+
+        var block = Prefab(ui + "Dashboards/Block_DashBoard");
+        var bd = block.AddComponent<Block_DashBoard>();
+        bd.PriceToBuildGO = B.Go("PriceToBuild", block, typeof(TextMesh));
+        bd.tapeGO = B.Go("Tape", block, typeof(Image));
+
+        Dashboard<HouseBuilding_Dashboard_script>(ui + "Dashboards/Building_Dashboard");
+        var market = Dashboard<MarketBuilding_Dashboard_Script>(ui + "Dashboards/Hard_Dashboard");
+        market.MarketPlaceBtnGO = B.Go("MarketPlaceButton", market.gameObject, typeof(Image), typeof(Button));
+
+        // An area entrance: the controller and its countdown sit on a child, which keeps counting while
+        // the view under it (buy button or countdown display) is hidden.
+        var entrance = B.Go("Entrance", Prefab(ui + "Dashboards/Area"), typeof(AreaController), typeof(AreaTimerController), typeof(TimerView), typeof(ProgressBarView));
+        var view = B.Go("View", entrance, typeof(AreaView));
+        view.SetActive(false);
+        var button = B.Go("BuyButton", view, typeof(Image), typeof(Button));
+        var timer = B.Go("Timer", view);
+        B.Set(entrance.GetComponent<ProgressBarView>(), "Fill", B.Go("Fill", timer, typeof(Image)).GetComponent<Image>());
+        B.Set(entrance.GetComponent<TimerView>(), "meshCounterField", B.Go("Counter", timer, typeof(TextMesh)).GetComponent<TextMesh>());
+        var countdown = entrance.GetComponent<AreaTimerController>();
+        countdown.enabled = false;
+        var areaView = view.GetComponent<AreaView>();
+        B.Set(areaView, "buttonGO", button); B.Set(areaView, "timerGO", timer); B.Set(areaView, "button", button.GetComponent<Button>());
+        B.Set(B.Set(entrance.GetComponent<AreaController>(), "view", areaView), "timerController", countdown);
+    }
+
+    static GameObject Prefab(string path, params Type[] components)
+    {
+        var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+        Resources.Register(path, go);
+        foreach (var c in components) go.AddComponent(c);
+        return go;
+    }
+
+    // A block's look: the collider the pointer picks, and a model child that holds the animation.
+    static void BlockTile(string path)
+    {
+        var go = Prefab(path, typeof(BoxCollider), typeof(Block_Anim_Script));
+        go.tag = Settings.T_Block;
+        var model = B.Go("Model", go, typeof(Animation), typeof(MeshFilter), typeof(MeshRenderer));
+        model.GetComponent<Animation>().AddClip(new AnimationClip { name = "Take 001", length = 0.3f }, "Take 001");
+        model.GetComponent<MeshFilter>().sharedMesh = Box(0.5f, 0.5f);
+        model.GetComponent<MeshRenderer>().sharedMaterial = AssetsOpen;
+    }
+
+    static T Dashboard<T>(string path) where T : BuildingDashboard
+    {
+        var go = Prefab(path);
+        var d = go.AddComponent<T>();
+        d.IdleFieldGO = B.Go("IdleField", go);
+        d.ProgressBarImg = B.Go("ProgressBar", d.IdleFieldGO, typeof(Image));
+        d.Revenue = B.Go("Revenue", d.IdleFieldGO, typeof(TextMesh));
+        d.lvl = B.Go("Lvl", d.IdleFieldGO, typeof(TextMesh));
+        var icon = B.Go("Currency", d.IdleFieldGO, typeof(Animation), typeof(Image));
+        d.CurrencyAnim = icon.GetComponent<Animation>();
+        d.CurrencyAnim.clip = new AnimationClip { name = "Pulse", length = 0.5f };
+        d.CurrencyIcon = icon.GetComponent<Image>();
+        d.CurrencyBacgIcon = B.Go("CurrencyBack", icon, typeof(Image)).GetComponent<Image>();
+        B.Set(d, "collectParticles", B.Go("CollectParticles", go, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+        return d;
+    }
+
+    // A city's ground (a district a child, its mesh child taking the pointer) and its scenery: a tree a
+    // district, an entrance wall group and wall for each area.
+    static void CityPrefabs(City city)
+    {
+        var ground = Prefab($"Prefabs/EnvironmentPrefabs/GroundAreas/{city.Name}Ground");
+        var env = Prefab($"Prefabs/EnvironmentPrefabs/{city.Name}Environment");
+        var dynamicAssets = B.Go("DynamicAssets", env);
+        var staticAssets = B.Go("StaticAssets", env);
+        var walls = B.Go("AreaEntranceColliders", env);
+        B.Go("Common", staticAssets);
+        city.InitialArea.City = city;
+        District(ground, dynamicAssets, "InitialArea", city.InitialArea.Positions);
+        foreach (var a in city.Areas)
+        {
+            a.Model.City = city;
+            string name = "Area_" + a.Model.Id;
+            var (lo, hi) = District(ground, dynamicAssets, name, a.Model.Positions);
+            B.Go(name, staticAssets);
+            var wall = B.Go(name, walls, typeof(BoxCollider));
+            wall.tag = "LevelBound";
+            var box = wall.GetComponent<BoxCollider>();
+            box.center = new Vector3((lo.x + hi.x) / 2, 1, (lo.y + hi.y) / 2);
+            box.size = new Vector3(hi.x - lo.x + 1, 1, hi.y - lo.y + 1);
+        }
+    }
+
+    static (Vector2 lo, Vector2 hi) District(GameObject ground, GameObject assets, string name, List<IntVector2> cells)
+    {
+        Vector2 lo = new(cells.Min(c => c.x), cells.Min(c => c.y)), hi = new(cells.Max(c => c.x), cells.Max(c => c.y));
+        var district = B.Go(name == "InitialArea" ? "Ground_InitialArea" : "Ground_" + name.Split('_')[1], ground, typeof(MeshRenderer));
+        district.GetComponent<MeshRenderer>().sharedMaterial = GroundOpen;
+        var box = B.Go("Mesh", district, typeof(BoxCollider)).GetComponent<BoxCollider>();
+        box.center = new Vector3((lo.x + hi.x) / 2, 0, (lo.y + hi.y) / 2);
+        box.size = new Vector3(hi.x - lo.x + 1, 0.2f, hi.y - lo.y + 1);
+        var tree = B.Go("Tree", B.Go(name, assets), typeof(MeshFilter), typeof(MeshRenderer));
+        tree.transform.position = new Vector3(lo.x + 1, 0.5f, lo.y + 1);
+        tree.GetComponent<MeshFilter>().sharedMesh = Box(0.3f, 0.3f);
+        tree.GetComponent<MeshRenderer>().sharedMaterial = AssetsOpen;
+        return (lo, hi);
+    }
+
+    // The corners of a box around the local origin.
+    static Mesh Box(float half, float height) => new()
+    {
+        vertices = Enumerable.Range(0, 8).Select(i => new Vector3((i & 1) * 2 * half - half, (i & 2) / 2 * height - height / 2, (i & 4) / 4 * 2 * half - half)).ToArray()
+    };
+}

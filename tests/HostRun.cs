@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the start program as a player would, each run in a load context of its own so that the
+/// game's static state starts anew, as in a new process. Steps are command lines, or calls a test
+/// makes into that run's game between two commands.
+/// </summary>
+public static class HostRun
+{
+    public static string NewSaves()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "host-saves-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    public static string Run(string saves, params object[] steps)
+    {
+        // The game's data lies under the project root, which the start program looks for from here.
+        Directory.SetCurrentDirectory(ProjectRoot());
+        var context = new RunContext();
+        var host = context.LoadFromAssemblyName(new AssemblyName("Host"));
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            host.GetType("Program").GetMethod("Run").Invoke(null, new object[]
+            {
+                new Script(steps, name => context.LoadFromAssemblyName(new AssemblyName("Game")).GetType(name)),
+                output,
+                new[] { "--saves", saves }
+            });
+        }
+        finally
+        {
+            Console.SetOut(console);
+            context.Unload();
+        }
+        return output.ToString();
+    }
+
+    static string ProjectRoot([CallerFilePath] string file = "") => Path.GetDirectoryName(Path.GetDirectoryName(file));
+
+    /// <summary>Calls a static member of the run's game by type and name.</summary>
+    public static object Call(this Func<string, Type> types, string type, string method, params object[] args) =>
+        types(type).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+
+    sealed class RunContext : AssemblyLoadContext
+    {
+        static readonly string dir = Path.GetDirectoryName(typeof(HostRun).Assembly.Location);
+
+        public RunContext() : base(isCollectible: true) { }
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            var path = Path.Combine(dir, name.Name + ".dll");
+            return name.Name is "Host" or "Game" or "Stubs" or "Newtonsoft.Json" ? LoadFromAssemblyPath(path) : null;
+        }
+    }
+
+    sealed class Script : TextReader
+    {
+        readonly Queue<object> steps;
+        readonly Func<string, Type> types;
+
+        public Script(object[] steps, Func<string, Type> types)
+        {
+            this.steps = new Queue<object>(steps);
+            this.types = types;
+        }
+
+        public override string ReadLine()
+        {
+            while (steps.Count > 0)
+            {
+                var step = steps.Dequeue();
+                if (step is string line)
+                    return line;
+                ((Action<Func<string, Type>>)step)(types);
+            }
+            return null;
+        }
+    }
+}
