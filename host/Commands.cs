@@ -13,7 +13,30 @@ static class Commands
     {
         ["wait"] = (a, o) => Engine.Run(float.Parse(a[1], CultureInfo.InvariantCulture)),
         ["show"] = (a, o) => Show(o),
+        ["click"] = (a, o) => Click(a[1], o),
+        ["key"] = (a, o) => { Input.PressKey(a[1]); Engine.Frame(); },
+        ["pause"] = (a, o) => Pause(float.Parse(a[1], CultureInfo.InvariantCulture)),
     };
+
+    // A UI pointer click on the named active object, as the event system sends it after its raycast.
+    static void Click(string name, TextWriter o)
+    {
+        var go = GameObject.Find(name);
+        if (go == null) o.WriteLine("error: no active object " + name);
+        else if (UnityEngine.EventSystems.UiInput.Click(go) == null) o.WriteLine("error: nothing on " + name + " takes a click");
+        Engine.Frame();
+    }
+
+    // The app goes to the background and the clock moves on while it is there.
+    static void Pause(float seconds)
+    {
+        Engine.SendPause(true);
+        Engine.SendFocus(false);
+        UnbiasedTime.Offset += TimeSpan.FromSeconds(seconds);
+        Engine.SendFocus(true);
+        Engine.SendPause(false);
+        Engine.Frame();
+    }
 
     // Runs one line; false when the program is to end.
     public static bool Run(string line, TextWriter output)

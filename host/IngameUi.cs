@@ -44,7 +44,7 @@ static class IngameUi
         c = C<T>(name + "Window", parent);
         c.Name = name;
         c.SubWindows = new List<WindowController>();
-        var v = Off(C<V>(name + "Screen", c.gameObject));
+        var v = C<V>(name + "Screen", c.gameObject);
         v.gameObject.SetActive(open);
         v.RootGO = v.gameObject;
         v.FocusingItems = new GameObject[0];

@@ -192,11 +192,10 @@ public class UiController : MonoBehaviour
                 UnityEngine.Debug.LogException(new Exception(string.Format("Window is alredy opened", name)));
                 return;
             }
-            // A subwindow of the current window is queued at the end, not shown, but the dynamic
-            // blur starts.
+            // A subwindow of the current window opens over it at once, and the dynamic blur starts.
             if (CurrentWindow.SubWindows.Contains(windowController))
             {
-                setup.Set(mustBlurWithCustomImage: true, mustDisplayimmediately: false, mustBlurDynamically: true);
+                setup.Set(mustBlurWithCustomImage: true, mustDisplayimmediately: true, mustBlurDynamically: true);
             }
             else if (windowController is SharedPopupController)
             {
