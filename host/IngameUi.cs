@@ -352,6 +352,8 @@ static class IngameUi
         // The tutorial: its controllers, and for now one step that waits for the first block built.
         var controller = B.Root("Controller");
         var model = B.Go("TutorialModel", controller, typeof(TutorialModel)).GetComponent<TutorialModel>();
+        // Until the full tutorial leads the player to them, every feature starts unlocked.
+        model.IsFirstFloorAllowed = model.IsDragNDropEnabled = model.IsMarketPlaceUnlocked = model.IsBuildingScreenUnlocked = model.IsNavigationUnlocked = model.IsEditingUnlocked = true;
         var step = B.Go("WaitForFirstBlock", model.gameObject, typeof(WaitForEventModel)).GetComponent<WaitForEventModel>();
         step.EventName = nameof(EventAggregator.BlockBuilded);
         step.Features = new List<FeatureType>();
