@@ -106,7 +106,8 @@ static class IngameUi
     }
 
     // A tray item (named after its ObjectTypes member) at a screen pixel; pressing it starts dragging a new object out.
-    // Leaving its area, a sphere in front of the camera on the ray through that pixel, places the object.
+    // Leaving its area, a sphere in front of the camera on the ray through that pixel, places the object; while the
+    // pointer is over it the sphere takes BuildController's ray (Default layer), so no preview stands there.
     static ObjectItemController TrayItem(ObjectTypes type, GameObject tray, Vector2 px, Camera cam)
     {
         var g = U(type.ToString(), tray, typeof(Image), typeof(EventTrigger), typeof(ObjectItemController), typeof(ObjectItemView));
@@ -120,7 +121,6 @@ static class IngameUi
         press.callback.AddPersistentListener(c.OnPointerDown);
         g.GetComponent<EventTrigger>().triggers.Add(press);
         var area = B.Go(type + "Area", cam.transform, typeof(SphereCollider), typeof(ObjectItemAggregator));
-        area.layer = LayerMask.NameToLayer("Ignore Raycast");
         Ray a = cam.ScreenPointToRay(px), b = cam.ScreenPointToRay(px + new Vector2(100, 0));
         area.transform.position = a.GetPoint(1);
         area.GetComponent<SphereCollider>().radius = (b.GetPoint(1) - a.GetPoint(1)).magnitude / area.transform.lossyScale.x;
@@ -198,6 +198,14 @@ static class IngameUi
         debug.DebugBtnsRoot = Off(U("DebugButtons", debug.gameObject));
         debug.CansoleBtnText = Btn("ConsoleButton", debug.DebugBtnsRoot, debug.DisplayConsole, true).GetComponentInChildren<Text>(true);
         debug.CansoleBtnText.text = "Show Console";
+        Btn("CheatButton", debug.DebugBtnsRoot, () => BuildController.Instance.CheatAlotMoney());
+        Btn("UpdateRemotesButton", debug.DebugBtnsRoot).gameObject.AddComponent<UpdateRemotesButton>();
+        // The shadow test panel: each button calls TestingQuality with the value wired in the inspector.
+        var shadows = C<TestingQuality>("TestingQuality", debug.DebugBtnsRoot);
+        foreach (var (name, call) in new (string, UnityAction)[] { ("ShadowsOff", () => shadows.SetShadowQuality(0)), ("ShadowsAll", () => shadows.SetShadowQuality(2)),
+            ("ShadowResolutionHigh", () => shadows.SetShadowResolution(2)), ("CloseFit", () => shadows.SetFit(0)),
+            ("ShadowDistanceUp", () => shadows.IncreaseShadowDistance(10)), ("ShadowDistanceReset", shadows.ResetShadowDistance) })
+            Btn(name, shadows.gameObject, call);
         B.Set(ingame.GetComponent<IngameView>(), "debugButton", debug.gameObject);
 
         var goal = C<GoalView>("GoalView", canvas);

@@ -23,11 +23,14 @@ static class Prefabs
             foreach (var tag in new[] { "Hovel", "Wooden", "Stone", "Castle", "Bakery", "Bark", "Smithy" })
                 BlockTile($"Prefabs/Objects/{country.Name}/HouseBlock/{tag}_Material/Wall_Singleton");
             BlockTile($"Prefabs/Objects/{country.Name}/MarketBlock/Def_Material/Wall_Singleton");
+            // The townspeople TrafficController spawns (Citizen1 to Citizen4), blank art that walks.
+            for (int n = 1; n < 5; n++) Prefab($"Prefabs/Objects/{country.Name}/Characters/Citizen{n}", typeof(ManAI));
             foreach (var city in country.Cities) CityPrefabs(city);
         }
         BlockTile(ui + "HelperObjects/EmptyTiles/Empty");
         Prefab(ui + "HelperObjects/EmptyTiles/EmptyDecore");
-        Prefab(ui + "HelperObjects/EmptyBlock");
+        // A batched building's blocks are hidden; this cell stands in for one, taking the pointer as a block.
+        Prefab(ui + "HelperObjects/EmptyBlock", typeof(BoxCollider)).tag = Settings.T_Block;
         Prefab(ui + "Access_Cube", typeof(MeshRenderer));
 
         var block = Prefab(ui + "Dashboards/Block_DashBoard");
@@ -37,7 +40,11 @@ static class Prefabs
 
         Dashboard<HouseBuilding_Dashboard_script>(ui + "Dashboards/Building_Dashboard");
         var market = Dashboard<MarketBuilding_Dashboard_Script>(ui + "Dashboards/Hard_Dashboard");
-        market.MarketPlaceBtnGO = B.Go("MarketPlaceButton", market.gameObject, typeof(Image), typeof(Button));
+        // The market button: a press on it opens the market (the inspector's call with its static argument).
+        market.MarketPlaceBtnGO = B.Go("MarketPlaceButton", market.gameObject, typeof(Image), typeof(UnityEngine.EventSystems.EventTrigger));
+        var open = new UnityEngine.EventSystems.EventTrigger.Entry();
+        open.callback.AddBoolPersistentListener(market.OpenMarketScreen, true);
+        market.MarketPlaceBtnGO.GetComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(open);
 
         // An area entrance: the controller and its countdown sit on a child, which keeps counting while
         // the view under it (buy button or countdown display) is hidden.
@@ -50,6 +57,7 @@ static class Prefabs
         B.Set(entrance.GetComponent<TimerView>(), "meshCounterField", B.Go("Counter", timer, typeof(TextMesh)).GetComponent<TextMesh>());
         var countdown = entrance.GetComponent<AreaTimerController>();
         countdown.enabled = false;
+        B.Set(countdown, "progressBarView", entrance.GetComponent<ProgressBarView>());
         var areaView = view.GetComponent<AreaView>();
         B.Set(areaView, "buttonGO", button); B.Set(areaView, "timerGO", timer); B.Set(areaView, "button", button.GetComponent<Button>());
         B.Set(B.Set(entrance.GetComponent<AreaController>(), "view", areaView), "timerController", countdown);

@@ -18,10 +18,13 @@ public static class Program
                 case "--saves": saves = args[++i]; break;
                 case "--editor": Application.isEditor = true; break;
                 case "--remote": remote = args[++i]; break;
+                case "--later": UnbiasedTime.Offset = TimeSpan.FromSeconds(double.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture)); break;
                 default: output.WriteLine("error: unknown option " + args[i]); return;
             }
         Application.persistentDataPath = Path.GetFullPath(saves);
         Directory.CreateDirectory(Application.persistentDataPath);
+        // In the editor the game saves to the project's Assets/Data/ (kept out of git).
+        if (Application.isEditor) Directory.CreateDirectory("Assets/Data");
         RemoteSettings.FilePath = remote;
 
         bool started = false;

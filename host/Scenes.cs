@@ -23,6 +23,8 @@ static class Scenes
         // The settings as Settings.Load reads them (its fields from the saved settings file).
         var settings = B.Root("Settings", typeof(Settings)).GetComponent<Settings>();
         JsonUtility.FromJsonOverwrite(Text("PermanentData/Settings/Settigns_v_" + SettingsVersion), settings);
+        // The ad SDK's starter, kept across scenes (its app keys are the vendor's, unknown here).
+        B.Root("AppodealSDK", typeof(AppodealSDK));
 
         var canvas = B.Root("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
         canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
@@ -73,6 +75,8 @@ static class Scenes
         var clouds = B.Root("CloudController", typeof(CloudController)).GetComponent<CloudController>();
         clouds.CloudsGO = B.Go("Clouds", clouds.gameObject, typeof(MeshRenderer));
         clouds.CloudsGO.GetComponent<MeshRenderer>().sharedMaterial = new Material { name = "Clouds" };
+        // Hidden until the player's preference shows them (a phone's first start has them off).
+        clouds.CloudsGO.SetActive(false);
         clouds.scrollSpeed = 0.02f;
 
         // MoveSoundModifier wakes first: SoundController's Awake takes it.
@@ -102,6 +106,7 @@ static class Scenes
 
         IngameUi.Build(camera.GetComponent<Camera>(), world);
         B.Set(automation, "view", IngameUi.AutomationTimer);
+        Tools.Build();
         // Last: its Start runs the launch, after every other behaviour's Start.
         B.Root("ProgressController", typeof(ProgressController));
         B.Wake();

@@ -184,7 +184,7 @@ public static class AnalyticsController
             var level = (float)parameters[0];
             var diagonal = (double)parameters[1];
             var eventParams = new EventParams();
-            eventParams.Add("qualityLevel", (double)level);
+            eventParams.Add("sensitivityLevel", (double)level);
             eventParams.Add("actualScreenDiagonal", diagonal);
             TrackEvent("SensitivityLevelSelected", eventParams);
         });

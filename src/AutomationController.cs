@@ -25,13 +25,14 @@ public class AutomationController : Singleton<AutomationController>
     }
 
     /// <summary>
-    /// For the current city only the view and an event are updated; IsAutomated is reset here only
-    /// for other cities.
+    /// The time left is spent; for the current city the view and an event are updated as well.
     /// </summary>
     private void onTimerRelease(City city)
     {
+        city.Bank.CurrentAutomationTime = 0;
         if (city == World.CurrentCity)
         {
+            city.Bank.IsAutomated = false;
             //update ui
             view.SetState(false);
             EventAggregator.CurrentCityAutomationExpired.Publish();
@@ -94,9 +95,9 @@ public class AutomationController : Singleton<AutomationController>
                 onTimerRelease(city);
             }, false, 1f, city.Bank.CurrentAutomationTime);
 
-        // CreateTimers must run first so that TimerByCity exists. Add throws if the city already
-        // has a timer.
-        TimerByCity.Add(city, timer);
+        // CreateTimers must run first so that TimerByCity exists. A city automated again replaces
+        // its expired timer.
+        TimerByCity[city] = timer;
 
         if (city == World.CurrentCity)
         {

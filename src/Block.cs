@@ -152,7 +152,7 @@ public class Block : GridObject
 
     private void forceScale()
     {
-        GO.GetComponentInChildren<Animation>().transform.localScale = Vector3.one;
+        GO.GetComponentInChildren<Animation>(true).transform.localScale = Vector3.one;
     }
 
     private void floatBlock(float distance, bool direction)
@@ -409,7 +409,7 @@ public class Block : GridObject
         {
             for (int j = Z - RoadRadius - 1; j <= Z + RoadRadius + 1; j++)
             {
-                if (BuildController.Roads[k, j] != null)
+                if (BuildController.Roads[k, j] is not null)
                     BuildController.Roads[k, j].Delete();
             }
         }

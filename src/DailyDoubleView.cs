@@ -28,7 +28,9 @@ public class DailyDoubleView : PopupView {
     public void Initialize (string cityName, bool mustSuggestDailyDouble, CashListView cashListView) {
         this.cashListView = cashListView;
         ContentUpperText.text = Localization.GetString ("City." + cityName) + " " + Localization.GetString ("DailyDouble.UpperContentText");
-        // Listeners are added on each Initialize, so reopening the popup adds them again.
+        // Listeners are set anew on each Initialize, so reopening the popup does not add them again.
+        DailyDoubleButtonGO.GetComponent<Button> ().onClick.RemoveAllListeners ();
+        ConfirmButtonGO.GetComponent<Button> ().onClick.RemoveAllListeners ();
         DailyDoubleButtonGO.GetComponent<Button> ().onClick.AddListener (DailyDoubleController.Instance.OnDailyButtonPressed);
         ConfirmButtonGO.GetComponent<Button> ().onClick.AddListener (() => UiController.Instance.CloseCurrentWindow ());
         DisplayDailyDoubleButton (mustSuggestDailyDouble);

@@ -163,6 +163,7 @@ public class Graph
 
         Node nextNode;
         Path currentPath = null;
+        Path arrivedPath = new Path(path);
 
         // A node with one link is a dead end or the start; the branch moves on only if that link
         // is untraced.
@@ -207,7 +208,7 @@ public class Graph
                 nextNode = currentNode.Links[i].GetNeighbourNodeOf(currentNode);    //задаем следующую ноду
                 Debug.Log("nextNode is " + nextNode.Index);
                 // The first untraced link extends this branch in place and every other link forks
-                // a copy, so N untraced links give N-1 new branches.
+                // a copy of the branch as it arrived, so N untraced links give N-1 new branches.
                 if (i == 0)                             //если линк первый в листе
                 {
                     currentPath = path;                  //то мы добавляем следующую ноду в наш текущий путь
@@ -216,7 +217,7 @@ public class Graph
                 }
                 else
                 {
-                    Path newPath = new Path(path);          //иначе мы создаем дубликат старого пути
+                    Path newPath = new Path(arrivedPath);          //иначе мы создаем дубликат старого пути
                     currentPath = newPath;
                     currentPath.AddNode(nextNode);          //добвляем в путь следующую ноду
 
@@ -228,9 +229,8 @@ public class Graph
             else
             {
                 Debug.Log("EmptyBranches.Add(currentPath");
-                // When the first link was traced and i is 0, currentPath is still null, so null is
-                // queued for removal.
-                EmptyBranches.Add(currentPath);
+                // A traced link (the one the branch came by) retires the branch; its forks go on.
+                EmptyBranches.Add(path);
             }
         }
     }

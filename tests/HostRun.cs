@@ -22,7 +22,10 @@ public static class HostRun
         return dir;
     }
 
-    public static string Run(string saves, params object[] steps)
+    public static string Run(string saves, params object[] steps) => Run(new[] { "--saves", saves }, steps);
+
+    /// <summary>Runs with the start program's options (e.g. --saves DIR --later S).</summary>
+    public static string Run(string[] options, params object[] steps)
     {
         // The game's data lies under the project root, which the start program looks for from here.
         Directory.SetCurrentDirectory(ProjectRoot());
@@ -37,7 +40,7 @@ public static class HostRun
             {
                 new Script(steps, name => context.LoadFromAssemblyName(new AssemblyName("Game")).GetType(name)),
                 output,
-                new[] { "--saves", saves }
+                options
             });
         }
         finally

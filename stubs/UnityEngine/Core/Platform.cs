@@ -161,7 +161,9 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint = false) =>
             obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
+        // As Unity, reads the whole text before it writes a field: a text that does not parse leaves the object as it was.
+        public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
+            JsonSerializer.Create(settings).Populate(Newtonsoft.Json.Linq.JToken.ReadFrom(new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None }).CreateReader(), objectToOverwrite);
     }
 
     public sealed class SerializeField : Attribute { }

@@ -13,14 +13,19 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> persistent = new List<Delegate>();
+        // The static argument typed in the inspector for each persistent call (null: none).
+        protected readonly List<object> arguments = new List<object>();
         [NonSerialized] protected readonly List<Delegate> calls = new List<Delegate>();
-        public void AddPersistentListener(UnityAction call) => persistent.Add(call);
+        public void AddPersistentListener(UnityAction call) => AddCall(call, null);
+        // Unity's UnityEventTools.AddBoolPersistentListener: an inspector call with a static bool argument.
+        public void AddBoolPersistentListener(UnityAction<bool> call, bool argument) => AddCall(call, argument);
+        protected void AddCall(Delegate call, object argument) { persistent.Add(call); arguments.Add(argument); }
         public void RemoveAllListeners() => calls.Clear();
         // Listeners added or removed while invoking take effect from the next Invoke.
         protected void Fire<T>(T arg)
         {
-            foreach (var d in persistent.Concat(calls).ToArray())
-                if (d is UnityAction a) a(); else ((UnityAction<T>)d)(arg);
+            foreach (var (d, s) in persistent.Zip(arguments).Concat(calls.Select(c => (c, (object)null))).ToArray())
+                if (d is UnityAction a) a(); else if (s is bool b) ((UnityAction<bool>)d)(b); else ((UnityAction<T>)d)(arg);
         }
     }
 
@@ -33,7 +38,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void AddPersistentListener(UnityAction<T0> call) => persistent.Add(call);
+        public void AddPersistentListener(UnityAction<T0> call) => AddCall(call, null);
         public void Invoke(T0 arg0) => Fire(arg0);
     }
 }

@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class AutomationTests
+{
+    // The Android activity's paid answer to the Automate button, as it calls back into the game.
+    static void Finish(Func<string, Type> t)
+    {
+        var c = t("AutomationScreenController");
+        c.GetMethod("AutomationFinish").Invoke(c.GetField("Instance").GetValue(null), new object[] { "" });
+    }
+
+    static readonly object[] Automate = { "click AutomationButton", "click AutomateButton", (Action<Func<string, Type>>)Finish };
+    static dynamic Bank(Func<string, Type> t) => ((dynamic)t("World").GetField("CurrentCity").GetValue(null)).Bank;
+    // The player's Soft total after each show (the city's own wallet is hidden under a window).
+    static long[] Soft(string o) => Regex.Matches(o, @"global Soft: (\d+)").Select(m => long.Parse(m.Groups[1].Value)).ToArray();
+    static long Revenue(string o) => long.Parse(Regex.Match(o, @"softRevenue, (\d+)").Groups[1].Value);
+    static string[] At(string saves, double later) => new[] { "--saves", saves, "--later", later.ToString(System.Globalization.CultureInfo.InvariantCulture) };
+    static object[] Steps(params object[] s) => s.SelectMany(x => x as object[] ?? new[] { x }).ToArray();
+
+    [Fact]
+    public void TheAnswerAutomatesTheCityItEarnsWithoutTapsAndAwayThenExpiresAndCanBeAutomatedAgain()
+    {
+        long revenue = 0;
+        var o = HostRun.Run(HostRun.NewSaves(), Steps("wait 2", "click AutomationButton", "click AutomateButton", "show", (Action<Func<string, Type>>)Finish, "show",
+            "wait 11", "show", "pause 600", (Action<Func<string, Type>>)(t => revenue = (long)Bank(t).Wallets[0].Revenue), "show",
+            "pause 6550", "wait 60", "show", (Action<Func<string, Type>>)(t => Assert.False((bool)Bank(t).IsAutomated)), Automate, "show", "quit"));
+        var shows = o.Split("state: ").Skip(1).ToArray();
+        var soft = Soft(o);
+        Assert.Contains("ShowMsg(Automation)", o);
+        Assert.Contains("windows: Automation", shows[0]);
+        Assert.DoesNotContain("text Time", shows[0]);
+        Assert.Contains("text Time: 2h", shows[1]);
+        Assert.True(soft[2] > soft[1]);
+        Assert.True(revenue > 0);
+        Assert.Equal(soft[2] + revenue * 6, soft[3]);
+        Assert.DoesNotContain("text Time", shows[4]);
+        Assert.Contains("text Time: 2h", shows[5]);
+    }
+
+    [Fact]
+    public void AwayLongerThanTheTimeLeftPaysOnlyTheTimeLeftEndsAutomationAndAFailedVideoPaysNoDouble()
+    {
+        var saves = HostRun.NewSaves();
+        var first = HostRun.Run(saves, Steps("wait 2", Automate, "show", "quit"));
+        var o = HostRun.Run(At(saves, 86400), "show", "wait 2", "click DailyDoubleButton", "wait 6", "show", "click DefaultButton", "click AutomationButton", "show", "quit");
+        long revenue = Revenue(o), paid = Soft(o)[0] - Soft(first)[0];
+        Assert.InRange(paid, revenue * 71, revenue * 72);
+        Assert.DoesNotContain("text Time", o);
+        Assert.Contains("windows: SomethingWentWrong, DailyDouble", o);
+        Assert.Contains("Video unavailable", o);
+        Assert.Equal(Soft(o)[0], Soft(o)[2]);
+        Assert.Contains("windows: Automation", o);
+    }
+
+    [Fact]
+    public void AWatchedVideoDoublesTheAwayEarningsOnceACalendarDay()
+    {
+        var saves = HostRun.NewSaves();
+        double evening = (DateTime.Today.AddHours(23.5) - DateTime.Now).TotalSeconds;
+        var first = HostRun.Run(At(saves, evening), Steps("wait 2", Automate, "show", "quit"));
+        var o = HostRun.Run(At(saves, evening + 3600), "show", "wait 2", "show",
+            (Action<Func<string, Type>>)(t => t("AppodealProvider").GetInterfaces()[1].Assembly.GetType("AppodealAds.Unity.Api.Appodeal").GetMethod("SetLoadedForTest").Invoke(null, new object[] { true })),
+            "click DailyDoubleButton", "wait 2", "show", "quit");
+        long away = Revenue(o) * 36;
+        Assert.Equal(Soft(first)[0] + away, Soft(o)[0]);
+        Assert.Contains("windows: DailyDouble", o);
+        Assert.Contains($"text Amount: {away} ", o);
+        Assert.Contains($"text Amount: {2 * away} ", o);
+        // The double, and at most one collection of the automated house meanwhile.
+        Assert.InRange(Soft(o)[2] - Soft(o)[1], away, away + Revenue(o) * 5);
+        var next = HostRun.Run(At(saves, evening + 5400), "wait 2", "show", "click DailyDoubleButton", "quit");
+        Assert.Contains("windows: DailyDouble", next);
+        Assert.Contains("error: no active object DailyDoubleButton", next);
+    }
+
+    static Action<Func<string, Type>> Earn(long soft, long hard) => t =>
+    {
+        var eco = t("EconomyController");
+        var economy = eco.BaseType.GetProperty("Instance").GetValue(null);
+        foreach (var (amount, currency) in new[] { (soft, 0), (hard, 1) })
+            eco.GetMethod("ChangeGlobal").Invoke(economy, new object[] { amount, Enum.ToObject(t("Currency"), currency), true });
+    };
+    [Fact]
+    public void Scratch()
+    {
+        var saves = HostRun.NewSaves();
+        double evening = (DateTime.Today.AddHours(23.5) - DateTime.Now).TotalSeconds;
+        var o = HostRun.Run(At(saves, evening), Steps("wait 2", Earn(4500, 40), "click GlobalMapButton", "wait 1", "click City1/Locked", "wait 1", "click BuyCityButton", "wait 1", "click City1/Active", "wait 1", "click EnterButton", "wait 2", "drag HouseBlock 10,9", "drag HouseBlock 10,9", "show", Automate, "click GlobalMapButton", "wait 1", "click City0/Active", "click EnterButton", "wait 3", Automate, "show", "wait 3", "show", "quit"));
+        System.IO.File.WriteAllText("/tmp/jobC/s1.txt", o);
+        o = HostRun.Run(At(saves, evening + 3600), "wait 2", "show",
+            (Action<Func<string, Type>>)(t => t("AppodealProvider").GetInterfaces()[1].Assembly.GetType("AppodealAds.Unity.Api.Appodeal").GetMethod("SetLoadedForTest").Invoke(null, new object[] { true })),
+            "click DailyDoubleButton", "wait 2", "show", "click ConfirmButton", "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3", "show", "click DailyDoubleButton", "wait 3", "show", "quit");
+        System.IO.File.WriteAllText("/tmp/jobC/s2.txt", o);
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Issue 5: build, refused, move and remove blocks through the pointer commands. The city starts with
+// one house of blocks (10,1,9) (9,1,9) and 1000 Soft.
+public class BlockTests
+{
+    const string Start = "building House Soft: (10,1,9) (9,1,9)\n";
+
+    // The Soft wallet and the buildings of a `show`, counted from the first.
+    static string Shown(string output, Index show)
+    {
+        var s = output.Split("state: ")[1..][show];
+        return Regex.Match(s, @"wallet Soft: \d+").Value + "\n" + string.Concat(Regex.Matches(s, @"building .*\n"));
+    }
+
+    [Fact]
+    public void BlocksSideBySideFormOneBuildingAndOneOnTopRaisesIt()
+    {
+        var o = HostRun.Run(HostRun.NewSaves(), "drag HouseBlock 11,9", "show", "drag HouseBlock 11,9", "show", "quit");
+        Assert.Equal("wallet Soft: 940\nbuilding House Soft: (10,1,9) (9,1,9) (11,1,9)\n", Shown(o, 0));
+        Assert.Equal("wallet Soft: 660\nbuilding House Soft: (10,1,9) (9,1,9) (11,1,9) (11,2,9)\n", Shown(o, 1));
+        Assert.Contains("NewHighPointAchieved [cityName, Novgorod], [hight, 2]", o);
+    }
+
+    [Fact]
+    public void RefusedDropsDeleteThePreviewPayNothingAndSayWhy()
+    {
+        Action<Func<string, Type>> firstFloorClosed = t =>
+        {
+            var model = t("TutorialModel");
+            model.GetField("IsFirstFloorAllowed").SetValue(model.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null), false);
+        };
+        var o = HostRun.Run(HostRun.NewSaves(), "drag MarketBlock 7,6", "show", "drag HouseBlock 8,12 HouseBlock", firstFloorClosed, "drag HouseBlock 11,9", "show", "quit");
+        Assert.Matches(@"text Speech: (Not enough money!|We need more coins\.|Collect some income first\.)", o);
+        Assert.Contains("text Speech: The ground floor is not open yet.", o);
+        Assert.Equal("wallet Soft: 1000\n" + Start, Shown(o, 0));
+        Assert.Equal("wallet Soft: 1000\n" + Start, Shown(o, 1));
+    }
+
+    [Fact]
+    public void AHeldBlockLiftsWithItsPriceRefundedAndIsDroppedElsewhereOrInTheBin()
+    {
+        // The cells with a road drawn; the roads come back as they were once the block is gone.
+        var roads = new List<string>();
+        Action<Func<string, Type>> drawn = t => roads.Add(string.Concat(((Array)t("BuildController").GetField("Roads").GetValue(null))
+            .Cast<object>().Select(r => r != null && t("Road").GetField("roadGO").GetValue(r) != null ? 'r' : '.')));
+        // Lifting refunds the 60 it cost in the house; alone at (12,7) it costs 20.
+        var o = HostRun.Run(HostRun.NewSaves(), drawn, "drag HouseBlock 11,9", "drag 11,9 12,7 1", "show", "drag 12,7 HouseBlock 1", "show", drawn, "quit");
+        Assert.Equal("wallet Soft: 980\n" + Start + "building House Soft: (12,1,7)\n", Shown(o, 0));
+        Assert.Equal("wallet Soft: 1000\n" + Start, Shown(o, 1));
+        Assert.Equal(roads[0], roads[1]);
+    }
+}

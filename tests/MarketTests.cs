@@ -1,0 +1,36 @@
+using Xunit;
+
+// Issue 8: a market beside the house pays Hard boosted by it; its window sells specialization steps for Hard: the first
+// unlocks Bread (wallet, Bakery for houses), the next raises Bread's income by 25%.
+public class MarketTests
+{
+    [Fact]
+    public void UpgradesArePaidInHardAndRaiseTheIncomeAndTheHouseBoostsTheMarket()
+    {
+        var o = BuildingScreenTests.Run("click DebugButton", "click CheatButton", "click DebugButton", "drag MarketBlock 13,9",
+            "click MarketPlaceButton", "show", "click Bakery", "click CloseButton", "tap 10 9", "click Bakery", "click CloseButton", "click MarketPlaceButton",
+            "click Bakery Lvl 1", "show", "click CloseButton", "wait 6", "tap 13 9", "tap 10 9", "show", "quit");
+        var shows = o.Split("state: ");
+        Assert.Contains("windows: MarketPlace\n", shows[1]);
+        Assert.Contains("text Title: Butcher\ntext Price: 15 \ntext Title: Bakery\ntext Price: 10 \n", shows[1]);
+        Assert.Contains("windows: MarketPlace\n", shows[2]);
+        Assert.Contains("text Title: Butcher\ntext Price: 15 \ntext Title: Bakery Lvl 2\ntext Price: 62 \ntext Bonus: Profit +50%\n", shows[2]);
+        Assert.Contains("SpecializationUpgraded [cityName, Novgorod], [specializationName, Bread], [upgradeStepID, 2]", o);
+        // Hard: 20 + 1e9 - 10 - 25, plus the market's 1 + 10 * 0.25 for the house in its area; Bread: 2 blocks * 3 * 1.25.
+        Assert.Contains("wallet Hard: 999999988\nwallet Bread: 1000000007\n", shows[3]);
+    }
+
+    [Fact]
+    public void ShortOfHardNothingIsBought()
+    {
+        int ranOut = 0;
+        var o = BuildingScreenTests.Run(BuildingScreenTests.Give(2200), "drag MarketBlock 13,9", "click MarketPlaceButton", "click Bakery",
+            BuildingScreenTests.OnRanOutOfMoney(() => ranOut++), "click Butcher", "show", "click CloseButton", "show", "quit");
+        var shows = o.Split("state: ");
+        Assert.Equal(1, ranOut);
+        Assert.Contains("text Title: Butcher\ntext Price: 15 \ntext Title: Bakery Lvl 1\n", shows[1]);
+        Assert.Contains("text Amount: 10 \n", shows[1]);
+        Assert.Contains("wallet Hard: 10\nwallet Bread: 0\nglobal", shows[2]);
+        Assert.DoesNotContain("specializationName, Meat", o);
+    }
+}

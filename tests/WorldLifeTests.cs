@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Issue 15: the camera, the townspeople, the sound and the analytics events. The city starts with a house at (10,1,9) (9,1,9),
+// the view on (10,10).
+public class WorldLifeTests
+{
+    static float F(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+
+    [Fact]
+    public void BuildingKeepsTheViewADragOnTheGroundPansItAndTwoFingersZoomAndTurnIt()
+    {
+        var o = HostRun.Run(HostRun.NewSaves(), "drag HouseBlock 11,9", "show", "drag 12,12 8,8", "wait 2", "show", "pinch 2 90", "show", "quit");
+        var views = Regex.Matches(o, @"camera: .*").Select(m => m.Value).ToArray();
+        Assert.Equal("camera: (10,10) turn 0 view 60", views[0]);
+        // The pressed ground point comes back under the finger, and the view glides on after the release.
+        var pan = Regex.Match(views[1], @"camera: \(([\d.]+),\1\) turn 0 view 60$");
+        Assert.True(pan.Success && F(pan.Groups[1].Value) > 14, views[1]);
+        Assert.Equal(views[1].Replace("turn 0 view 60", "turn 45 view 40"), views[2]);
+    }
+
+    [Fact]
+    public void ThreeCitizensAHouseWalkOnTheRoads()
+    {
+        var roads = new HashSet<(int, int)>();
+        Action<Func<string, Type>> drawn = t =>
+        {
+            var grid = (Array)t("BuildController").GetField("Roads").GetValue(null);
+            for (int x = 0; x < grid.GetLength(0); x++)
+                for (int z = 0; z < grid.GetLength(1); z++)
+                    if (grid.GetValue(x, z) is object r && (bool)t("Road").GetField("flag").GetValue(r)) roads.Add((x, z));
+        };
+        var o = HostRun.Run(HostRun.NewSaves(), "drag HouseBlock 14,9", "show", "wait 3", "show", drawn, "quit");
+        var walks = Regex.Matches(o, @"citizens:(.*)").Select(m => Regex.Matches(m.Groups[1].Value, @"\(([\d.]+),([\d.]+)\)")
+            .Select(c => (F(c.Groups[1].Value), F(c.Groups[2].Value))).ToArray()).ToArray();
+        Assert.Equal(6, walks[1].Length);
+        Assert.All(walks[1], c => Assert.Contains(((int)MathF.Round(c.Item1), (int)MathF.Round(c.Item2)), roads));
+        // On a road's middle line, give or take the 0.03 a walker may pass its waypoint by.
+        Assert.All(walks[1], c => Assert.True(MathF.Min(MathF.Abs(c.Item1 - MathF.Round(c.Item1)), MathF.Abs(c.Item2 - MathF.Round(c.Item2))) < 0.05f, c.ToString()));
+        Assert.NotEqual(walks[0], walks[1]);
+    }
+
+    [Fact]
+    public void MovesAndBuildingSoundAndTheMusicComesBackAfterItsSilence()
+    {
+        var o = HostRun.Run(HostRun.NewSaves(), "show", "drag HouseBlock 11,9", "show", "wait 125", "show", "wait 60", "show", "quit");
+        var sounds = Regex.Matches(o, @"sounds: (.*)").Select(m => m.Groups[1].Value).ToArray();
+        Assert.Equal("Ingame, Environment", sounds[0]);
+        Assert.Matches(@"^(Move, )+Build$", sounds[1]);
+        Assert.Equal("", sounds[2]);
+        Assert.Equal("Ingame", sounds[3]);
+    }
+
+    [Fact]
+    public void ACityUnlockGoesToBothServicesWithItsFields()
+    {
+        var o = HostRun.Run(HostRun.NewSaves(), "wait 1", (Action<Func<string, Type>>)(t => t.Call("World", "SetCityUnlocked", 1)), "quit");
+        Assert.Contains("Unity Analytics event CityUnlocked [cityName, Moscow], [unlockedCitiesCount, 2]\n", o);
+        Assert.Contains("DevToDev event CityUnlocked [cityName, Moscow], [unlockedCitiesCount, 2]\n", o);
+    }
+}

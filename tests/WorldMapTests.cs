@@ -1,0 +1,58 @@
+using System;
+using Xunit;
+
+public class WorldMapTests
+{
+    // The player's earnings, put in the global wallets' pocket by the game's own global change.
+    static Action<Func<string, Type>> Earn(long soft, long hard) => t =>
+    {
+        var economy = t("EconomyController").BaseType.GetProperty("Instance").GetValue(null);
+        foreach (var (amount, currency) in new[] { (soft, 0), (hard, 1) })
+            economy.GetType().GetMethod("ChangeGlobal").Invoke(economy, new object[] { amount, Enum.ToObject(t("Currency"), currency), true });
+    };
+
+    [Fact]
+    public void BuyingTheLockedCityPaysFromThePocketThenTheCities()
+    {
+        // Global Soft 4500 pocket + 1000 Novgorod, Hard 40 + 20; Moscow costs Soft 5000, Hard 50.
+        var o = HostRun.Run(HostRun.NewSaves(), "wait 1", Earn(4500, 40), "click GlobalMapButton", "wait 1", "click City1/Locked",
+            "click BuyCityButton", "wait 1", "click City1/Active", "show", "click CrossButton", "click CloseButton", "show", "quit");
+        Assert.Contains("CityUnlocked [cityName, Moscow], [unlockedCitiesCount, 2]", o);
+        Assert.Contains("windows: City, Global", o);
+        Assert.Contains("text Title: Moscow", o);
+        // Novgorod keeps 500 and 10; Moscow's own 500 Soft now counts in the global wallets.
+        Assert.Contains("wallet Soft: 500\nwallet Hard: 10\nglobal Soft: 1000\nglobal Hard: 10\n", o);
+    }
+
+    [Fact]
+    public void ACityShortOfACostOffersNoBuyAndTakesNothing()
+    {
+        // Soft is reached, Hard (20 of 50) is not; a second opening counts its costs anew.
+        var o = HostRun.Run(HostRun.NewSaves(), "wait 1", Earn(4000, 0), "click GlobalMapButton", "wait 1",
+            "click City1/Locked", "click BuyCityButton", "click UnactiveButton", "click CrossButton",
+            "click City1/Locked", "click BuyCityButton", "show", "quit");
+        Assert.Equal(2, o.Split("error: no active object BuyCityButton").Length - 1);
+        Assert.Contains("global Soft: 5000\nglobal Hard: 20\n", o);
+        Assert.DoesNotContain("CityUnlocked", o);
+    }
+
+    [Fact]
+    public void EnteringTheSecondCityAndComingBackBringsTheFirstBackAsItWas()
+    {
+        var saves = HostRun.NewSaves();
+        // Moscow unlocked as a purchase leaves it, kept by the save.
+        HostRun.Run(saves, "wait 1", (Action<Func<string, Type>>)(t => t.Call("World", "SetCityUnlocked", 1)), "quit");
+        var o = HostRun.Run(saves, "wait 1", "show", "click GlobalMapButton", "wait 1", "click City1/Active", "show",
+            "click EnterButton", "wait 2", "show", "click GlobalMapButton", "wait 1", "click City0/Active", "click EnterButton", "wait 2", "show", "quit");
+        var shows = o.Split("state: ");
+        Assert.Contains("text Title: Moscow\ntext BuildingsCount: 0\n", shows[2]);
+        Assert.Matches(@"city: Moscow\nwindows: \n(.*\n)*wallet Soft: 500\nwallet Hard: 0\n", shows[3]);
+        Assert.DoesNotContain("building ", shows[3]);
+        Assert.Contains("CityChanged [cityName, Novgorod]", shows[3]);
+        foreach (var show in new[] { shows[1], shows[4] })
+        {
+            Assert.Matches(@"city: Novgorod\n(.*\n)*wallet Soft: 1000\nwallet Hard: 20\n(.*\n)*building House Soft: \((10|9),1,9\) \((9|10),1,9\)\n", show);
+            Assert.Single(show.Split("\nbuilding "), l => l.StartsWith("House"));
+        }
+    }
+}
