@@ -12,13 +12,16 @@ public class AutomationTests
         c.GetMethod("AutomationFinish").Invoke(c.GetField("Instance").GetValue(null), new object[] { "" });
     }
 
+    // The player's earnings, as the game's own global change hands them out.
+    static Action<Func<string, Type>> Earn(int currency, long amount) => t => t("EconomyController").GetMethod("ChangeGlobal")
+        .Invoke(t("EconomyController").BaseType.GetProperty("Instance").GetValue(null), new object[] { amount, Enum.ToObject(t("Currency"), currency), true });
     static readonly object[] Automate = { "click AutomationButton", "click AutomateButton", (Action<Func<string, Type>>)Finish };
     static dynamic Bank(Func<string, Type> t) => ((dynamic)t("World").GetField("CurrentCity").GetValue(null)).Bank;
     // The player's Soft total after each show (the city's own wallet is hidden under a window).
     static long[] Soft(string o) => Regex.Matches(o, @"global Soft: (\d+)").Select(m => long.Parse(m.Groups[1].Value)).ToArray();
     static long Revenue(string o) => long.Parse(Regex.Match(o, @"softRevenue, (\d+)").Groups[1].Value);
     static string[] At(string saves, double later) => new[] { "--saves", saves, "--later", later.ToString(System.Globalization.CultureInfo.InvariantCulture) };
-    static object[] Steps(params object[] s) => s.SelectMany(x => x as object[] ?? new[] { x }).ToArray();
+    static object[] Steps(params object[] s) => s.SelectMany(x => x as System.Collections.Generic.IEnumerable<object> ?? new[] { x }).ToArray();
 
     [Fact]
     public void TheAnswerAutomatesTheCityItEarnsWithoutTapsAndAwayThenExpiresAndCanBeAutomatedAgain()
@@ -60,10 +63,13 @@ public class AutomationTests
     {
         var saves = HostRun.NewSaves();
         double evening = (DateTime.Today.AddHours(23.5) - DateTime.Now).TotalSeconds;
-        var first = HostRun.Run(At(saves, evening), Steps("wait 2", Automate, "show", "quit"));
-        var o = HostRun.Run(At(saves, evening + 3600), "show", "wait 2", "show",
+        // Moscow, bought with the player's money and automated too, offers its own double on the way.
+        var map = new object[] { "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3" };
+        var first = HostRun.Run(At(saves, evening), Steps("wait 2", Earn(0, 4500), Earn(1, 40), "click GlobalMapButton", "wait 1", "click City1/Locked", "wait 1",
+            "click BuyCityButton", "wait 1", map.Skip(1), Automate, map.Take(2), "click City0/Active", "click EnterButton", "wait 3", Automate, "show", "quit"));
+        var o = HostRun.Run(At(saves, evening + 3600), Steps("show", "wait 2", "show",
             (Action<Func<string, Type>>)(t => t("AppodealProvider").GetInterfaces()[1].Assembly.GetType("AppodealAds.Unity.Api.Appodeal").GetMethod("SetLoadedForTest").Invoke(null, new object[] { true })),
-            "click DailyDoubleButton", "wait 2", "show", "quit");
+            "click DailyDoubleButton", "wait 2", "show", "click ConfirmButton", map, "click DailyDoubleButton", "wait 2", "quit"));
         long away = Revenue(o) * 36;
         Assert.Equal(Soft(first)[0] + away, Soft(o)[0]);
         Assert.Contains("windows: DailyDouble", o);
@@ -71,28 +77,9 @@ public class AutomationTests
         Assert.Contains($"text Amount: {2 * away} ", o);
         // The double, and at most one collection of the automated house meanwhile.
         Assert.InRange(Soft(o)[2] - Soft(o)[1], away, away + Revenue(o) * 5);
+        Assert.Equal(2, Regex.Matches(o, "AppodealShow").Count);
         var next = HostRun.Run(At(saves, evening + 5400), "wait 2", "show", "click DailyDoubleButton", "quit");
         Assert.Contains("windows: DailyDouble", next);
         Assert.Contains("error: no active object DailyDoubleButton", next);
-    }
-
-    static Action<Func<string, Type>> Earn(long soft, long hard) => t =>
-    {
-        var eco = t("EconomyController");
-        var economy = eco.BaseType.GetProperty("Instance").GetValue(null);
-        foreach (var (amount, currency) in new[] { (soft, 0), (hard, 1) })
-            eco.GetMethod("ChangeGlobal").Invoke(economy, new object[] { amount, Enum.ToObject(t("Currency"), currency), true });
-    };
-    [Fact]
-    public void Scratch()
-    {
-        var saves = HostRun.NewSaves();
-        double evening = (DateTime.Today.AddHours(23.5) - DateTime.Now).TotalSeconds;
-        var o = HostRun.Run(At(saves, evening), Steps("wait 2", Earn(4500, 40), "click GlobalMapButton", "wait 1", "click City1/Locked", "wait 1", "click BuyCityButton", "wait 1", "click City1/Active", "wait 1", "click EnterButton", "wait 2", "drag HouseBlock 10,9", "drag HouseBlock 10,9", "show", Automate, "click GlobalMapButton", "wait 1", "click City0/Active", "click EnterButton", "wait 3", Automate, "show", "wait 3", "show", "quit"));
-        System.IO.File.WriteAllText("/tmp/jobC/s1.txt", o);
-        o = HostRun.Run(At(saves, evening + 3600), "wait 2", "show",
-            (Action<Func<string, Type>>)(t => t("AppodealProvider").GetInterfaces()[1].Assembly.GetType("AppodealAds.Unity.Api.Appodeal").GetMethod("SetLoadedForTest").Invoke(null, new object[] { true })),
-            "click DailyDoubleButton", "wait 2", "show", "click ConfirmButton", "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3", "show", "click DailyDoubleButton", "wait 3", "show", "quit");
-        System.IO.File.WriteAllText("/tmp/jobC/s2.txt", o);
     }
 }
