@@ -342,7 +342,8 @@ static class IngameUi
         B.Set(ui, "sharedPopupGO", SharedPopup());
 
         Btn("SettingsButton", ingame, settings.OnSettingsButtonPressed);
-        Btn("GlobalMapButton", ingame, mapController.OnGlobalMapButtonPressed);
+        // Hidden until the tutorial shows it (a UiElement unlock).
+        var mapButton = Off(Btn("GlobalMapButton", ingame, mapController.OnGlobalMapButtonPressed).gameObject);
         ui.CrossButtonRootGO = Off(Btn("CrossButton", canvas, ui.CloseCurrentWindow).gameObject);
         ui.CustomBackgroundGO = Off(U("CustomBackground", canvas, typeof(Image)));
         debug.CansoleGO = Off(U("Console", canvas, typeof(Text), typeof(DebugConsoleController)));
@@ -357,17 +358,76 @@ static class IngameUi
         U("Fill", overlap, typeof(Image));
         foreach (var clip in new[] { "FadeIn", "FadeOut" }) overlap.GetComponent<Animation>().AddClip(new AnimationClip { name = clip, length = 0.7f }, clip);
 
-        // The tutorial: its controllers, and for now one step that waits for the first block built.
+        // The tutorial's views: the arrow on a UI target, the hand on a building to collect, the hand dragging from the tray, the
+        // arrows to a 3D target (they cast on a screen-sized box, kept out of the game's rays). Hidden until a step shows them.
+        var arrow = C<TapOnTargetView>("TapOnTargetView", canvas);
+        B.Set(arrow, "ArrowTemplate", Off(U("Arrow", arrow.gameObject, typeof(Image))));
+        var hand = C<CollectCurrencyView>("CollectCurrencyView", canvas);
+        hand.enabled = false;
+        B.Set(hand, "animator", Anim(hand.gameObject, null, "ShowUp", "Exit"));
+        B.Set(hand, "handContainerGO", Off(U("Hand", hand.gameObject, typeof(Image))));
+        var drag = C<DragNDropView>("DragNDropView", canvas);
+        drag.enabled = false;
+        drag.HandAnimator = Anim(drag.gameObject, null, "Idle", "ShowUp", "Drag");
+        drag.HandAnimator.behaviours.Add(new DragNDropBehaviour());
+        drag.HandContainerGO = Off(U("Hand", drag.gameObject, typeof(Image)));
+        B.Set(drag, "itemContainer", U("Item", drag.gameObject, typeof(Image)));
+        var arrows = C<TapOn3DTargetView>("TapOn3DTargetView", canvas, typeof(BoxCollider));
+        arrows.enabled = false;
+        arrows.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+        arrows.Collider = arrows.GetComponent<BoxCollider>();
+        arrows.TargetTransform = U("Target", arrows.gameObject).transform;
+        arrows.OriginTransform = U("Origin", arrows.gameObject).transform;
+        arrows.Arrow2DRectTransform = (RectTransform)Off(U("Arrow2D", arrows.gameObject, typeof(Image))).transform;
+        arrows.Arrow3DRectTransform = (RectTransform)Off(U("Arrow3D", arrows.gameObject, typeof(Image))).transform;
+        C<OnScreenMessageView>("OnScreenMessageView", canvas);
+
+        // The tutorial: its steps under TutorialModel (ids in child order), each step kind once, then the step controllers. The
+        // features start locked (TutorialModel's flags off, the map button hidden); a step's Features unlock some when it is done,
+        // its FeatureMuteData mutes some while it runs. After the upgrade all is open; the last step only says so.
         var controller = B.Root("Controller");
         var model = B.Go("TutorialModel", controller, typeof(TutorialModel)).GetComponent<TutorialModel>();
-        // Until the full tutorial leads the player to them, every feature starts unlocked.
-        model.IsFirstFloorAllowed = model.IsDragNDropEnabled = model.IsMarketPlaceUnlocked = model.IsBuildingScreenUnlocked = model.IsNavigationUnlocked = model.IsEditingUnlocked = true;
-        var step = B.Go("WaitForFirstBlock", model.gameObject, typeof(WaitForEventModel)).GetComponent<WaitForEventModel>();
-        step.EventName = nameof(EventAggregator.BlockBuilded);
-        step.Features = new List<FeatureType>();
+        T Step<T>(string name, string goal, params FeatureType[] unlocks) where T : StepModel
+        {
+            var s = B.Go(name, model.gameObject, typeof(T)).GetComponent<T>();
+            (s.Features, s.UIElementsGOs, s.Goaltext) = (unlocks.ToList(), new GameObject[0], goal);
+            // A shown goal comes and goes with its animation; the next step starts once it has gone.
+            s.isGoalVisiable = s.hasShowUpAnimation = s.hasCompleteAnimation = goal != null;
+            return s;
+        }
+        var welcome = Step<MessageModel>("Welcome", null);
+        (welcome.Text, welcome.Sprite) = ("Tutorial.Welcome", Spr("TutorialBoy"));
+        // Read by the market dashboards a load builds before Initialize sets the saved step.
+        model.CurrentStepModel = welcome;
+        var buildUp = Step<WaitForEventModel>("BuildUp", "Tutorial.Goal.BuildUp", FeatureType.FirstFloor, FeatureType.Editing);
+        (buildUp.EventName, buildUp.PostEventDelayTime) = (nameof(EventAggregator.BlockBuilded), 1);
+        var collect = Step<CollectCurrencyModel>("CollectCoins", "Tutorial.Goal.Collect", FeatureType.CameraScroll);
+        (collect.Currency, collect.RequiredValue, collect.IsVisible, collect.isProgressBarTextVisible) = (Currency.Soft, 3200, true, true);
+        // The hand drags from the tray's market item to the screen's centre, where PathModifier brings a free place.
+        var marketStep = Step<DragNDropModel>("BuildMarket", "Tutorial.Goal.BuildMarket", FeatureType.MarketScreen);
+        marketStep.ConditionContainer = marketStep.gameObject.AddComponent<IsAMarketBlock>();
+        marketStep.gameObject.AddComponent<PathModifier>();
+        marketStep.Path = B.Go("Path", marketStep.gameObject).transform;
+        B.Go("Start", marketStep.Path).transform.position = items[1].transform.position;
+        B.Go("End", marketStep.Path);
+        marketStep.ItemSprite = Spr("MarketBlock");
+        marketStep.Mute(FeatureType.Area);
+        var open = Step<TapOn3DTargetModel>("OpenMarket", "Tutorial.Goal.OpenMarket");
+        open.ObjectType = TapOn3DTargetModel.ObjectTypes.MarketDashboardButton;
+        open.Mute(FeatureType.Build);
+        var buy = Step<TapOnTargetModel>("BuyButcher", "Tutorial.Goal.Buy", FeatureType.BuildingScreen);
+        B.Set(buy.gameObject.AddComponent<MarketItemFinder>(), "ItemSpecialization", Currency.Meat);
+        buy.ArrowPos = new Vector3(0, 80);
+        Step<SetSpecializationModel>("SetButcher", "Tutorial.Goal.Set", FeatureType.Hints).Specialization = Currency.Meat;
+        var upgrade = Step<UpgradeSpecializationModel>("UpgradeButcher", "Tutorial.Goal.Upgrade", FeatureType.UiElement);
+        (upgrade.Specialization, upgrade.RequiredValue, upgrade.isProgressBarTextVisible, upgrade.UIElementsGOs) = (Currency.Meat, 2, true, new[] { mapButton });
+        Step<OnScreenMessageModel>("Done", null).MessageText = "Tutorial.Done";
+
         B.Go("TutorialController", controller, typeof(TutorialController)).GetComponent<TutorialController>().model = model;
-        foreach (var t in new[] { typeof(WaitForEventController), typeof(SetSpecializationController), typeof(UpgradeSpecializationController) })
+        foreach (var t in new[] { typeof(MessageController), typeof(WaitForEventController), typeof(CollectCurrencyController), typeof(DragNDropController),
+            typeof(TapOn3DTargetController), typeof(TapOnTargetController), typeof(SetSpecializationController), typeof(UpgradeSpecializationController), typeof(OnScreenMessageController) })
             B.Go(t.Name, controller, t);
+        B.Set(B.Set(controller.GetComponentInChildren<CollectCurrencyController>(true), "view", hand), "collectDelayTime", 1f);
         var goals = B.Go("GoalController", controller, typeof(GoalController)).GetComponent<GoalController>();
         goals.textTypeGoalView = textGoal;
         goals.progressTypeGoalView = progressGoal;

@@ -26,8 +26,8 @@ public class WaitForEventController : StepController
 
     private void onEvent()
     {
-        // Each publish starts its own delay, so repeated events before EndStep can end the step
-        // more than once.
+        // A repeated event restarts the delay, so the step ends once.
+        StopAllCoroutines();
         StartCoroutine(endStepCoroutine());
     }
 

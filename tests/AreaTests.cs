@@ -6,7 +6,7 @@ public class AreaTests
     [Fact]
     public void BuyingALockedAreaUnlocksItWhenItsTimerEndsAndItsCellsTakeBlocks()
     {
-        var o = HostRun.Run(HostRun.NewSaves(), "show", "click View/BuyButton", "show", "click BuyButton", "drag HouseBlock 12,15", "wait 2", "show",
+        var o = HostRun.Run(HostRun.Veteran(), "show", "click View/BuyButton", "show", "click BuyButton", "drag HouseBlock 12,15", "wait 2", "show",
             "wait 1000", "drag HouseBlock 12,15", "wait 2", "show", "quit").Split("state: ");
         Assert.Contains("area 1: Locked, entrance button", o[1]);
         Assert.Contains("area 2: Locked\n", o[1]);
@@ -30,7 +30,7 @@ public class AreaTests
             var eco = t("EconomyController");
             eco.GetMethod("Change").Invoke(eco.BaseType.GetProperty("Instance").GetValue(null), new object[] { -800L, Enum.ToObject(t("Currency"), 0), true });
         };
-        var o = HostRun.Run(HostRun.NewSaves(), spend, "click View/BuyButton", "click BuyButton", "show", "click RewardButton", "click CrossButton",
+        var o = HostRun.Run(HostRun.Veteran(), spend, "click View/BuyButton", "click BuyButton", "show", "click RewardButton", "click CrossButton",
             "click RewardedButton", "click CrossButton", "show", "quit").Split("state: ");
         Assert.Contains("windows: NotEnoughMoney, Area", o[1]);
         Assert.Contains("text Title: Not enough money", o[1]);
@@ -43,7 +43,7 @@ public class AreaTests
     [Fact]
     public void ARunningTimerGoesOnAfterARestartLessTheTimeAway()
     {
-        var saves = HostRun.NewSaves();
+        var saves = HostRun.Veteran();
         HostRun.Run(saves, "click View/BuyButton", "click BuyButton", "wait 100", "quit");
         Assert.Matches(@"area 1: Proceccing, entrance 8m [1-2]\ds", HostRun.Run(new[] { "--saves", saves, "--later", "300" }, "show", "quit"));
         var o = HostRun.Run(new[] { "--saves", saves, "--later", "900" }, "show", "quit");

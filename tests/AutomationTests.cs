@@ -27,7 +27,7 @@ public class AutomationTests
     public void TheAnswerAutomatesTheCityItEarnsWithoutTapsAndAwayThenExpiresAndCanBeAutomatedAgain()
     {
         long revenue = 0;
-        var o = HostRun.Run(HostRun.NewSaves(), Steps("wait 2", "click AutomationButton", "click AutomateButton", "show", (Action<Func<string, Type>>)Finish, "show",
+        var o = HostRun.Run(HostRun.Veteran(), Steps("wait 2", "click AutomationButton", "click AutomateButton", "show", (Action<Func<string, Type>>)Finish, "show",
             "wait 11", "show", "pause 600", (Action<Func<string, Type>>)(t => revenue = (long)Bank(t).Wallets[0].Revenue), "show",
             "pause 6550", "wait 60", "show", (Action<Func<string, Type>>)(t => Assert.False((bool)Bank(t).IsAutomated)), Automate, "show", "quit"));
         var shows = o.Split("state: ").Skip(1).ToArray();
@@ -46,7 +46,7 @@ public class AutomationTests
     [Fact]
     public void AwayLongerThanTheTimeLeftPaysOnlyTheTimeLeftEndsAutomationAndAFailedVideoPaysNoDouble()
     {
-        var saves = HostRun.NewSaves();
+        var saves = HostRun.Veteran();
         var first = HostRun.Run(saves, Steps("wait 2", Automate, "show", "quit"));
         var o = HostRun.Run(At(saves, 86400), "show", "wait 2", "click DailyDoubleButton", "wait 6", "show", "click DefaultButton", "click AutomationButton", "show", "quit");
         long revenue = Revenue(o), paid = Soft(o)[0] - Soft(first)[0];
@@ -61,7 +61,7 @@ public class AutomationTests
     [Fact]
     public void AWatchedVideoDoublesTheAwayEarningsOnceACalendarDay()
     {
-        var saves = HostRun.NewSaves();
+        var saves = HostRun.Veteran();
         double evening = (DateTime.Today.AddHours(23.5) - DateTime.Now).TotalSeconds;
         // Moscow, bought with the player's money and automated too, offers its own double on the way.
         var map = new object[] { "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3" };

@@ -5,11 +5,11 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Issue 5: build, refused, move and remove blocks through the pointer commands. The city starts with
-// one house of blocks (10,1,9) (9,1,9) and 1000 Soft.
+// Issue 5: build, refused, move and remove blocks through the pointer commands. A veteran's city (TutorialTests)
+// starts with one house of blocks (9,1,9) (10,1,9), 1000 Soft, the tutorial's market and Meat house.
 public class BlockTests
 {
-    const string Start = "building House Soft: (10,1,9) (9,1,9)\n";
+    const string Others = "building Market Hard: (16,1,12)\nbuilding House Meat: (12,1,12)\n", Start = Others + "building House Soft: (9,1,9) (10,1,9)\n";
 
     // The Soft wallet and the buildings of a `show`, counted from the first.
     static string Shown(string output, Index show)
@@ -21,9 +21,9 @@ public class BlockTests
     [Fact]
     public void BlocksSideBySideFormOneBuildingAndOneOnTopRaisesIt()
     {
-        var o = HostRun.Run(HostRun.NewSaves(), "drag HouseBlock 11,9", "show", "drag HouseBlock 11,9", "show", "quit");
-        Assert.Equal("wallet Soft: 940\nbuilding House Soft: (10,1,9) (9,1,9) (11,1,9)\n", Shown(o, 0));
-        Assert.Equal("wallet Soft: 660\nbuilding House Soft: (10,1,9) (9,1,9) (11,1,9) (11,2,9)\n", Shown(o, 1));
+        var o = HostRun.Run(HostRun.Veteran(), "drag HouseBlock 11,9", "show", "drag HouseBlock 11,9", "show", "quit");
+        Assert.Equal("wallet Soft: 940\n" + Others + "building House Soft: (9,1,9) (10,1,9) (11,1,9)\n", Shown(o, 0));
+        Assert.Equal("wallet Soft: 660\n" + Others + "building House Soft: (9,1,9) (10,1,9) (11,1,9) (11,2,9)\n", Shown(o, 1));
         Assert.Contains("NewHighPointAchieved [cityName, Novgorod], [hight, 2]", o);
     }
 
@@ -35,7 +35,7 @@ public class BlockTests
             var model = t("TutorialModel");
             model.GetField("IsFirstFloorAllowed").SetValue(model.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null), false);
         };
-        var o = HostRun.Run(HostRun.NewSaves(), "drag MarketBlock 7,6", "show", "drag HouseBlock 8,12 HouseBlock", firstFloorClosed, "drag HouseBlock 11,9", "show", "quit");
+        var o = HostRun.Run(HostRun.Veteran(), "drag MarketBlock 7,6", "show", "drag HouseBlock 8,12 HouseBlock", firstFloorClosed, "drag HouseBlock 11,9", "show", "quit");
         Assert.Matches(@"text Speech: (Not enough money!|We need more coins\.|Collect some income first\.)", o);
         Assert.Contains("text Speech: The ground floor is not open yet.", o);
         Assert.Equal("wallet Soft: 1000\n" + Start, Shown(o, 0));
@@ -50,7 +50,7 @@ public class BlockTests
         Action<Func<string, Type>> drawn = t => roads.Add(string.Concat(((Array)t("BuildController").GetField("Roads").GetValue(null))
             .Cast<object>().Select(r => r != null && t("Road").GetField("roadGO").GetValue(r) != null ? 'r' : '.')));
         // Lifting refunds the 60 it cost in the house; alone at (12,7) it costs 20.
-        var o = HostRun.Run(HostRun.NewSaves(), drawn, "drag HouseBlock 11,9", "drag 11,9 12,7 1", "show", "drag 12,7 HouseBlock 1", "show", drawn, "quit");
+        var o = HostRun.Run(HostRun.Veteran(), drawn, "drag HouseBlock 11,9", "drag 11,9 12,7 1", "show", "drag 12,7 HouseBlock 1", "show", drawn, "quit");
         Assert.Equal("wallet Soft: 980\n" + Start + "building House Soft: (12,1,7)\n", Shown(o, 0));
         Assert.Equal("wallet Soft: 1000\n" + Start, Shown(o, 1));
         Assert.Equal(roads[0], roads[1]);

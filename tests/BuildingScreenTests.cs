@@ -2,8 +2,9 @@ using System;
 using System.Reflection;
 using Xunit;
 
-// Issue 7: the building screen sells a house another specialization for Soft, applied on close. The city starts with a house
-// at (10,1,9) (9,1,9), 1000 Soft and 20 Hard; the market sells Bakery (Bread) first, then the house screen offers it for 80 Soft.
+// Issue 7: the building screen sells a house another specialization for Soft, applied on close. A veteran's city (TutorialTests)
+// starts with a house at (9,1,9) (10,1,9), 1000 Soft, 19 Hard, the tutorial's market and Meat house; the market sells Bakery
+// (Bread) first, then the house screen offers it for 80 Soft.
 public class BuildingScreenTests
 {
     // A test's own grant of Soft, for income a player would earn over time.
@@ -17,7 +18,7 @@ public class BuildingScreenTests
         e.GetType().GetMethod("Subscribe").Invoke(e, new object[] { seen });
     };
 
-    internal static string Run(params object[] steps) => HostRun.Run(HostRun.NewSaves(), steps);
+    internal static string Run(params object[] steps) => HostRun.Run(HostRun.Veteran(), steps);
 
     [Fact]
     public void APickedSpecializationIsPaidInSoftAndAppliedOnClose()
@@ -29,22 +30,22 @@ public class BuildingScreenTests
         Assert.Contains("text Title: Bakery\ntext Lvl: 1\ntext BlocksCount: 2\ntext Title: Coins\ntext Price: 40 \n", shows[1]);
         Assert.Contains("SpecializationAssigned [cityName, Novgorod], [specializationName, Bread], [blocksCount, 2]", shows[1]); // on close
         Assert.StartsWith("idle\ncity: Novgorod\nwindows: \n", shows[2]);
-        // 1000 + 1e9, less the market's 3200 and the Bakery's 80.
-        Assert.Contains("wallet Soft: 999997720\n", shows[2]);
-        Assert.Contains("building House Bread: (10,1,9) (9,1,9)", shows[2]);
+        // 1000 + 1e9, less the second market's 6400 and the Bakery's 80.
+        Assert.Contains("wallet Soft: 999994520\n", shows[2]);
+        Assert.Contains("building House Bread: (9,1,9) (10,1,9)", shows[2]);
     }
 
     [Fact]
     public void ShortOfSoftNothingIsBought()
     {
         int ranOut = 0;
-        var o = Run(Give(2200), "drag MarketBlock 13,9", "click MarketPlaceButton", "click Bakery", "click CloseButton",
+        var o = Run(Give(5400), "drag MarketBlock 13,9", "click MarketPlaceButton", "click Bakery", "click CloseButton",
             "tap 10 9", OnRanOutOfMoney(() => ranOut++), "click Bakery", "show", "click CloseButton", "show", "quit");
         var shows = o.Split("state: ");
         Assert.Equal(1, ranOut);
         Assert.Contains("text Title: Coins\ntext Lvl: 1\ntext BlocksCount: 2\ntext Title: Bakery\ntext Price: 80 \n", shows[1]);
         Assert.Contains("wallet Soft: 0\n", shows[2]);
-        Assert.Contains("building House Soft: (10,1,9) (9,1,9)", shows[2]);
+        Assert.Contains("building House Soft: (9,1,9) (10,1,9)", shows[2]);
         Assert.DoesNotContain("SpecializationAssigned [cityName, Novgorod], [specializationName, Bread]", o);
     }
 }

@@ -7,7 +7,7 @@ public class CollectTests
     public void ATapOnAFullBuildingCollectsOnce()
     {
         // The start's house of two blocks pays 10 Soft every 5 seconds.
-        var o = HostRun.Run(HostRun.NewSaves(), "wait 6", "tap 10 9", "show", "tap 10 9", "show", "quit");
+        var o = HostRun.Run(HostRun.Veteran(), "wait 6", "tap 10 9", "show", "tap 10 9", "show", "quit");
         var shows = o.Split("state: ");
         Assert.Contains("text Amount: 1,01 K", shows[1]);
         Assert.Contains("wallet Soft: 1010", shows[1]);

@@ -27,7 +27,7 @@ public class DebugToolsTests
     [Fact]
     public void TheConsoleEchoesEachLogMessage()
     {
-        var o = HostRun.Run(HostRun.NewSaves(), "click DebugButton", "click ConsoleButton", "tap -3 -3", "show");
+        var o = HostRun.Run(HostRun.Veteran(), "click DebugButton", "click ConsoleButton", "tap -3 -3", "show");
         Assert.Contains("state: ui", o);
         Assert.Matches(@"text Console: .*OnMouseOver.*OnMouseDown", o);
     }
@@ -35,7 +35,7 @@ public class DebugToolsTests
     [Fact]
     public void TheCheatAddsABillionOfEachCurrencyToTheGlobalAndTheCityWallets()
     {
-        var o = HostRun.Run(HostRun.NewSaves(), "click DebugButton", "click CheatButton", "show");
+        var o = HostRun.Run(HostRun.Veteran(), "click DebugButton", "click CheatButton", "show");
         Assert.Contains("wallet Soft: 1000001000", o);
         Assert.Contains("global Soft: 2000001000", o);
         Assert.Contains("global Gold: 1000000000", o);
@@ -47,7 +47,7 @@ public class DebugToolsTests
         var remote = Path.Combine(HostRun.NewSaves(), "remote.json");
         File.WriteAllText(remote, "{\"MinResourceCollectTime\": 9, \"TapRadiusThreshold\": 33, \"CanSaveProgress\": true}");
         float collect = 0;
-        HostRun.Run(new[] { "--saves", HostRun.NewSaves(), "--remote", remote },
+        HostRun.Run(new[] { "--saves", HostRun.Veteran(), "--remote", remote },
             (Action<Func<string, Type>>)(t => Set(Settings(t), "MayLoadRemotes", true)), "click DebugButton", "click UpdateRemotesButton",
             (Action<Func<string, Type>>)(t => collect = (float)Get(Settings(t), "MinResourceCollectTime")));
         Assert.Equal(9, collect);

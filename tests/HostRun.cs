@@ -22,6 +22,18 @@ public static class HostRun
         return dir;
     }
 
+    // A player who has played the tutorial through (TutorialTests.PlayThrough, its output kept for TutorialTests), made once.
+    static readonly Lazy<(string Saves, string Output)> veteran = new(() => { var saves = NewSaves(); return (saves, Run(saves, TutorialTests.PlayThrough)); });
+    public static string VeteranPlay => veteran.Value.Output;
+
+    /// <summary>A fresh copy of the saves of a player who has finished the tutorial (every feature unlocked).</summary>
+    public static string Veteran()
+    {
+        var saves = NewSaves();
+        foreach (var file in Directory.GetFiles(veteran.Value.Saves)) File.Copy(file, Path.Combine(saves, Path.GetFileName(file)));
+        return saves;
+    }
+
     public static string Run(string saves, params object[] steps) => Run(new[] { "--saves", saves }, steps);
 
     /// <summary>Runs with the start program's options (e.g. --saves DIR --later S).</summary>

@@ -1,7 +1,8 @@
 using Xunit;
 
 // Issue 8: a market beside the house pays Hard boosted by it; its window sells specialization steps for Hard: the first
-// unlocks Bread (wallet, Bakery for houses), the next raises Bread's income by 25%.
+// unlocks Bread (wallet, Bakery for houses), the next raises Bread's income by 25%. From a veteran's city (BuildingScreenTests), its
+// Butcher already at Lvl 2.
 public class MarketTests
 {
     [Fact]
@@ -12,11 +13,11 @@ public class MarketTests
             "click Bakery Lvl 1", "show", "click CloseButton", "wait 6", "tap 13 9", "tap 10 9", "show", "quit");
         var shows = o.Split("state: ");
         Assert.Contains("windows: MarketPlace\n", shows[1]);
-        Assert.Contains("text Title: Butcher\ntext Price: 15 \ntext Title: Bakery\ntext Price: 10 \n", shows[1]);
+        Assert.Contains("text Title: Butcher Lvl 2\ntext Price: 93 \ntext Bonus: Profit +50%\ntext Title: Bakery\ntext Price: 10 \n", shows[1]);
         Assert.Contains("windows: MarketPlace\n", shows[2]);
-        Assert.Contains("text Title: Butcher\ntext Price: 15 \ntext Title: Bakery Lvl 2\ntext Price: 62 \ntext Bonus: Profit +50%\n", shows[2]);
+        Assert.Contains("text Title: Butcher Lvl 2\ntext Price: 93 \ntext Bonus: Profit +50%\ntext Title: Bakery Lvl 2\ntext Price: 62 \ntext Bonus: Profit +50%\n", shows[2]);
         Assert.Contains("SpecializationUpgraded [cityName, Novgorod], [specializationName, Bread], [upgradeStepID, 2]", o);
-        // Hard: 20 + 1e9 - 10 - 25, plus the market's 1 + 10 * 0.25 for the house in its area; Bread: 2 blocks * 3 * 1.25.
+        // Hard: 19 + 1e9 - 10 - 25, plus the market's 1 + 0.25 of its area's houses' income (10 + the Meat house's); Bread: 2 blocks * 3 * 1.25.
         Assert.Contains("wallet Hard: 999999988\nwallet Bread: 1000000007\n", shows[3]);
     }
 
@@ -24,13 +25,13 @@ public class MarketTests
     public void ShortOfHardNothingIsBought()
     {
         int ranOut = 0;
-        var o = BuildingScreenTests.Run(BuildingScreenTests.Give(2200), "drag MarketBlock 13,9", "click MarketPlaceButton", "click Bakery",
-            BuildingScreenTests.OnRanOutOfMoney(() => ranOut++), "click Butcher", "show", "click CloseButton", "show", "quit");
+        var o = BuildingScreenTests.Run(BuildingScreenTests.Give(5400), "drag MarketBlock 13,9", "click MarketPlaceButton", "click Bakery",
+            BuildingScreenTests.OnRanOutOfMoney(() => ranOut++), "click Butcher Lvl 2", "show", "click CloseButton", "show", "quit");
         var shows = o.Split("state: ");
         Assert.Equal(1, ranOut);
-        Assert.Contains("text Title: Butcher\ntext Price: 15 \ntext Title: Bakery Lvl 1\n", shows[1]);
-        Assert.Contains("text Amount: 10 \n", shows[1]);
-        Assert.Contains("wallet Hard: 10\nwallet Bread: 0\nglobal", shows[2]);
-        Assert.DoesNotContain("specializationName, Meat", o);
+        Assert.Contains("text Title: Butcher Lvl 2\ntext Price: 93 \ntext Bonus: Profit +50%\ntext Title: Bakery Lvl 1\n", shows[1]);
+        Assert.Contains("text Amount: 9 \n", shows[1]);
+        Assert.Contains("wallet Hard: 9\nwallet Bread: 0\nwallet Meat: 0\nglobal", shows[2]);
+        Assert.DoesNotContain("SpecializationUpgraded [cityName, Novgorod], [specializationName, Meat]", o);
     }
 }

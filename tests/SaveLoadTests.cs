@@ -13,7 +13,7 @@ public class SaveLoadTests
     [Fact]
     public void QuitThenStartAgainBringsBackTheCityItsBlocksAndWallets()
     {
-        var saves = HostRun.NewSaves();
+        var saves = HostRun.Veteran();
         var first = HostRun.Run(saves, "drag HouseBlock 6,6", "wait 1", "show", "quit");
         Assert.Contains("building House Soft: (6,1,6)", first);
 
@@ -36,7 +36,7 @@ public class SaveLoadTests
         var o = HostRun.Run(saves, "show", "quit");
         Assert.Contains("[Exception] JsonReaderException", o);
         Assert.Contains("[Exception] FormatException", o);
-        Assert.Contains("state: idle", o);
+        Assert.Contains("windows: Dialogue", o); // new player data: the tutorial begins again
         Assert.Equal(State(fresh), State(o));
     }
 }

@@ -14,7 +14,7 @@ public class SettingsTests
     [Fact]
     public void ChangedSettingsApplyAtOnceAndComeBackAtTheNextStart()
     {
-        var saves = HostRun.NewSaves();
+        var saves = HostRun.Veteran();
         var seen = new List<string>();
         var first = HostRun.Run(saves, "wait 1", Applied(seen), "click SettingsButton", "click CloudsToggle", "click RoadsUpdatesToggle",
             "slide SensitivitySlider 1.5", Applied(seen), "click CloseButton", "quit");

@@ -7,7 +7,7 @@ public class StartTests
     {
         var saves = HostRun.NewSaves();
 
-        var first = HostRun.Run(saves, "wait 1", "show", "quit");
+        var first = HostRun.Run(saves, "wait 1", "tap 5 5", "show", "quit"); // the tutorial's welcome closed
 
         Assert.Contains("state: idle", first);
         Assert.Contains("city: ", first);

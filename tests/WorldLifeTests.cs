@@ -4,8 +4,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Issue 15: the camera, the townspeople, the sound and the analytics events. The city starts with a house at (10,1,9) (9,1,9),
-// the view on (10,10).
+// Issue 15: the camera, the townspeople, the sound and the analytics events. The veteran's city has a house at (10,1,9) (9,1,9),
+// the tutorial's market (16,1,12) and Meat house (12,1,12), the view on (10,10).
 public class WorldLifeTests
 {
     static float F(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
@@ -13,7 +13,7 @@ public class WorldLifeTests
     [Fact]
     public void BuildingKeepsTheViewADragOnTheGroundPansItAndTwoFingersZoomAndTurnIt()
     {
-        var o = HostRun.Run(HostRun.NewSaves(), "drag HouseBlock 11,9", "show", "drag 12,12 8,8", "wait 2", "show", "pinch 2 90", "show", "quit");
+        var o = HostRun.Run(HostRun.Veteran(), "drag HouseBlock 11,9", "show", "drag 11,11 7,7", "wait 2", "show", "pinch 2 90", "show", "quit");
         var views = Regex.Matches(o, @"camera: .*").Select(m => m.Value).ToArray();
         Assert.Equal("camera: (10,10) turn 0 view 60", views[0]);
         // The pressed ground point comes back under the finger, and the view glides on after the release.
@@ -33,10 +33,10 @@ public class WorldLifeTests
                 for (int z = 0; z < grid.GetLength(1); z++)
                     if (grid.GetValue(x, z) is object r && (bool)t("Road").GetField("flag").GetValue(r)) roads.Add((x, z));
         };
-        var o = HostRun.Run(HostRun.NewSaves(), "drag HouseBlock 14,9", "show", "wait 3", "show", drawn, "quit");
+        var o = HostRun.Run(HostRun.Veteran(), "drag HouseBlock 14,9", "show", "wait 3", "show", drawn, "quit");
         var walks = Regex.Matches(o, @"citizens:(.*)").Select(m => Regex.Matches(m.Groups[1].Value, @"\(([\d.]+),([\d.]+)\)")
             .Select(c => (F(c.Groups[1].Value), F(c.Groups[2].Value))).ToArray()).ToArray();
-        Assert.Equal(6, walks[1].Length);
+        Assert.Equal(9, walks[1].Length);
         Assert.All(walks[1], c => Assert.Contains(((int)MathF.Round(c.Item1), (int)MathF.Round(c.Item2)), roads));
         // On a road's middle line, give or take the 0.03 a walker may pass its waypoint by.
         Assert.All(walks[1], c => Assert.True(MathF.Min(MathF.Abs(c.Item1 - MathF.Round(c.Item1)), MathF.Abs(c.Item2 - MathF.Round(c.Item2))) < 0.05f, c.ToString()));
@@ -46,7 +46,7 @@ public class WorldLifeTests
     [Fact]
     public void MovesAndBuildingSoundAndTheMusicComesBackAfterItsSilence()
     {
-        var o = HostRun.Run(HostRun.NewSaves(), "show", "drag HouseBlock 11,9", "show", "wait 125", "show", "wait 60", "show", "quit");
+        var o = HostRun.Run(HostRun.Veteran(), "show", "drag HouseBlock 11,9", "show", "wait 125", "show", "wait 60", "show", "quit");
         var sounds = Regex.Matches(o, @"sounds: (.*)").Select(m => m.Groups[1].Value).ToArray();
         Assert.Equal("Ingame, Environment", sounds[0]);
         Assert.Matches(@"^(Move, )+Build$", sounds[1]);

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class WorldMapTests
@@ -14,32 +16,32 @@ public class WorldMapTests
     [Fact]
     public void BuyingTheLockedCityPaysFromThePocketThenTheCities()
     {
-        // Global Soft 4500 pocket + 1000 Novgorod, Hard 40 + 20; Moscow costs Soft 5000, Hard 50.
-        var o = HostRun.Run(HostRun.NewSaves(), "wait 1", Earn(4500, 40), "click GlobalMapButton", "wait 1", "click City1/Locked",
+        // Global Soft 4500 pocket + 1000 Novgorod, Hard 40 + 19; Moscow costs Soft 5000, Hard 50.
+        var o = HostRun.Run(HostRun.Veteran(), "wait 1", Earn(4500, 40), "click GlobalMapButton", "wait 1", "click City1/Locked",
             "click BuyCityButton", "wait 1", "click City1/Active", "show", "click CrossButton", "click CloseButton", "show", "quit");
         Assert.Contains("CityUnlocked [cityName, Moscow], [unlockedCitiesCount, 2]", o);
         Assert.Contains("windows: City, Global", o);
         Assert.Contains("text Title: Moscow", o);
-        // Novgorod keeps 500 and 10; Moscow's own 500 Soft now counts in the global wallets.
-        Assert.Contains("wallet Soft: 500\nwallet Hard: 10\nglobal Soft: 1000\nglobal Hard: 10\n", o);
+        // Novgorod keeps 500 and 9; Moscow's own 500 Soft now counts in the global wallets.
+        Assert.Contains("wallet Soft: 500\nwallet Hard: 9\nwallet Meat: 0\nglobal Soft: 1000\nglobal Hard: 9\n", o);
     }
 
     [Fact]
     public void ACityShortOfACostOffersNoBuyAndTakesNothing()
     {
-        // Soft is reached, Hard (20 of 50) is not; a second opening counts its costs anew.
-        var o = HostRun.Run(HostRun.NewSaves(), "wait 1", Earn(4000, 0), "click GlobalMapButton", "wait 1",
+        // Soft is reached, Hard (19 of 50) is not; a second opening counts its costs anew.
+        var o = HostRun.Run(HostRun.Veteran(), "wait 1", Earn(4000, 0), "click GlobalMapButton", "wait 1",
             "click City1/Locked", "click BuyCityButton", "click UnactiveButton", "click CrossButton",
             "click City1/Locked", "click BuyCityButton", "show", "quit");
         Assert.Equal(2, o.Split("error: no active object BuyCityButton").Length - 1);
-        Assert.Contains("global Soft: 5000\nglobal Hard: 20\n", o);
+        Assert.Contains("global Soft: 5000\nglobal Hard: 19\n", o);
         Assert.DoesNotContain("CityUnlocked", o);
     }
 
     [Fact]
     public void EnteringTheSecondCityAndComingBackBringsTheFirstBackAsItWas()
     {
-        var saves = HostRun.NewSaves();
+        var saves = HostRun.Veteran();
         // Moscow unlocked as a purchase leaves it, kept by the save.
         HostRun.Run(saves, "wait 1", (Action<Func<string, Type>>)(t => t.Call("World", "SetCityUnlocked", 1)), "quit");
         var o = HostRun.Run(saves, "wait 1", "show", "click GlobalMapButton", "wait 1", "click City1/Active", "show",
@@ -51,8 +53,8 @@ public class WorldMapTests
         Assert.Contains("CityChanged [cityName, Novgorod]", shows[3]);
         foreach (var show in new[] { shows[1], shows[4] })
         {
-            Assert.Matches(@"city: Novgorod\n(.*\n)*wallet Soft: 1000\nwallet Hard: 20\n(.*\n)*building House Soft: \((10|9),1,9\) \((9|10),1,9\)\n", show);
-            Assert.Single(show.Split("\nbuilding "), l => l.StartsWith("House"));
+            Assert.Matches(@"city: Novgorod\n(.*\n)*wallet Soft: 1000\nwallet Hard: 19\n(.*\n)*building House Soft: \((10|9),1,9\) \((9|10),1,9\)\n", show);
+            Assert.Equal("House Meat, House Soft, Market Hard", string.Join(", ", Regex.Matches(show, @"building ([\w ]+):").Select(m => m.Groups[1].Value).Order()));
         }
     }
 }
