@@ -29,15 +29,22 @@ static class B
 
     public static GameObject Go(string name, GameObject parent, params Type[] components) => Go(name, parent.transform, components);
 
-    // Sets a field the inspector would set, private [SerializeField] ones included.
-    public static T Set<T>(T target, string field, object value)
+    // A field the inspector shows, private [SerializeField] ones included, looked up through the base types.
+    public static FieldInfo Field(object target, string field)
     {
         for (var t = target.GetType(); t != null; t = t.BaseType)
         {
             var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return target; }
+            if (f != null) return f;
         }
         throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    // Sets a field the inspector would set.
+    public static T Set<T>(T target, string field, object value)
+    {
+        Field(target, field).SetValue(target, value);
+        return target;
     }
 
     // Activates the roots made since the last Wake, in the order they were made.

@@ -53,9 +53,10 @@ static class Commands
     // a press that begins on a UI object also goes to it as UI pointer down/up.
     static void Pointer(TextWriter o, float seconds, params string[] places)
     {
-        var at = places.Select((p, i) => At(p, o, out _, i > 0)).ToArray();
-        if (at.Length < 1 || at.Contains(null)) return;
-        At(places[0], o, out var pressed); At(places[^1], o, out var ui);
+        var hits = places.Select((p, i) => (at: At(p, o, out var g, i > 0), ui: g)).ToArray();
+        if (hits.Length < 1 || hits.Any(h => h.at == null)) return;
+        var at = hits.Select(h => h.at).ToArray();
+        GameObject pressed = hits[0].ui, ui = hits[^1].ui;
         Input.mousePosition = at[0].Value;
         if (pressed != null) UnityEngine.EventSystems.UiInput.PointerDown(pressed);
         Input.SetMouseButton(0, true);
@@ -101,9 +102,7 @@ static class Commands
         {
             foreach (var w in a.Skip(3).Where(w => w.Contains('=')))
             {
-                FieldInfo f = null;
-                for (var t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(w[..w.IndexOf('=')], any | BindingFlags.DeclaredOnly);
-                if (f == null) throw new FormatException("no field " + w[..w.IndexOf('=')]);
+                var f = B.Field(c, w[..w.IndexOf('=')]);
                 f.SetValue(c, Value(w[(w.IndexOf('=') + 1)..], f.FieldType));
             }
             var before = Fields(c);
@@ -166,7 +165,7 @@ static class Commands
         if (!all.TryGetValue(words[0], out var command)) output.WriteLine("error: unknown command " + words[0]);
         else
             try { command(words, output); }
-            catch (Exception e) when (e is FormatException or IndexOutOfRangeException) { output.WriteLine("error: " + line + ": " + e.Message); }
+            catch (Exception e) when (e is FormatException or IndexOutOfRangeException or MissingFieldException) { output.WriteLine("error: " + line + ": " + e.Message); }
         return true;
     }
 

@@ -138,13 +138,7 @@ static class IngameUi
     }
 
     // Prefabs the scripts copy; registered so that they stay out of the scene.
-    static GameObject Prefab(string path, Type comp)
-    {
-        var g = new GameObject(path.Substring(path.LastIndexOf('/') + 1), typeof(RectTransform));
-        Resources.Register(path, g);
-        g.AddComponent(comp);
-        return g;
-    }
+    static GameObject Prefab(string path, Type comp) => Prefabs.Prefab(path, typeof(RectTransform), comp);
 
     static GameObject SharedPopup()
     {

@@ -63,7 +63,7 @@ static class Prefabs
         B.Set(B.Set(entrance.GetComponent<AreaController>(), "view", areaView), "timerController", countdown);
     }
 
-    static GameObject Prefab(string path, params Type[] components)
+    public static GameObject Prefab(string path, params Type[] components)
     {
         var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
         Resources.Register(path, go);

@@ -32,8 +32,7 @@ static class Scenes
         var preloader = B.Root("Preloader", typeof(Preloader)).GetComponent<Preloader>();
         B.Set(preloader, "HintText", B.Go("Hint", screen, typeof(RectTransform), typeof(Text)).GetComponent<Text>());
         B.Set(preloader, "PreloaderScreenRoot", screen);
-        B.Set(preloader, "localizationObjects", Text("Localization").Split('\n').Select(l => l.TrimEnd('\r').Split('\t'))
-            .Where(c => c.Length == 3 && c[0].StartsWith("Preloader.Hint.")).Select(c => new LocalizedObject { Key = c[0], Russion = c[1], English = c[2] }).ToList());
+        B.Set(preloader, "localizationObjects", Localization.Entries.Where(e => e.Key.StartsWith("Preloader.Hint.")).ToList());
         B.Wake();
     }
 

@@ -12,6 +12,9 @@ public static class Localization
 
     static Dictionary<string, LocalizedObject> Table => table ??= load();
 
+    // Every entry of the table, in its order.
+    public static IEnumerable<LocalizedObject> Entries => Table.Values;
+
     static Dictionary<string, LocalizedObject> load()
     {
         var result = new Dictionary<string, LocalizedObject>();
