@@ -10,7 +10,6 @@ public static class Program
 
     public static void Run(TextReader input, TextWriter output, string[] args)
     {
-        Engine.Reset();
         string saves = "Saves", remote = null;
         for (int i = 0; i < args.Length; i++)
             switch (args[i])

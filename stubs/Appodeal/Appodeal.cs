@@ -40,7 +40,5 @@ namespace AppodealAds.Unity.Api
             loaded = value;
             if (value && (initialized & REWARDED_VIDEO) != 0) listener?.onRewardedVideoLoaded();
         }
-        // The listener stays: the game registers it once per process.
-        public static void Reset() { initialized = 0; loaded = false; }
     }
 }

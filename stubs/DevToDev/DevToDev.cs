@@ -20,7 +20,6 @@ namespace DevToDev
         public static void Tutorial(int step) => Record("Tutorial", new Dictionary<string, object> { ["step"] = step });
         public static void CustomEvent(string name) => Record(name, new Dictionary<string, object>());
         public static void CustomEvent(string name, CustomEventParams p) => Record(name, new Dictionary<string, object>(p.Values));
-        public static void Reset() => Events.Clear();
 
         static void Record(string name, Dictionary<string, object> p)
         {

@@ -38,8 +38,6 @@ public static class LeanTween
     {
         foreach (var d in running.ToArray()) if (d.Step(dt)) running.Remove(d);
     }
-
-    public static void Reset() => running.Clear();
 }
 
 class LeanTweenDriver : MonoBehaviour

@@ -30,7 +30,5 @@ namespace UnityEngine
         {
             if (FilePath != null && File.Exists(FilePath) && File.GetLastWriteTimeUtc(FilePath) != readAt) ForceUpdate();
         }
-
-        public static void Reset() { FilePath = null; Updated = null; values = new JObject(); readAt = default; }
     }
 }

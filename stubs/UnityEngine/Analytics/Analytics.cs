@@ -13,6 +13,5 @@ namespace UnityEngine.Analytics
             Events.Add((name, new Dictionary<string, object>(p)));
             Debug.Log("Unity Analytics event " + name + " " + string.Join(", ", p));
         }
-        public static void Reset() => Events.Clear();
     }
 }

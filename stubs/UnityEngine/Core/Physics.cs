@@ -47,7 +47,6 @@ namespace UnityEngine
             foreach (var m in g.GetComponents<MonoBehaviour>()) if (m.onNow) Engine.Send(m, msg);
         }
         internal static void EndFrame() { Array.Clear(down); Array.Clear(up); keysDown.Clear(); }
-        internal static void Reset() { EndFrame(); Array.Clear(held); touchList = Array.Empty<Touch>(); pressed = null; mousePosition = Vector3.zero; multiTouchEnabled = true; }
     }
 
     public static class Screen

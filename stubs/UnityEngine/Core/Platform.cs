@@ -25,7 +25,6 @@ namespace UnityEngine
         public static NetworkReachability internetReachability;
         public static int targetFrameRate;
         static bool logging;
-        static Application() => Reset();
         internal static void Log(string msg, string stack, LogType type)
         {
             Console.WriteLine(type == LogType.Log ? msg : $"[{type}] {msg}");
@@ -33,9 +32,8 @@ namespace UnityEngine
             logging = true;
             try { logMessageReceived?.Invoke(msg, stack, type); } finally { logging = false; }
         }
-        internal static void Reset()
+        static Application()
         {
-            logMessageReceived = null; isEditor = logging = false; Debug.logger.logEnabled = true;
             persistentDataPath = Path.Combine(Path.GetTempPath(), "game-data"); version = "1.0"; cloudProjectId = ""; targetFrameRate = -1; systemLanguage = SystemLanguage.English;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
@@ -66,7 +64,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new(1);
-        internal static void Reset() => rng = new(1);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
@@ -106,7 +103,6 @@ namespace UnityEngine
             if (asset is GameObject g) g.transform.Root.gameObject.prefab = true;
             assets[path] = asset;
         }
-        internal static void Reset() { assets.Clear(); blanks.Clear(); Root = null; }
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
@@ -213,6 +209,5 @@ namespace UnityEngine.SceneManagement
             scenes[index].build();
             Engine.LevelLoaded(index);
         }
-        internal static void Reset() { scenes.Clear(); pending.Clear(); }
     }
 }

@@ -206,14 +206,5 @@ namespace UnityEngine
         public static void SendFocus(bool focused) => Broadcast("OnApplicationFocus", focused);
         public static void Quit() => Broadcast("OnApplicationQuit");
         internal static void LevelLoaded(int index) => Broadcast("OnLevelWasLoaded", index);
-
-        // Clears every piece of the stand-in's static state, for several runs in one process.
-        public static void Reset()
-        {
-            foreach (var g in objects) { g.dead = true; foreach (var c in g.comps) c.dead = true; }
-            objects.Clear(); behaviours.Clear(); doomed.Clear(); routines.Clear(); invokes.Clear();
-            Time.time = Time.realtimeSinceStartup = 0; Time.frameCount = 0;
-            Input.Reset(); Resources.Reset(); SceneManagement.SceneManager.Reset(); Application.Reset(); Random.Reset(); Physics.queriesHitTriggers = true;
-        }
     }
 }
