@@ -25,12 +25,7 @@ public class AreaTests
     [Fact]
     public void ShortOfSoftTheMoneyPopupOpensAndNothingIsPaidOrUnlocked()
     {
-        Action<Func<string, Type>> spend = t =>
-        {
-            var eco = t("EconomyController");
-            eco.GetMethod("Change").Invoke(eco.BaseType.GetProperty("Instance").GetValue(null), new object[] { -800L, Enum.ToObject(t("Currency"), 0), true });
-        };
-        var o = HostRun.Run(HostRun.Veteran(), spend, "click View/BuyButton", "click BuyButton", "show", "click RewardButton", "click CrossButton",
+        var o = HostRun.Run(HostRun.Veteran(), HostRun.Economy("Change", -800), "click View/BuyButton", "click BuyButton", "show", "click RewardButton", "click CrossButton",
             "click RewardedButton", "click CrossButton", "show", "quit").Split("state: ");
         Assert.Contains("windows: NotEnoughMoney, Area", o[1]);
         Assert.Contains("text Title: Not enough money", o[1]);

@@ -5,17 +5,9 @@ using Xunit;
 
 public class AutomationTests
 {
-    // The Android activity's paid answer to the Automate button, as it calls back into the game.
-    static void Finish(Func<string, Type> t)
-    {
-        var c = t("AutomationScreenController");
-        c.GetMethod("AutomationFinish").Invoke(c.GetField("Instance").GetValue(null), new object[] { "" });
-    }
-
     // The player's earnings, as the game's own global change hands them out.
-    static Action<Func<string, Type>> Earn(int currency, long amount) => t => t("EconomyController").GetMethod("ChangeGlobal")
-        .Invoke(t("EconomyController").BaseType.GetProperty("Instance").GetValue(null), new object[] { amount, Enum.ToObject(t("Currency"), currency), true });
-    static readonly object[] Automate = { "click AutomationButton", "click AutomateButton", (Action<Func<string, Type>>)Finish };
+    static Action<Func<string, Type>> Earn(int currency, long amount) => HostRun.Economy("ChangeGlobal", amount, currency);
+    static readonly object[] Automate = { "click AutomationButton", "click AutomateButton", HostRun.AutomationFinish };
     static dynamic Bank(Func<string, Type> t) => ((dynamic)t("World").GetField("CurrentCity").GetValue(null)).Bank;
     // The player's Soft total after each show (the city's own wallet is hidden under a window).
     static long[] Soft(string o) => Regex.Matches(o, @"global Soft: (\d+)").Select(m => long.Parse(m.Groups[1].Value)).ToArray();
@@ -27,7 +19,7 @@ public class AutomationTests
     public void TheAnswerAutomatesTheCityItEarnsWithoutTapsAndAwayThenExpiresAndCanBeAutomatedAgain()
     {
         long revenue = 0;
-        var o = HostRun.Run(HostRun.Veteran(), Steps("wait 2", "click AutomationButton", "click AutomateButton", "show", (Action<Func<string, Type>>)Finish, "show",
+        var o = HostRun.Run(HostRun.Veteran(), Steps("wait 2", "click AutomationButton", "click AutomateButton", "show", HostRun.AutomationFinish, "show",
             "wait 11", "show", "pause 600", (Action<Func<string, Type>>)(t => revenue = (long)Bank(t).Wallets[0].Revenue), "show",
             "pause 6550", "wait 60", "show", (Action<Func<string, Type>>)(t => Assert.False((bool)Bank(t).IsAutomated)), Automate, "show", "quit"));
         var shows = o.Split("state: ").Skip(1).ToArray();

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Xunit;
 
 // Issue 7: the building screen sells a house another specialization for Soft, applied on close. A veteran's city (TutorialTests)
@@ -8,9 +7,7 @@ using Xunit;
 public class BuildingScreenTests
 {
     // A test's own grant of Soft, for income a player would earn over time.
-    internal static Action<Func<string, Type>> Give(long soft) => t => t("EconomyController").GetMethod("Change").Invoke(
-        t("EconomyController").GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null),
-        new[] { soft, Enum.ToObject(t("Currency"), 0), true });
+    internal static Action<Func<string, Type>> Give(long soft) => HostRun.Economy("Change", soft);
 
     internal static Action<Func<string, Type>> OnRanOutOfMoney(Action seen) => t =>
     {

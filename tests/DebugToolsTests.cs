@@ -56,10 +56,9 @@ public class DebugToolsTests
     [Fact]
     public void TheDebugProviderKeysFinishADailyDouble()
     {
-        Action<Func<string, Type>> paid = t => { var c = t("AutomationScreenController"); c.GetMethod("AutomationFinish").Invoke(c.GetField("Instance").GetValue(null), new object[] { "" }); };
         var o = EditorData(() =>
         {
-            Editor("click AutomationButton", "click AutomateButton", paid, "wait 1", "quit");
+            Editor("click AutomationButton", "click AutomateButton", HostRun.AutomationFinish, "wait 1", "quit");
             return Editor(new[] { "--later", "86400" }, "wait 2", "show", "click DailyDoubleButton", "key 3", "wait 1", "key 1", "wait 1", "show", "quit");
         });
         Assert.Contains("windows: DailyDouble", o);

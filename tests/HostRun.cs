@@ -65,6 +65,23 @@ public static class HostRun
 
     static string ProjectRoot([CallerFilePath] string file = "") => Path.GetDirectoryName(Path.GetDirectoryName(file));
 
+    /// <summary>
+    /// A test's own change of the run's money through the game's EconomyController: "Change" for the city's wallet,
+    /// "ChangeGlobal" for the global wallets' pocket; currency is the Currency's number (0 Soft, 1 Hard).
+    /// </summary>
+    public static Action<Func<string, Type>> Economy(string method, long amount, int currency = 0) => t =>
+    {
+        var economy = t("EconomyController");
+        economy.GetMethod(method).Invoke(economy.BaseType.GetProperty("Instance").GetValue(null), new object[] { amount, Enum.ToObject(t("Currency"), currency), true });
+    };
+
+    /// <summary>The Android activity's paid answer to the Automate button, as it calls back into the game.</summary>
+    public static readonly Action<Func<string, Type>> AutomationFinish = t =>
+    {
+        var c = t("AutomationScreenController");
+        c.GetMethod("AutomationFinish").Invoke(c.GetField("Instance").GetValue(null), new object[] { "" });
+    };
+
     /// <summary>Calls a static member of the run's game by type and name.</summary>
     public static object Call(this Func<string, Type> types, string type, string method, params object[] args) =>
         types(type).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);

@@ -8,9 +8,8 @@ public class WorldMapTests
     // The player's earnings, put in the global wallets' pocket by the game's own global change.
     static Action<Func<string, Type>> Earn(long soft, long hard) => t =>
     {
-        var economy = t("EconomyController").BaseType.GetProperty("Instance").GetValue(null);
-        foreach (var (amount, currency) in new[] { (soft, 0), (hard, 1) })
-            economy.GetType().GetMethod("ChangeGlobal").Invoke(economy, new object[] { amount, Enum.ToObject(t("Currency"), currency), true });
+        HostRun.Economy("ChangeGlobal", soft, 0)(t);
+        HostRun.Economy("ChangeGlobal", hard, 1)(t);
     };
 
     [Fact]
