@@ -8,7 +8,7 @@ public class MarketTests
     [Fact]
     public void UpgradesArePaidInHardAndRaiseTheIncomeAndTheHouseBoostsTheMarket()
     {
-        var o = BuildingScreenTests.Run("click DebugButton", "click CheatButton", "click DebugButton", "drag MarketBlock 13,9",
+        var o = BuildingScreenTests.Run("wait 6", BuildingScreenTests.Collect, "click DebugButton", "click CheatButton", "click DebugButton", "drag MarketBlock 13,9",
             "click MarketPlaceButton", "show", "click Bakery", "click CloseButton", "tap 10 9", "click Bakery", "click CloseButton", "click MarketPlaceButton",
             "click Bakery Lvl 1", "show", "click CloseButton", "wait 6", "tap 13 9", "tap 10 9", "show", "quit");
         var shows = o.Split("state: ");
