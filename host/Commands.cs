@@ -85,19 +85,24 @@ static class Commands
         Engine.Frame();
     }
 
+    // The editor tools' calls that a developer makes by hand, with no menu attribute (on the tool objects Tools.Build makes).
+    static readonly string[] tools = { nameof(AreaRegionSaver) + "." + nameof(AreaRegionSaver.StartCheck), nameof(DebugRelationIDAssigner) + "." + nameof(DebugRelationIDAssigner.Initialize) };
+
     // An inspector call, in the editor only: on the active object NAME, words FIELD=VALUE set its fields first (as typed in the
     // inspector), then METHOD (its name, or its ContextMenu/EditorButton label without spaces) runs on each component that has it,
-    // with the other words as its arguments (a Vector3 as x,y,z). Prints what it returns, or the inspector fields it changed.
+    // with the other words as its arguments (a Vector3 as x,y,z). Only what the inspector offers runs: a ContextMenu or EditorButton
+    // method, or an editor tool's call. Prints what it returns, or the inspector fields it changed.
     static void Menu(string[] a, TextWriter o)
     {
         var go = Application.isEditor ? GameObject.Find(a[1]) : null;
         if (go == null) { o.WriteLine(Application.isEditor ? "error: no active object " + a[1] : "error: the inspector is there only in the editor (--editor)"); return; }
         var words = a.Skip(3).Where(w => !w.Contains('=')).ToArray();
-        bool Named(MethodInfo m) => m.GetParameters().Length == words.Length && (m.Name == a[2] || m.GetCustomAttributes<ContextMenu>().Select(x => x.menuItem)
+        bool Offered(MethodInfo m) => m.IsDefined(typeof(ContextMenu)) || m.IsDefined(typeof(Kilosoft.Tools.EditorButtonAttribute)) || tools.Contains(m.DeclaringType.Name + "." + m.Name);
+        bool Named(MethodInfo m) => m.GetParameters().Length == words.Length && Offered(m) && (m.Name == a[2] || m.GetCustomAttributes<ContextMenu>().Select(x => x.menuItem)
             .Concat(m.GetCustomAttributes<Kilosoft.Tools.EditorButtonAttribute>().Select(x => x.Name)).Any(n => n?.Replace(" ", "") == a[2]));
         const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         var calls = go.GetComponents<MonoBehaviour>().Select(c => (c, m: c.GetType().GetMethods(any).FirstOrDefault(Named))).Where(x => x.m != null).ToList();
-        if (calls.Count == 0) o.WriteLine($"error: nothing on {a[1]} has {a[2]} with {words.Length} arguments");
+        if (calls.Count == 0) o.WriteLine($"error: nothing on {a[1]} offers {a[2]} with {words.Length} arguments in the inspector");
         foreach (var (c, m) in calls)
         {
             foreach (var w in a.Skip(3).Where(w => w.Contains('=')))

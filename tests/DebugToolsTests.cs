@@ -75,6 +75,15 @@ public class DebugToolsTests
         Assert.Contains("CryptoTool.Decrypt done: result=\"round-trip\"", Editor("menu CryptoTool Decrypt input=" + cipher));
     }
 
+    // A purchase's answer is no inspector call: menu refuses it, and no automation starts.
+    [Fact]
+    public void MenuRunsOnlyWhatTheInspectorOffers()
+    {
+        var o = EditorData(() => Editor("menu AutomationWindow AutomationFinish x", "wait 2", "show"));
+        Assert.Contains("error: nothing on AutomationWindow offers AutomationFinish", o);
+        Assert.DoesNotContain("text Time:", o);
+    }
+
     [Fact]
     public void SettingsSaveToTheNextVersionFileThenLoadBack()
     {
