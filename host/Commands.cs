@@ -50,7 +50,7 @@ static class Commands
     }
 
     // Press at the first place and keep it held S seconds, move through the others over some frames each, release;
-    // a press that begins on a UI object also goes to it as UI pointer down/up.
+    // a press that begins on a UI object also goes to it as UI pointer down/up, where the event system's raycast hits it.
     static void Pointer(TextWriter o, float seconds, params string[] places)
     {
         var hits = places.Select((p, i) => (at: At(p, o, out var g, i > 0), ui: g)).ToArray();
@@ -58,7 +58,7 @@ static class Commands
         var at = hits.Select(h => h.at).ToArray();
         GameObject pressed = hits[0].ui, ui = hits[^1].ui;
         Input.mousePosition = at[0].Value;
-        if (pressed != null) UnityEngine.EventSystems.UiInput.PointerDown(pressed);
+        if (pressed != null && UnityEngine.EventSystems.UiInput.PointerDown(pressed) == null) o.WriteLine("error: nothing on " + places[0] + " takes a press");
         Input.SetMouseButton(0, true);
         Engine.Frame();
         Engine.Run(seconds);

@@ -115,7 +115,10 @@ static class IngameUi
         Anim(g, null, "ShowUp", "Exit");
         var c = g.GetComponent<ObjectItemController>();
         var v = g.GetComponent<ObjectItemView>();
-        B.Set(v, "image", C<Image>("Icon", g));
+        // The icon is no raycast target: a press hits the item's own image, the touch trigger that SetItemState turns off.
+        var icon = C<Image>("Icon", g);
+        icon.raycastTarget = false;
+        B.Set(v, "image", icon);
         B.Set(v, "touchTriggerImage", g.GetComponent<Image>());
         var press = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
         press.callback.AddPersistentListener(c.OnPointerDown);
@@ -255,14 +258,14 @@ static class IngameUi
         settings.controller = settingsController;
         Slider Slide(string name, float max, UnityAction changed)
         {
-            var s = C<Slider>(name, settings.RootGO);
+            var s = C<Slider>(name, settings.RootGO, typeof(Image));
             s.maxValue = max;
             s.onValueChanged.AddPersistentListener(changed);
             return s;
         }
         Toggle Tog(string name, UnityAction changed)
         {
-            var t = C<Toggle>(name, settings.RootGO);
+            var t = C<Toggle>(name, settings.RootGO, typeof(Image));
             t.onValueChanged.AddPersistentListener(changed);
             return t;
         }

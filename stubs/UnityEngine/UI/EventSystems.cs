@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.EventSystems: pointer handler interfaces, EventTrigger, and UiInput (delivers host-named pointer events as Unity's input module does).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
@@ -32,7 +33,8 @@ namespace UnityEngine.EventSystems
     }
 
     // Host entry point: PointerDown on the object under the pointer, PointerUp on the object under the pointer at release
-    // (up goes to the pressed object, click only when released over the same click handler), Click = both.
+    // (up goes to the pressed object, click only when released over the same click handler), Click = both. A press or click
+    // reaches the object only where the graphic raycast hits it: an active, enabled raycast-target Graphic on it or a child.
     public static class UiInput
     {
         static PointerEventData current;
@@ -61,9 +63,12 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
+        static bool Hit(GameObject go) => go != null && go.GetComponentsInChildren<UI.Graphic>().Any(g => g.raycastTarget && g.isActiveAndEnabled);
+
         public static GameObject PointerDown(GameObject go)
         {
             current = new PointerEventData();
+            if (!Hit(go)) return null;
             var press = HandlerOf<IPointerDownHandler>(go);
             Execute<IPointerDownHandler>(press, current, (h, d) => h.OnPointerDown(d));
             return current.pointerPress = press ?? HandlerOf<IPointerClickHandler>(go);
@@ -75,7 +80,7 @@ namespace UnityEngine.EventSystems
             current = null;
             var press = data.pointerPress;
             Execute<IPointerUpHandler>(press, data, (h, d) => h.OnPointerUp(d));
-            if (press != null && press == HandlerOf<IPointerClickHandler>(go))
+            if (press != null && Hit(go) && press == HandlerOf<IPointerClickHandler>(go))
                 Execute<IPointerClickHandler>(press, data, (h, d) => h.OnPointerClick(d));
             return press;
         }

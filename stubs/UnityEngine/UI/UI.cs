@@ -8,6 +8,7 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
+        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
