@@ -23,6 +23,8 @@ static class IngameUi
     static Button Btn(string name, GameObject parent, UnityAction click = null, bool label = false)
     {
         var b = C<Button>(name, parent, typeof(Image));
+        // The scene's listener on every button: the button sound.
+        b.onClick.AddPersistentListener(() => SoundController.Instance.OnButtonPressed());
         if (click != null) b.onClick.AddPersistentListener(click);
         if (label) Txt("Text", b.gameObject);
         return b;
@@ -256,26 +258,29 @@ static class IngameUi
 
         var settings = Win<SettingsScreenController, SettingsScreenView>(WindowName.Settings, windows, out var settingsController);
         settings.controller = settingsController;
-        Slider Slide(string name, float max, UnityAction changed)
+        // The controls start at the default preferences' values (a phone of this screen's size: quality 0, roads updated, blocks
+        // animated, no clouds; the settings file's sensitivity 1), so a first opening changes none of them.
+        Slider Slide(string name, float max, float value, UnityAction changed)
         {
             var s = C<Slider>(name, settings.RootGO, typeof(Image));
-            s.maxValue = max;
+            (s.maxValue, s.value) = (max, value);
             s.onValueChanged.AddPersistentListener(changed);
             return s;
         }
-        Toggle Tog(string name, UnityAction changed)
+        Toggle Tog(string name, bool on, UnityAction changed)
         {
             var t = C<Toggle>(name, settings.RootGO, typeof(Image));
+            t.isOn = on;
             t.onValueChanged.AddPersistentListener(changed);
             return t;
         }
-        settings.QualitySlider = Slide("QualitySlider", 5, settings.OnQualityhanged);
+        settings.QualitySlider = Slide("QualitySlider", 5, 0, settings.OnQualityhanged);
         settings.QualitySlider.wholeNumbers = true;
-        settings.SensitivitySlider = Slide("SensitivitySlider", 2, settings.OnSensitivityChange);
+        settings.SensitivitySlider = Slide("SensitivitySlider", 2, 1, settings.OnSensitivityChange);
         settings.SensitivitySlider.minValue = 0.2f;
-        settings.RoadsUpdatesToggle = Tog("RoadsUpdatesToggle", settings.OnRoadsUpdatesToggleChanged);
-        settings.BlocksAnimatesToggle = Tog("BlocksAnimatesToggle", settings.OnBlocksAnimatesToggleChanged);
-        settings.CloudsToggle = Tog("CloudsToggle", settings.OnCloudsToggleChanged);
+        settings.RoadsUpdatesToggle = Tog("RoadsUpdatesToggle", true, settings.OnRoadsUpdatesToggleChanged);
+        settings.BlocksAnimatesToggle = Tog("BlocksAnimatesToggle", true, settings.OnBlocksAnimatesToggleChanged);
+        settings.CloudsToggle = Tog("CloudsToggle", false, settings.OnCloudsToggleChanged);
         Btn("CloseButton", settings.RootGO, ui.CloseCurrentWindow);
 
         // The map is open while the scene starts (its cities are collected at Start); Launch closes it.

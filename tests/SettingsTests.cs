@@ -16,8 +16,10 @@ public class SettingsTests
     {
         var saves = HostRun.Veteran();
         var seen = new List<string>();
-        var first = HostRun.Run(saves, "wait 1", Applied(seen), "click SettingsButton", "click CloudsToggle", "click RoadsUpdatesToggle",
-            "slide SensitivitySlider 1.5", Applied(seen), "click CloseButton", "quit");
+        var first = HostRun.Run(saves, "wait 1", Applied(seen), "click SettingsButton", "click CloseButton", "show",
+            "click SettingsButton", "click CloudsToggle", "click RoadsUpdatesToggle", "slide SensitivitySlider 1.5", Applied(seen), "click CloseButton", "quit");
+        // Opened and closed untouched, the controls show the player's default preferences: no settings event.
+        Assert.DoesNotMatch("Swithed|LevelSelected", first[..first.IndexOf("state: ")]);
         Assert.Contains("CloudsToggleSwithed [value, True]", first);
         Assert.Contains("RoadUpdateToggleSwithed [value, False]", first);
         Assert.Contains("SensitivityLevelSelected [sensitivityLevel, 1.5]", first);

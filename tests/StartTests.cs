@@ -10,7 +10,7 @@ public class StartTests
         var first = HostRun.Run(saves, "wait 1", "tap 5 5", "show", "quit"); // the tutorial's welcome closed
 
         Assert.Contains("state: idle", first);
-        Assert.Contains("city: ", first);
+        Assert.Contains("city: Novgorod\n", first);
         Assert.Matches(@"wallet Soft: \d+", first);
         Assert.Contains("SessionStarted", first);
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(saves, "PlayerData.txt")));

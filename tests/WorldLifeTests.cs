@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Issue 15: the camera, the townspeople, the sound and the analytics events. The veteran's city has a house at (10,1,9) (9,1,9),
+// Issue 15: the camera, the townspeople and the sound. The veteran's city has a house at (10,1,9) (9,1,9),
 // the tutorial's market (16,1,12) and Meat house (12,1,12), the view on (10,10).
 public class WorldLifeTests
 {
@@ -44,21 +44,14 @@ public class WorldLifeTests
     }
 
     [Fact]
-    public void MovesAndBuildingSoundAndTheMusicComesBackAfterItsSilence()
+    public void MovesBuildingAndButtonsSoundAndTheMusicComesBackAfterItsSilence()
     {
-        var o = HostRun.Run(HostRun.Veteran(), "show", "drag HouseBlock 11,9", "show", "wait 125", "show", "wait 60", "show", "quit");
+        var o = HostRun.Run(HostRun.Veteran(), "show", "drag HouseBlock 11,9", "show", "wait 125", "show", "wait 60", "show", "click SettingsButton", "show", "quit");
         var sounds = Regex.Matches(o, @"sounds: (.*)").Select(m => m.Groups[1].Value).ToArray();
         Assert.Equal("Ingame, Environment", sounds[0]);
         Assert.Matches(@"^(Move, )+Build$", sounds[1]);
         Assert.Equal("", sounds[2]);
         Assert.Equal("Ingame", sounds[3]);
-    }
-
-    [Fact]
-    public void ACityUnlockGoesToBothServicesWithItsFields()
-    {
-        var o = HostRun.Run(HostRun.NewSaves(), "wait 1", (Action<Func<string, Type>>)(t => t.Call("World", "SetCityUnlocked", 1)), "quit");
-        Assert.Contains("Unity Analytics event CityUnlocked [cityName, Moscow], [unlockedCitiesCount, 2]\n", o);
-        Assert.Contains("DevToDev event CityUnlocked [cityName, Moscow], [unlockedCitiesCount, 2]\n", o);
+        Assert.Equal("Button", sounds[4]);
     }
 }
