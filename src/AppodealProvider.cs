@@ -42,7 +42,7 @@ public class AppodealProvider : IAdProvider, IRewardedVideoAdListener
         // placement.
         currentPlacement = placement;
 
-        onRewardedVideoFinished(0, placement.ToString());
+        Appodeal.show(Appodeal.REWARDED_VIDEO, placement.ToString());
     }
 
     /// <summary>

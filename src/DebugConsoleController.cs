@@ -9,8 +9,6 @@ public class DebugConsoleController : Singleton.Singleton<DebugConsoleController
 
     private void WriteToConsole(object obj)
     {
-        Debug.Log(obj);
-
         // Appends every log message, so the text keeps growing for the whole session.
         TextField.text += Environment.NewLine + obj.ToString();
     }

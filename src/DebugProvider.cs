@@ -8,17 +8,17 @@ public class DebugProvider : MonoBehaviour, IAdProvider
     private bool isAdsReady;
 
 	/// <summary>
-	/// Key 3 marks an ad ready, key 1 finishes the shown ad, key 2 fails it.
+	/// Key 3 marks an ad ready, key 1 finishes the shown ad, key 2 fails it; with no ad shown, keys 1 and 2 do nothing.
 	/// </summary>
 	private void Update ()
 	{
-	    if (Input.GetKeyDown("1"))
+	    if (Input.GetKeyDown("1") && onFinish != null)
 	    {
 	        onFinish();
 	        ClearState();
 	    }
 
-	    if (Input.GetKeyDown("2"))
+	    if (Input.GetKeyDown("2") && onFailed != null)
 	    {
 	        EventAggregator.RequestFailedDueAdProviderTroubles.Publish();
 	        onFailed();

@@ -19,6 +19,9 @@ public class ProcessingController : MonoBehaviour
     {
         EventAggregator.ProcessingStarted.Unsubscribe(onStarted);
         EventAggregator.ProcessingEnded.Unsubscribe(onEnded);
+
+        EventAggregator.RequestFailedDueAdProviderTroubles.Unsubscribe(onRequestFailedDueAdProviderTroubles);
+        EventAggregator.RequestFailedDueConnectionTrouble.Unsubscribe(onRequestFailedDueConnectionTrouble);
     }
 
     private void onStarted()

@@ -17,8 +17,7 @@ public static class Rand
     /// </summary>
     public static int Next(int min, int max)
     {
-        var r = new System.Random();
-        return r.Next(min, max);
+        return random.Next(min, max);
     }
 
     /// <summary>
@@ -79,6 +78,7 @@ public static class Rand
         {
             r = new System.Random(seed);
         }
+        weights = (int[])weights.Clone();
         var maxElement = 0;
 
         for (var i = 0; i < weights.Length; i++)
@@ -136,8 +136,7 @@ public static class Rand
     /// </summary>
     public static bool NextBool(int chance)
     {
-        var r = new System.Random();
-        return r.Next(100) <= chance;
+        return random.Next(100) <= chance;
     }
 
     /// <summary>

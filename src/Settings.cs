@@ -131,8 +131,8 @@ public class Settings : MonoBehaviour
 	#region>>>>>>>>> Main <<<<<<<<<
 	static Settings instance;
 	/// <summary>
-	/// Lazy singleton: prefers a scene instance, else loads the prefab from Resources. After
-	/// OnDestroy sets isQuitingProcess, this returns the stale or null field instead of recreating
+	/// Lazy singleton: prefers a scene instance, else instantiates the prefab from Resources. After
+	/// OnApplicationQuit sets isQuitingProcess, this returns the stale or null field instead of recreating
 	/// an object during shutdown.
 	/// </summary>
 	public static Settings Instance
@@ -144,7 +144,7 @@ public class Settings : MonoBehaviour
 				instance = FindObjectOfType<Settings>();
 				if (instance == null)
 				{
-					instance = ((GameObject)Resources.Load("Resources/Prefabs/Settings/Settings")).GetComponent<Settings>();
+					instance = Instantiate((GameObject)Resources.Load("Prefabs/Settings/Settings")).GetComponent<Settings>();
 				}
 				// Runs on every first resolve, but initialize guards itself so subscriptions and
 				// DontDestroyOnLoad happen once per instance.
@@ -170,7 +170,7 @@ public class Settings : MonoBehaviour
 
 	/// <summary>
 	/// Scene loads can bring another Settings object alongside the persisted one; every copy other
-	/// than the cached instance is destroyed.
+	/// than the instance (resolved first if no one has read it yet) is destroyed.
 	/// </summary>
 	void OnLevelWasLoaded(int level)
 	{
@@ -180,7 +180,7 @@ public class Settings : MonoBehaviour
 			for (int i = 0; i < settingsArr.Length; i++)
 			{
 				var settingsInstance = settingsArr[i] as MonoBehaviour;
-				if (settingsInstance != instance)
+				if (settingsInstance != Instance)
 				{
 					Destroy(settingsInstance.gameObject);
 				}
@@ -259,7 +259,7 @@ public class Settings : MonoBehaviour
 		}
 	}
 
-	void OnDestroy()
+	void OnApplicationQuit()
 	{
 		// Marks shutdown so Instance stops searching for or loading a replacement.
 		isQuitingProcess = true;

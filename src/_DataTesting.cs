@@ -35,11 +35,11 @@ public class _DataTesting : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// L loads from the file, S saves to it, and C builds a sample in memory only.
+	/// L loads from the file once one is saved, S saves to it, and C builds a sample in memory only.
 	/// </summary>
 	void Update () 
     {
-	    if (Input.GetKeyDown("l"))
+	    if (Input.GetKeyDown("l") && File.Exists(playerData))
         {
             this.data = JsonUtility.FromJson<data>(File.ReadAllText(playerData));
         }
@@ -112,10 +112,7 @@ public class nestedData
 [System.Serializable]
 public class subNastedData
 {
-    /// <summary>
-    /// Private and without SerializeField, so JsonUtility skips it. After a load it holds the
-    /// default value.
-    /// </summary>
+    [SerializeField]
     private TimeState state;
     public int count;
     public subNastedData(int count, TimeState state)

@@ -14,6 +14,9 @@ public class AutomationTests
     static long Revenue(string o) => long.Parse(Regex.Match(o, @"softRevenue, (\d+)").Groups[1].Value);
     static string[] At(string saves, double later) => new[] { "--saves", saves, "--later", later.ToString(System.Globalization.CultureInfo.InvariantCulture) };
     static object[] Steps(params object[] s) => s.SelectMany(x => x as System.Collections.Generic.IEnumerable<object> ?? new[] { x }).ToArray();
+    // The ad SDK stand-in's test hooks: a video loaded (SetLoadedForTest true), the shown one watched to its end (FinishForTest).
+    static Action<Func<string, Type>> Ads(string hook, params object[] args) =>
+        t => t("AppodealProvider").GetInterfaces()[1].Assembly.GetType("AppodealAds.Unity.Api.Appodeal").GetMethod(hook).Invoke(null, args);
 
     [Fact]
     public void TheAnswerAutomatesTheCityItEarnsWithoutTapsAndAwayThenExpiresAndCanBeAutomatedAgain()
@@ -59,16 +62,16 @@ public class AutomationTests
         var map = new object[] { "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3" };
         var first = HostRun.Run(At(saves, evening), Steps("wait 2", Earn(0, 4500), Earn(1, 40), "click GlobalMapButton", "wait 1", "click City1/Locked", "wait 1",
             "click BuyCityButton", "wait 1", map.Skip(1), Automate, map.Take(2), "click City0/Active", "click EnterButton", "wait 3", Automate, "show", "quit"));
-        var o = HostRun.Run(At(saves, evening + 3600), Steps("show", "wait 2", "show",
-            (Action<Func<string, Type>>)(t => t("AppodealProvider").GetInterfaces()[1].Assembly.GetType("AppodealAds.Unity.Api.Appodeal").GetMethod("SetLoadedForTest").Invoke(null, new object[] { true })),
-            "click DailyDoubleButton", "wait 2", "show", "click ConfirmButton", map, "click DailyDoubleButton", "wait 2", "quit"));
+        var o = HostRun.Run(At(saves, evening + 3600), Steps("show", "wait 2", "show", Ads("SetLoadedForTest", true), "click DailyDoubleButton", "wait 2", "show",
+            Ads("FinishForTest"), "show", "click ConfirmButton", map, Ads("SetLoadedForTest", true), "click DailyDoubleButton", "wait 2", Ads("FinishForTest"), "quit"));
         long away = Revenue(o) * 36;
         Assert.Equal(Soft(first)[0] + away, Soft(o)[0]);
         Assert.Contains("windows: DailyDouble", o);
         Assert.Contains($"text Amount: {away} ", o);
         Assert.Contains($"text Amount: {2 * away} ", o);
-        // The double, and at most one collection of the automated house meanwhile.
-        Assert.InRange(Soft(o)[2] - Soft(o)[1], away, away + Revenue(o) * 5);
+        // No double while the video plays; once it is watched, the double, and at most one collection of the automated house meanwhile.
+        Assert.InRange(Soft(o)[2] - Soft(o)[1], 0, Revenue(o) * 5);
+        Assert.InRange(Soft(o)[3] - Soft(o)[1], away, away + Revenue(o) * 5);
         Assert.Equal(2, Regex.Matches(o, "AppodealShow").Count);
         var next = HostRun.Run(At(saves, evening + 5400), "wait 2", "show", "click DailyDoubleButton", "quit");
         Assert.Contains("windows: DailyDouble", next);

@@ -30,6 +30,8 @@ public class DebugToolsTests
         var o = HostRun.Run(HostRun.Veteran(), "click DebugButton", "click ConsoleButton", "tap -3 -3", "show");
         Assert.Contains("state: ui", o);
         Assert.Matches(@"text Console: .*OnMouseOver.*OnMouseDown", o);
+        // Echoed into the console, not logged once more.
+        Assert.Single(Regex.Matches(o, "^OnMouseDown$", RegexOptions.Multiline));
     }
 
     [Fact]

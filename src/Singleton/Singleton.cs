@@ -12,8 +12,8 @@ namespace Singleton
         {
             get
             {
-                // Lookup is lazy. After any instance of T is destroyed, the flag stays set and
-                // this returns the cached value or null without searching again.
+                // Lookup is lazy. Once the application quits, the flag stays set and this returns
+                // the cached value or null without searching again.
                 if (_instance == null && isQuitingProcess == false)
                 {
                     _instance = (T)FindObjectOfType(typeof(T));
@@ -54,7 +54,7 @@ namespace Singleton
         /// <summary>
         /// Marks quitting so the getter does not create a new object during teardown.
         /// </summary>
-        private void OnDestroy()
+        private void OnApplicationQuit()
         {
             isQuitingProcess = true;
         }

@@ -1,4 +1,4 @@
-// Stand-in for the Appodeal ads SDK: no ad network is reachable here, so nothing loads unless a test says so.
+// Stand-in for the Appodeal ads SDK: no ad network is reachable here, so nothing loads, and a shown video ends, only where a test says so.
 using UnityEngine;
 
 namespace AppodealAds.Unity.Common
@@ -21,7 +21,7 @@ namespace AppodealAds.Unity.Api
     {
         public const int REWARDED_VIDEO = 128;
         static int initialized;
-        static bool loaded;
+        static bool loaded, showing;
         static IRewardedVideoAdListener listener;
 
         public static void initialize(string appKey, int adTypes)
@@ -39,6 +39,26 @@ namespace AppodealAds.Unity.Api
         {
             loaded = value;
             if (value && (initialized & REWARDED_VIDEO) != 0) listener?.onRewardedVideoLoaded();
+        }
+
+        // Shows the loaded video, which is then no longer loaded; it plays until a test ends it.
+        public static bool show(int adTypes, string placement)
+        {
+            if (!isLoaded(adTypes)) return false;
+            loaded = false;
+            showing = true;
+            Debug.Log("Appodeal: show " + placement);
+            listener?.onRewardedVideoShown();
+            return true;
+        }
+
+        // Test hook: plays the player watching the shown video to its end, then closing it.
+        public static void FinishForTest()
+        {
+            if (!showing) return;
+            showing = false;
+            listener?.onRewardedVideoFinished(0, "");
+            listener?.onRewardedVideoClosed(true);
         }
     }
 }
