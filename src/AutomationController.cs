@@ -58,29 +58,26 @@ public class AutomationController : Singleton<AutomationController>
         bool state = World.CurrentCity.Bank.IsAutomated;
         view.SetState(state);
 
-        // Rewiring happens only after some timer has become current.
+        // The previous city's tick handler is detached first, so only one timer drives the
+        // view.
         if (currentCityTimerController != null)
-        {
-            // The previous city's tick handler is detached first, so only one timer drives the
-            // view.
             currentCityTimerController.SetOnTick(null);
 
-            if (TimerByCity.ContainsKey(World.CurrentCity))
+        if (TimerByCity.ContainsKey(World.CurrentCity))
+        {
+            currentCityTimerController = TimerByCity[World.CurrentCity];
+
+            if (state == true)
             {
-                currentCityTimerController = TimerByCity[World.CurrentCity];
+                view.Initialize(currentCityTimerController.GetCurrentTime());
 
-                if (state == true)
-                {
-                    view.Initialize(currentCityTimerController.GetCurrentTime());
+                currentCityTimerController.SetOnTick(onTimerTick);
 
-                    currentCityTimerController.SetOnTick(onTimerTick);
-
-                    EventAggregator.CurrentCityAutomationStarted.Publish();
-                }
-                else
-                {
-                    EventAggregator.CurrentCityAutomationExpired.Publish();
-                }
+                EventAggregator.CurrentCityAutomationStarted.Publish();
+            }
+            else
+            {
+                EventAggregator.CurrentCityAutomationExpired.Publish();
             }
         }
     }

@@ -109,8 +109,7 @@ public class CollectCurrencyController : StepController {
             } else {
                 long wallet = Singleton<EconomyController>.Instance.GlobalBank.GetWallet(collectCurrencyModel.Currency).Amount;
                 value = multiplier.MultiplyValue(wallet);
-                // Only the value is passed; HasGoal and GetCachedGoal look it up by ID.
-                ProgressController.PlayerData.Tutorial.AddCachedGoal(value);
+                ProgressController.PlayerData.Tutorial.AddCachedGoal(multiplier.ID, value);
             }
 
             collectCurrencyModel.RequiredValue = value;
@@ -122,13 +121,13 @@ public class CollectCurrencyController : StepController {
     }
 
     /// <summary>
-    /// An already met goal ends the step at once, but the rest of Run still executes and
-    /// subscribes.
+    /// An already met goal ends the step at once, with nothing shown or subscribed.
     /// </summary>
     public override void Run() {
         GoalController.Instance.UpdateProgress(getCurrenctCash());
         if (IsCompleted()) {
             EndStep();
+            return;
         }
         EventAggregator.CollectCurrencyStepStarted.Publish(collectCurrencyModel.Currency);
 

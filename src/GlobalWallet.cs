@@ -105,11 +105,12 @@ public class GlobalWallet : ICash
             {
                 sum += subWallets[i].Amount;
             }
+            // With nothing in the cities there is no share to take.
+            if (sum == 0)
+                return;
 
             for (int i = 0; i < subWallets.Length; i++)
             {
-                // If every city holds zero, sum is zero and the ratio becomes NaN; the cast to
-                // long then yields an undefined part.
                 float currentWalletRatio = (float)subWallets[i].Amount / (float)sum;
                 // Truncation can leave a few units untaken, so the total removed may be slightly
                 // less than amount.
@@ -148,6 +149,9 @@ public class GlobalWallet : ICash
                 {
                     sum += subWallets[i].Amount;
                 }
+                // With nothing in the cities there is no share to take.
+                if (sum == 0)
+                    return;
 
                 for (int i = 0; i < subWallets.Length; i++)
                 {

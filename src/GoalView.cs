@@ -15,6 +15,7 @@ public class GoalView : MonoBehaviour
     public Animator Animator;
 
     private GameObject ActiveGoalGO;
+    private Coroutine playing;
     public static GoalView Instance;
 
 	public void Awake()
@@ -78,10 +79,11 @@ public class GoalView : MonoBehaviour
 	{
 		Action action = () =>
 		{
-			// String-based StopCoroutine only stops coroutines started by name; this one is
-			// started from an IEnumerator, so an earlier run may keep going.
-			StopCoroutine("PlayAndWaitForEnd");
-			StartCoroutine(PlayAndWaitForEnd(animName,mayCompleteStep));
+			// An earlier run still waiting stops, so it neither plays Idle over this one nor
+			// completes the step again.
+			if (playing != null)
+				StopCoroutine(playing);
+			playing = StartCoroutine(PlayAndWaitForEnd(animName,mayCompleteStep));
 		};
 
 		if (isActiveAndEnabled)

@@ -370,7 +370,7 @@ public class ProgressController : Singleton<ProgressController>
         return TimeService.Now - new DateTime(PlayerData.LastPlayDate);
     }
 
-    public int DaysSinceInstall => (TimeService.Today - new DateTime(playerData.InstallDate)).Days;
+    public int DaysSinceInstall => (TimeService.Today - new DateTime(PlayerData.InstallDate)).Days;
 
     public void SaveCityProgress(City city)
     {
@@ -647,7 +647,7 @@ public class TutorialData
     public int StepID;
     public string StepName;
     /// <summary>
-    /// Goal id is used as a list index, so goals must be added in id order starting at 0.
+    /// Goal id is used as a list index; an index whose goal is not stored yet holds 0.
     /// </summary>
     public List<long> CachedGoals;
 
@@ -660,7 +660,7 @@ public class TutorialData
         if (CachedGoals == null)
             return false;
 
-        return CachedGoals.Count > id;
+        return CachedGoals.Count > id && CachedGoals[id] != 0;
     }
 
     public long GetCachedGoal(int id)
@@ -668,8 +668,10 @@ public class TutorialData
         return CachedGoals[id];
     }
 
-    public void AddCachedGoal(long value)
+    public void AddCachedGoal(int id, long value)
     {
-        CachedGoals.Add(value);
+        while (CachedGoals.Count <= id)
+            CachedGoals.Add(0);
+        CachedGoals[id] = value;
     }
 }

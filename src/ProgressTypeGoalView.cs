@@ -29,8 +29,9 @@ public class ProgressTypeGoalView : MonoBehaviour
     float previousFillAmount;
     public virtual void UpdateProgress(long currentProgress)
     {
-        // A decrease snaps the bar; an increase animates. maxProgressStageCached of 0 yields
-        // infinity or NaN.
+        // A decrease snaps the bar; an increase animates. Either way a fill still running stops
+        // first. maxProgressStageCached of 0 yields infinity or NaN.
+        StopCoroutine("IncreaseProgress");
         if (previousFillAmount > (float)currentProgress / maxProgressStageCached)
         {
             Debug.Log("previousFillAmount > (float) currentProgress / maxProgressStageCached");
@@ -39,7 +40,6 @@ public class ProgressTypeGoalView : MonoBehaviour
         else
         {
             Debug.Log("else");
-            StopCoroutine("IncreaseProgress");
             // StartCoroutine fails on inactive objects, so the bar keeps its old fill until the
             // next update.
             if (transform.gameObject.activeInHierarchy)

@@ -74,4 +74,20 @@ public class AutomationTests
         Assert.Contains("windows: DailyDouble", next);
         Assert.Contains("error: no active object DailyDoubleButton", next);
     }
+
+    [Fact]
+    public void ACityAutomatedBeforeAStartElsewhereShowsItsTimeWhenThePlayerEntersIt()
+    {
+        var saves = HostRun.Veteran();
+        // Moscow, bought with the player's money, automated, and left for Novgorod before the quit.
+        var map = new object[] { "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3" };
+        HostRun.Run(saves, Steps("wait 2", Earn(0, 4500), Earn(1, 40), "click GlobalMapButton", "wait 1", "click City1/Locked", "wait 1",
+            "click BuyCityButton", "wait 1", map.Skip(1), Automate, map.Take(2), "click City0/Active", "click EnterButton", "wait 3", "quit"));
+        var o = HostRun.Run(saves, Steps("wait 2", map, "click ConfirmButton", "show", "wait 120", "show", "quit"));
+        var times = Regex.Matches(o, "text Time: (.*)").Select(m => m.Groups[1].Value).ToArray();
+        // The time left, and two minutes later less of it.
+        Assert.Equal(2, times.Length);
+        Assert.All(times, time => Assert.StartsWith("1h 5", time));
+        Assert.NotEqual(times[0], times[1]);
+    }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -57,5 +59,46 @@ public class TutorialTests
         var o = HostRun.Run(HostRun.NewSaves(), "tap 5 5", "wait 1", "drag HouseBlock 10,9", "drag HouseBlock 9,9", "wait 3", "show", "quit");
         Assert.Equal("Collect Coins for a market", Goal(o));
         Assert.DoesNotContain("[stepID, 3]", o);
+        // The step's goal goes with its sound once.
+        Assert.DoesNotContain("TutorialStep, TutorialStep", o);
+    }
+
+    // The collect step's controller in the run's game.
+    static dynamic Collecting(Func<string, Type> t) => t("CollectCurrencyController").GetField("Instance").GetValue(null);
+
+    [Fact]
+    public void ACollectGoalAlreadyMetEndsItsStepAtOnceAndShowsNoHand()
+    {
+        bool hand = true;
+        var o = HostRun.Run(HostRun.NewSaves(), HostRun.Economy("Change", 3000), "tap 5 5", "wait 1", "drag HouseBlock 10,9", "wait 8", "show",
+            (Action<Func<string, Type>>)(t => hand = ((dynamic)t("CollectCurrencyController").GetField("view", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Collecting(t))).enabled), "quit");
+        Assert.Equal("Build a market", Goal(o));
+        Assert.False(hand);
+    }
+
+    [Fact]
+    public void AMultipliedCollectGoalKeepsItsTargetWhenTheStepStartsAgain()
+    {
+        // The collect step asks for twice the player's Soft, rounded: 790 gives 1600, kept when the player has more by its next start
+        // (a restart, as when the player leaves the step's city).
+        Action<Func<string, Type>> twice = t =>
+        {
+            dynamic m = ((dynamic)t("TutorialModel").BaseType.GetProperty("Instance").GetValue(null)).Steps[2].gameObject.AddComponent(t("CollectMultiplier"));
+            (m.Multiplier, m.ID) = (2, 1);
+        };
+        var o = HostRun.Run(HostRun.NewSaves(), twice, "tap 5 5", "wait 1", "drag HouseBlock 10,9", "wait 3", "show", HostRun.Economy("ChangeGlobal", 1000),
+            (Action<Func<string, Type>>)(t => Collecting(t).Restart()), "wait 3", "show", "quit");
+        var shows = o.Split("state: ")[1..];
+        Assert.All(shows, s => Assert.Contains("text Progress: 790 /1,60 K", s));
+    }
+
+    [Fact]
+    public void ASpendWhileTheCollectBarFillsLeavesTheBarAtTheLowerAmount()
+    {
+        float fill = 0;
+        var o = HostRun.Run(HostRun.NewSaves(), "tap 5 5", "wait 1", "drag HouseBlock 10,9", "wait 2.5", "drag HouseBlock 11,9", "wait 2", "show",
+            (Action<Func<string, Type>>)(t => fill = (float)((dynamic)t("GoalController").GetField("Instance").GetValue(null)).progressTypeGoalStagedView.ProgressBarIMG.fillAmount), "quit");
+        Assert.Contains("text Progress: 510 /3,20 K", o);
+        Assert.Equal(510f / 3200, fill);
     }
 }
