@@ -31,9 +31,9 @@ public class CashListView : MonoBehaviour {
     {
         foreach (Transform item in additionalWalletsRootTransform)
         {
-            // Inactive children are skipped, which keeps the hidden sample template from being
-            // destroyed.
-            if (item.gameObject.activeSelf && item.GetComponent<PinnedCashView>() == null)
+            // Only the views this list made go, hidden ones (locked wallets) too; the sample template
+            // is never in the list and stays.
+            if (List.Contains(item.GetComponent<CashView>()) && item.GetComponent<PinnedCashView>() == null)
             {
                 Destroy(item.gameObject);
             }

@@ -45,6 +45,7 @@ public class CreateBlurBackground : MonoBehaviour {
         tex.ReadPixels (new Rect (0, 0, Screen.width / ReduceFactor, Screen.height / ReduceFactor), 0, 0);
         tex.Apply ();
         RenderTexture.active = null;
+        Destroy (screenTexture);
         texture = tex;
         return tex;
     }
@@ -64,6 +65,11 @@ public class CreateBlurBackground : MonoBehaviour {
         // The rect must match the downscaled texture size or Sprite.Create rejects it.
         Sprite sprite = Sprite.Create (backgroundImage, new Rect (0f, 0f, Screen.width / ReduceFactor, Screen.height / ReduceFactor), new Vector2 (Screen.width / 2, Screen.height / 2));
 
+        // The previous blurred frame and its texture are destroyed once replaced.
+        if (background.sprite != null) {
+            Destroy (background.sprite.texture);
+            Destroy (background.sprite);
+        }
         background.sprite = sprite;
 
     }

@@ -37,9 +37,10 @@ public class GlobalMapView : FullScreenView
 
         }
 
-        AndroidJavaClass javaClass;
-        javaClass = new AndroidJavaClass("com.zalnerio.pro.MainActivity");
-        javaClass.CallStatic("ShowMsg", "map");
+        using (AndroidJavaClass javaClass = new AndroidJavaClass("com.zalnerio.pro.MainActivity"))
+        {
+            javaClass.CallStatic("ShowMsg", "map");
+        }
     }
 
     public override void Close()

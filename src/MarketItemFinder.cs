@@ -7,13 +7,14 @@ public class MarketItemFinder : TargetFinder
 
     public override GameObject Find()
     {
-        // Returns the first market item whose specialization matches, and throws if none does.
+        // Returns the first market item whose specialization matches, and throws if none does. The
+        // templates and items that are not spec items are passed over.
         var contentGO = FindObjectOfType<MarketScreenView>().ContentGO;
         var childrenTransform = new Transform[contentGO.transform.childCount];
         foreach (Transform child in contentGO.transform)
         {
             SpecItem item = child.GetComponent<ItemView>().item as SpecItem;
-            if (item.Specialization == ItemSpecialization)
+            if (item != null && item.Specialization == ItemSpecialization)
             {
                 return child.gameObject;
             }

@@ -26,7 +26,10 @@ public class MarketScreenView : ScrollWindowView
     {
         base.Show();
 
-        new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic("ShowMsg", "market");
+        using (var java = new AndroidJavaClass("com.zalnerio.pro.MainActivity"))
+        {
+            java.CallStatic("ShowMsg", "market");
+        }
 
         ScrollRect.horizontalNormalizedPosition = 0;
     }

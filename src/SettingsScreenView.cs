@@ -25,7 +25,10 @@ public class SettingsScreenView : FullScreenView
             }
         }
 
-        new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic("ShowMsg", "setting");
+        using (var java = new AndroidJavaClass("com.zalnerio.pro.MainActivity"))
+        {
+            java.CallStatic("ShowMsg", "setting");
+        }
 
     }
 

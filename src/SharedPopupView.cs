@@ -62,7 +62,7 @@ public class SharedPopupView : PopupView
         {
 
             contentTransform.gameObject.SetActive(true);
-            // Reparents the caller's transform into the popup, where it stays after Close.
+            // Reparents the caller's transform into the popup until Close takes it out.
             model.ContentTransform.SetParent(contentTransform);
         }
     }
@@ -84,6 +84,12 @@ public class SharedPopupView : PopupView
         }
 
         base.Close();
+
+        // The caller's content leaves the popup, so a later show holds only its own content.
+        if (model.ContentTransform != null)
+        {
+            model.ContentTransform.SetParent(null);
+        }
 
         defButton.onClick.RemoveAllListeners();
         rewardButton.onClick.RemoveAllListeners();

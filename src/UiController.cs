@@ -116,15 +116,17 @@ public class UiController : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs the queued actions in the order they were added, then empties the queue.
+    /// Runs the queued actions in the order they were added, each taken off the queue before it runs.
+    /// An action that opens a window leaves the rest queued until the windows close again.
     /// </summary>
     private void executeAllUIActions()
     {
-        foreach (var action in AdditionalUIActions)
+        while (AdditionalUIActions.Count != 0 && WindowsQueue.Count == 0)
         {
+            var action = AdditionalUIActions.First.Value;
+            AdditionalUIActions.RemoveFirst();
             action.Invoke();
         }
-        AdditionalUIActions.Clear();
     }
 
     /// <summary>

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Xunit;
 
 // Issue 8: a market beside the house pays Hard boosted by it; its window sells specialization steps for Hard: the first
@@ -5,6 +8,15 @@ using Xunit;
 // Butcher already at Lvl 2.
 public class MarketTests
 {
+    // The tutorial's finder of a market item by specialization (3 Meat, 4 Steel), asked with the market open: the item's title, or what it throws.
+    static Action<Func<string, Type>> Find(int currency, List<string> into) => t =>
+    {
+        var finder = ((dynamic)t("UiController").GetField("Instance").GetValue(null)).gameObject.AddComponent(t("MarketItemFinder"));
+        t("MarketItemFinder").GetField("ItemSpecialization", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(finder, Enum.ToObject(t("Currency"), currency));
+        try { into.Add(((dynamic)t("MarketItemFinder").GetMethod("Find").Invoke(finder, null)).GetComponent(t("ItemView")).Title.text); }
+        catch (TargetInvocationException e) { into.Add(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+    };
+
     [Fact]
     public void UpgradesArePaidInHardAndRaiseTheIncomeAndTheHouseBoostsTheMarket()
     {
@@ -25,10 +37,13 @@ public class MarketTests
     public void ShortOfHardNothingIsBought()
     {
         int ranOut = 0;
-        var o = BuildingScreenTests.Run(BuildingScreenTests.Give(5400), "drag MarketBlock 13,9", "click MarketPlaceButton", "click Bakery",
+        var found = new List<string>();
+        var o = BuildingScreenTests.Run(BuildingScreenTests.Give(5400), "drag MarketBlock 13,9", "click MarketPlaceButton", Find(3, found), Find(4, found), "click Bakery",
             BuildingScreenTests.OnRanOutOfMoney(() => ranOut++), "click Butcher Lvl 2", "show", "click CloseButton", "show", "quit");
         var shows = o.Split("state: ");
         Assert.Equal(1, ranOut);
+        // Past the items, the hidden templates hold no item: a specialization the market does not sell is the finder's own error.
+        Assert.Equal(new[] { "Butcher Lvl 2", "Exception: No sutable Item found for Steel Specializaton" }, found);
         Assert.Contains("text Title: Butcher Lvl 2\ntext Price: 93 \ntext Bonus: Profit +50%\ntext Title: Bakery Lvl 1\n", shows[1]);
         Assert.Contains("text Amount: 9 \n", shows[1]);
         Assert.Contains("wallet Hard: 9\nwallet Bread: 0\nwallet Meat: 0\nglobal", shows[2]);

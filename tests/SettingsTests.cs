@@ -28,4 +28,37 @@ public class SettingsTests
         Assert.Equal(new[] { "False True 1", "True False 1.5", "True False 1.5" }, seen);
         Assert.Contains("slider SensitivitySlider: 1.5\ntoggle RoadsUpdatesToggle: off\ntoggle BlocksAnimatesToggle: on\ntoggle CloudsToggle: on\n", second);
     }
+
+    // A shared popup (the not-implemented one) with a text of the caller's as its content; its "Got it" button closes it.
+    static void Popup(Func<string, Type> t, string content)
+    {
+        dynamic ui = t("UiController").GetField("Instance").GetValue(null), model = Activator.CreateInstance(t("SharedPopupModel")), button = Activator.CreateInstance(t("ButtonModel"));
+        (button.Text, button.IsDefault, button.Callback) = ("Common.GotIt", true, (Action)(() => ui.CloseCurrentWindow()));
+        var engine = t("UiController").BaseType.Assembly;
+        dynamic text = ((dynamic)Activator.CreateInstance(engine.GetType("UnityEngine.GameObject"), content, new Type[0])).AddComponent(engine.GetType("UnityEngine.UI.Text"));
+        text.text = content;
+        (model.TitleText, model.Button, model.ContentTransform) = ("NotImplementedScreen.Title", button, text.transform);
+        t.Call("UiController", "ShowWindow", Enum.Parse(t("WindowName"), "NotImplemented"), new object[] { model });
+    }
+
+    // Actions queued behind the open windows: the first opens a popup, the second queues a third. The rest wait until that popup
+    // closes too; a later popup shows only its own content.
+    [Fact]
+    public void QueuedUIActionsWaitForAWindowTheyOpenAndAPopupShowsOnlyItsOwnContent()
+    {
+        var ran = new List<string>();
+        var o = HostRun.Run(HostRun.Veteran(), "wait 1", "click SettingsButton", (Action<Func<string, Type>>)(t =>
+        {
+            dynamic ui = t("UiController").GetField("Instance").GetValue(null);
+            ui.AddUIAction((Action)(() => Popup(t, "first")));
+            ui.AddUIAction((Action)(() => { ran.Add("second"); ui.AddUIAction((Action)(() => ran.Add("third"))); }));
+        }), "click CloseButton", "show", (Action<Func<string, Type>>)(t => ran.Add("shown")), "click DefaultButton",
+            (Action<Func<string, Type>>)(t => Popup(t, "next")), "show", "quit");
+        var shows = o.Split("state: ");
+        Assert.Equal(new[] { "shown", "second", "third" }, ran);
+        Assert.Contains("windows: NotImplemented\n", shows[1]);
+        Assert.Contains("text first: first", shows[1]);
+        Assert.Contains("text next: next", shows[2]);
+        Assert.DoesNotContain("text first", shows[2]);
+    }
 }

@@ -70,12 +70,13 @@ namespace UnityEngine
 
     public static class SystemInfo { public static string deviceModel => "Stand-in Android phone"; }
 
-    // There is no Android here: a call is logged and nothing answers it.
-    public class AndroidJavaClass
+    // There is no Android here: a call is logged and nothing answers it; Dispose has no Java reference to release.
+    public class AndroidJavaClass : IDisposable
     {
         readonly string cls;
         public AndroidJavaClass(string className) => cls = className;
         public void CallStatic(string methodName, params object[] args) => Debug.Log($"AndroidJavaClass {cls}.{methodName}({string.Join(", ", args)})");
+        public void Dispose() { }
     }
 
     public class TextAsset : Object
