@@ -36,6 +36,7 @@ public class AreaRegionSaver : Singleton.Singleton<AreaRegionSaver>
             return;
         }
         positions = new List<IntVector2>();
+        currentIteration = 0;
         var pos = new IntVector2((int)startPos.x, (int)startPos.z);
         var block = Instantiate(Instance.DebugBlock, Vector3.zero, Quaternion.identity, Container.transform);
         block.GetComponent<DebugBlock>().Initialize(pos);
@@ -112,7 +113,7 @@ public class DebugBlock : MonoBehaviour
     }
 
     /// <summary>
-    /// currentIteration counts every probe and is not reset between fills. Once it reaches
+    /// currentIteration counts every probe of the fill, from 0 at StartCheck. Once it reaches
     /// maxIterationsCount, probes stop without spreading.
     /// </summary>
     private System.Collections.IEnumerator init(IntVector2 pos)

@@ -646,15 +646,15 @@ public class Block : GridObject
     /// </summary>
     private void removeDuplicatesMB(List<Block> templist)
     {
-        // Drops an entry when another entry in the list shares its building. The list shrinks
-        // while i and j run over it, so some entries can be skipped.
+        // Drops an entry when another entry in the list shares its building; the entry that
+        // moves into its place is checked next, so one entry of each building stays.
         for (int i = 0; i < templist.Count; i++)
         {
             var building1 = templist[i].Building;
                 for (int j = 0; j < templist.Count; j++)
                 {
                     var building2 = templist[j].Building;
-                    if (i!=j && building1 == building2) templist.RemoveAt(i);
+                    if (i!=j && building1 == building2) { templist.RemoveAt(i); i--; break; }
                 }
         }
     }

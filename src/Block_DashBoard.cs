@@ -12,10 +12,7 @@ public class Block_DashBoard : MonoBehaviour {
     public GameObject tapeGO;
     public Image tapeImage;
     static Color32 GreenTransp = new Color32 (38, 144, 34, 255);
-    /// <summary>
-    /// Color with 0–255 components converts to Color32 saturated, giving full red.
-    /// </summary>
-    static Color32 RedTransp = new Color (189, 00, 00, 255);
+    static Color32 RedTransp = new Color32 (189, 00, 00, 255);
 
     void Awake () {
         tapeImage=tapeGO.GetComponent<Image>();

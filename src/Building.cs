@@ -503,16 +503,16 @@ public class Building
         get { return (long)(CollectAmount/CollectTime); }
     }
 
-    public virtual int GetPrice(int baseBuildPrice = 0)
+    public virtual long GetPrice(int baseBuildPrice = 0)
     {
         if (baseBuildPrice == 0) {
             baseBuildPrice = Specialization.BaseSettingPrice;
         }
 
-        // Each factor is cast to int separately, so fractional parts are lost before multiplying;
-        // e^2 ≈ 7.39 becomes 7. Large heights can overflow int.
-        return baseBuildPrice
-               * (int) Math.Pow(Math.E, HighPoint)
+        // Each factor is truncated separately, so fractional parts are lost before multiplying;
+        // e^2 ≈ 7.39 becomes 7. The product is a long, as money is.
+        return (long) baseBuildPrice
+               * (long) Math.Pow(Math.E, HighPoint)
                * Blocks.Count
                * (int) Math.Pow(BuildController.HouseBuildingList.Count*settings.BuildingsCountWeight + 1,
                    settings.BuildingPower)

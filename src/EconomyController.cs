@@ -16,7 +16,7 @@ public class EconomyController : Singleton<EconomyController>
 	private float currentTime;
     private float collectTime;
 
-    public int PriceToBuild;
+    public long PriceToBuild;
 
     public static GameObject AutomationTimersGO;
 

@@ -94,8 +94,9 @@ public class Graph
 
     public Path GetShortestPath(int startIndex, int endIndex)        // метод для получение короткого пути
     {
-        // Branch lists are fields and are not cleared, so a second call starts with results from
-        // the first.
+        // Branches of an earlier call are dropped, so each call starts anew.
+        uncompletedBranches.Clear();
+        successfulBranches.Clear();
         this.startNode = Nodes[startIndex];   //далее задаем переменные стартовой и конечной нод по входным аргументам
         this.endNode = Nodes[endIndex];
 
@@ -108,6 +109,7 @@ public class Graph
         while (uncompletedBranches.Count > 0) // сердцевина метода
         {  
             debugLastCounter++;
+            debugCounter = 0;
             Debug.Log("debugCounter is " + debugLastCounter);
 
             for (int i = 0; i < uncompletedBranches.Count; i++)
@@ -116,8 +118,7 @@ public class Graph
                 Path lastPath = uncompletedBranches[i];
                 IteratePath(ref lastPath);
                  
-                // The counter is never reset, so after 11 iterations in total each later pass
-                // handles only one branch.
+                // A pass handles at most 11 branches.
                 if(debugCounter > 10)
                 {
                     break;
@@ -142,7 +143,11 @@ public class Graph
             if (debugLastCounter > 10) { break; }
         }
 
-        // Throws if no branch reached the end node.
+        // No branch reached the end node: there is no path.
+        if (successfulBranches.Count == 0)
+        {
+            return null;
+        }
         float minWeight = successfulBranches[0].Weight;
         foreach (Path successfulPath in successfulBranches)
         {
@@ -209,11 +214,16 @@ public class Graph
                 Debug.Log("nextNode is " + nextNode.Index);
                 // The first untraced link extends this branch in place and every other link forks
                 // a copy of the branch as it arrived, so N untraced links give N-1 new branches.
-                if (i == 0)                             //если линк первый в листе
+                if (currentPath == null)                             //если линк первый непройденный в листе
                 {
                     currentPath = path;                  //то мы добавляем следующую ноду в наш текущий путь
                     currentPath.AddNode(nextNode);
 
+                    if (currentPath.CurrentNode == endNode)
+                    {
+                        Debug.Log("Brunch Succed");
+                        successfulBranches.Add(currentPath);
+                    }
                 }
                 else
                 {
@@ -226,12 +236,13 @@ public class Graph
 
                 currentPath.TracedLinks.Add(currentNode.Links[i]);            //добавялем линк в лист уже пройденных линков
             }
-            else
-            {
-                Debug.Log("EmptyBranches.Add(currentPath");
-                // A traced link (the one the branch came by) retires the branch; its forks go on.
-                EmptyBranches.Add(path);
-            }
+        }
+
+        // With every link traced the branch is a dead end and retires.
+        if (currentPath == null)
+        {
+            Debug.Log("EmptyBranches.Add(path)");
+            EmptyBranches.Add(path);
         }
     }
 

@@ -7,7 +7,7 @@ public class Item
 {
     public virtual string Name { get; set; }
 
-    public int Price;
+    public long Price;
 
     public Currency Currency;
 

@@ -66,6 +66,8 @@ public class MarketBuilding : Building
     public void CheckAndDrawAreas()
     {
         UpdateEffectAreaDist();
+        BoosterMultiplier = 0;
+        BoosterBuildingList.Clear();
         foreach (var block in Blocks)
         {
             var xpos = block.X;
@@ -81,6 +83,8 @@ public class MarketBuilding : Building
     public void CheckAreas()
     {
         UpdateEffectAreaDist();
+        BoosterMultiplier = 0;
+        BoosterBuildingList.Clear();
         foreach (var block in Blocks)
         {
             var xpos = block.X;
@@ -94,15 +98,11 @@ public class MarketBuilding : Building
     }
 
     /// <summary>
-    /// The totals are reset on each call, so with several ground blocks only the last block's
-    /// square is counted.
+    /// Adds to the totals, which the callers reset once for all ground blocks, so each block's
+    /// square counts.
     /// </summary>
     public void FindBoosterBuildings(int x, int z)
     {
-        BoosterMultiplier = 0;
-
-        BoosterBuildingList.Clear();
-
         for (int i = x - effectAreaDist;
             i <= x + effectAreaDist;
             i++)
@@ -139,6 +139,7 @@ public class MarketBuilding : Building
     {
         for (int i = 0; i < effectAreaGOList.Count; i++)
         {
+            GameObject.Destroy(effectAreaGOList[i].GetComponent<MeshRenderer>().material);
             GameObject.Destroy(effectAreaGOList[i]);
         }
 
@@ -178,14 +179,14 @@ public class MarketBuilding : Building
         setCollectTime(CollectAmount);
     }
 
-    public override int GetPrice(int baseBuildPrice = 0)
+    public override long GetPrice(int baseBuildPrice = 0)
     {
         var buildingsCount = BuildController.MarketBuildingList.Count;
         // The value is truncated before being cubed, and the result scales with the number of
         // markets; at a height of 3, 20^3 = 8000 per unit.
         int num = (int) Math.Pow(Math.E, HighPoint);
-        return Specialization.BaseSettingPrice 
-        * (int) Math.Pow(num, 3)
+        return (long) Specialization.BaseSettingPrice 
+        * (long) Math.Pow(num, 3)
         * (int) Math.Pow(Blocks.Count, 2)
         * (buildingsCount*4);
     }

@@ -50,9 +50,9 @@ public class MarketBuilding_Dashboard_Script : BuildingDashboard
     {
         if (StateController.CurrentState != State.build)
         {
-            // The market opens once the tutorial has unlocked it, or when the building reports
-            // itself locked. Nothing happens in build state.
-            if (TutorialModel.Instance.IsMarketPlaceUnlocked || building.IsLocked)
+            // The market opens without a tutorial, once the tutorial has unlocked it, or when the
+            // building reports itself locked. Nothing happens in build state.
+            if (!TutorialModel.Instance || TutorialModel.Instance.IsMarketPlaceUnlocked || building.IsLocked)
             {
                 UiController.ShowWindow(WindowName.MarketPlace);
             }

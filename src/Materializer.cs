@@ -659,11 +659,11 @@ public abstract class Materializer
             case Block.RelationType.XBlend_OneSided_1:
             case Block.RelationType.XBlend_OneSided_2:
             case Block.RelationType.XBlend_OneSided_3:
+            case Block.RelationType.XBlend_OneSided_4:
             case Block.RelationType.Inner:
                 return "Empty";
 
 
-            case Block.RelationType.XBlend_OneSided_4:
             case Block.RelationType.Tower:
             case Block.RelationType.TowerSegment:
             case Block.RelationType.Singleton:

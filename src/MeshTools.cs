@@ -43,6 +43,10 @@ public static class MeshTools
         {
             Object.DestroyImmediate(rootGo);
         }
+        else
+        {
+            rootGo.transform.position = background;
+        }
 
         newGo.transform.position = background; // fix to current position
 
@@ -121,20 +125,14 @@ public static class MeshTools
             if (meshFilters[i].sharedMesh == null) continue;
             subVertexCounter += meshFilters[i].sharedMesh.vertexCount;
 
+            // The mesh that would overflow the pack closes it and starts the next one.
             if (subVertexCounter > 65535)
             {
-                if (i == meshFilters.Length - 1)
-                {
-                    break;
-                }
                 output.Add(batch(subPack, material));
-                subVertexCounter = 0;
+                subVertexCounter = meshFilters[i].sharedMesh.vertexCount;
                 subPack.Clear();
             }
-            else
-            {
-                subPack.Add(meshFilters[i]);
-            }
+            subPack.Add(meshFilters[i]);
         }
 
         output.Add(batch(subPack, material));

@@ -46,12 +46,12 @@ public class ObjectItemAggregator : MonoBehaviour
 
     private void AggregateInsideTheArea()
     {
-        // Release inside the area ends the drag without placing anything; the raycast below still
-        // runs this frame.
+        // Release inside the area ends the drag without placing anything.
         if (Input.GetMouseButtonUp(0))
         {
             Mode = Modes.Inactive;
             StateController.CurrentState = State.idle;
+            return;
         }
 
         var ray = Camera.main.ScreenPointToRay(Input.mousePosition);

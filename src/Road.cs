@@ -136,8 +136,8 @@ public class Road
 	void createWayPoint()
 	{
 		// Straight tiles get no waypoint, so traffic links only corners, junctions and dead ends.
-		if (type == types.Empty || type == types.Empty || type == types.Road_Hor ||
-		    type == types.Road_Vert)
+		if (type == types.Empty || type == types.Road_Hor || type == types.Road_Hor_V1 || type == types.Road_Hor_V2 ||
+		    type == types.Road_Vert || type == types.Road_Vert_V1 || type == types.Road_Vert_V2)
 			return;
 		Waypoint = new WayPoint(x, 1, z, this);
 	}

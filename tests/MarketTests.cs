@@ -34,4 +34,17 @@ public class MarketTests
         Assert.Contains("wallet Hard: 9\nwallet Bread: 0\nwallet Meat: 0\nglobal", shows[2]);
         Assert.DoesNotContain("SpecializationUpgraded [cityName, Novgorod], [specializationName, Meat]", o);
     }
+
+    // Each ground block of a market counts the houses around it, 10 cells for a market of 2 blocks: (16,8) reaches the new
+    // house at (6,8) and (17,8) does not. The houses' income, 20 Soft with it (15 without), boosts the market's to
+    // 1 + 2^1.35 * 20 * 0.25 = 13 Hard.
+    [Fact]
+    public void EachGroundBlockOfAMarketCountsTheHousesAroundIt()
+    {
+        var o = BuildingScreenTests.Run(BuildingScreenTests.Give(40000), "drag HouseBlock 6,8", "drag MarketBlock 16,8", "drag MarketBlock 17,8", "show",
+            "wait 10", "tap 16 8", "show", "quit");
+        var shows = o.Split("state: ");
+        Assert.Contains("building Market Hard: (16,1,8) (17,1,8)\nbuilding House Meat: (12,1,12)\nbuilding House Soft: (9,1,9) (10,1,9)\nbuilding House Soft: (6,1,8)\n", shows[1]);
+        Assert.Contains("wallet Hard: 32\n", shows[2]);
+    }
 }

@@ -25,13 +25,22 @@ public class WorldLifeTests
     [Fact]
     public void ThreeCitizensAHouseWalkOnTheRoads()
     {
+        // The roads, and the straight tiles (any of their look variants) that carry a waypoint: none, walkers turn only at
+        // corners, junctions and ends.
         var roads = new HashSet<(int, int)>();
+        var straightStops = new List<string>();
         Action<Func<string, Type>> drawn = t =>
         {
             var grid = (Array)t("BuildController").GetField("Roads").GetValue(null);
             for (int x = 0; x < grid.GetLength(0); x++)
                 for (int z = 0; z < grid.GetLength(1); z++)
-                    if (grid.GetValue(x, z) is object r && (bool)t("Road").GetField("flag").GetValue(r)) roads.Add((x, z));
+                    if (grid.GetValue(x, z) is object r && (bool)t("Road").GetField("flag").GetValue(r))
+                    {
+                        roads.Add((x, z));
+                        var type = t("Road").GetField("type").GetValue(r).ToString();
+                        if (type.StartsWith("Road_Hor") || type.StartsWith("Road_Vert"))
+                            if (t("Road").GetField("Waypoint").GetValue(r) != null) straightStops.Add(type);
+                    }
         };
         var o = HostRun.Run(HostRun.Veteran(), "drag HouseBlock 14,9", "show", "wait 3", "show", drawn, "quit");
         var walks = Regex.Matches(o, @"citizens:(.*)").Select(m => Regex.Matches(m.Groups[1].Value, @"\(([\d.]+),([\d.]+)\)")
@@ -41,6 +50,7 @@ public class WorldLifeTests
         // On a road's middle line, give or take the 0.03 a walker may pass its waypoint by.
         Assert.All(walks[1], c => Assert.True(MathF.Min(MathF.Abs(c.Item1 - MathF.Round(c.Item1)), MathF.Abs(c.Item2 - MathF.Round(c.Item2))) < 0.05f, c.ToString()));
         Assert.NotEqual(walks[0], walks[1]);
+        Assert.Empty(straightStops);
     }
 
     [Fact]
