@@ -26,7 +26,7 @@ public class OnEnablePlayer : MonoBehaviour
 
     void AnimatorPlay()
     {
-        if (input != null)
+        if (!string.IsNullOrEmpty(input))
         {
             animator.Play(input);
         }
