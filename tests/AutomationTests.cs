@@ -17,6 +17,11 @@ public class AutomationTests
     // The ad SDK stand-in's test hooks: a video loaded (SetLoadedForTest true), the shown one watched to its end (FinishForTest).
     static Action<Func<string, Type>> Ads(string hook, params object[] args) =>
         t => t("AppodealProvider").GetInterfaces()[1].Assembly.GetType("AppodealAds.Unity.Api.Appodeal").GetMethod(hook).Invoke(null, args);
+    // From Novgorod into Moscow through the world map.
+    static readonly object[] ToMoscow = { "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3" };
+    // Moscow bought with the player's money and automated, then back to Novgorod.
+    static readonly object[] MoscowAutomated = Steps("wait 2", Earn(0, 4500), Earn(1, 40), "click GlobalMapButton", "wait 1", "click City1/Locked", "wait 1",
+        "click BuyCityButton", "wait 1", ToMoscow.Skip(1), Automate, ToMoscow.Take(2), "click City0/Active", "click EnterButton", "wait 3");
 
     [Fact]
     public void TheAnswerAutomatesTheCityItEarnsWithoutTapsAndAwayThenExpiresAndCanBeAutomatedAgain()
@@ -58,12 +63,10 @@ public class AutomationTests
     {
         var saves = HostRun.Veteran();
         double evening = (DateTime.Today.AddHours(23.5) - DateTime.Now).TotalSeconds;
-        // Moscow, bought with the player's money and automated too, offers its own double on the way.
-        var map = new object[] { "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3" };
-        var first = HostRun.Run(At(saves, evening), Steps("wait 2", Earn(0, 4500), Earn(1, 40), "click GlobalMapButton", "wait 1", "click City1/Locked", "wait 1",
-            "click BuyCityButton", "wait 1", map.Skip(1), Automate, map.Take(2), "click City0/Active", "click EnterButton", "wait 3", Automate, "show", "quit"));
+        // Moscow, automated too, offers its own double on the way.
+        var first = HostRun.Run(At(saves, evening), Steps(MoscowAutomated, Automate, "show", "quit"));
         var o = HostRun.Run(At(saves, evening + 3600), Steps("show", "wait 2", "show", Ads("SetLoadedForTest", true), "click DailyDoubleButton", "wait 2", "show",
-            Ads("FinishForTest"), "show", "click ConfirmButton", map, Ads("SetLoadedForTest", true), "click DailyDoubleButton", "wait 2", Ads("FinishForTest"), "quit"));
+            Ads("FinishForTest"), "show", "click ConfirmButton", ToMoscow, Ads("SetLoadedForTest", true), "click DailyDoubleButton", "wait 2", Ads("FinishForTest"), "quit"));
         long away = Revenue(o) * 36;
         Assert.Equal(Soft(first)[0] + away, Soft(o)[0]);
         Assert.Contains("windows: DailyDouble", o);
@@ -82,11 +85,9 @@ public class AutomationTests
     public void ACityAutomatedBeforeAStartElsewhereShowsItsTimeWhenThePlayerEntersIt()
     {
         var saves = HostRun.Veteran();
-        // Moscow, bought with the player's money, automated, and left for Novgorod before the quit.
-        var map = new object[] { "click GlobalMapButton", "wait 1", "click City1/Active", "click EnterButton", "wait 3" };
-        HostRun.Run(saves, Steps("wait 2", Earn(0, 4500), Earn(1, 40), "click GlobalMapButton", "wait 1", "click City1/Locked", "wait 1",
-            "click BuyCityButton", "wait 1", map.Skip(1), Automate, map.Take(2), "click City0/Active", "click EnterButton", "wait 3", "quit"));
-        var o = HostRun.Run(saves, Steps("wait 2", map, "click ConfirmButton", "show", "wait 120", "show", "quit"));
+        // Moscow automated and left for Novgorod before the quit.
+        HostRun.Run(saves, Steps(MoscowAutomated, "quit"));
+        var o = HostRun.Run(saves, Steps("wait 2", ToMoscow, "click ConfirmButton", "show", "wait 120", "show", "quit"));
         var times = Regex.Matches(o, "text Time: (.*)").Select(m => m.Groups[1].Value).ToArray();
         // The time left, and two minutes later less of it.
         Assert.Equal(2, times.Length);
