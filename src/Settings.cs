@@ -210,7 +210,7 @@ public class Settings : MonoBehaviour
 		// Passthrough is the inverse of the flag: when cryptography is disabled, data passes
 		// through unchanged.
 		CryptographyService.SetPassthrough(!IsCryptographyEnabled);
-		EventAggregator.PlayerDataLoaded.Subscribe(onPlayerrDataLoaded);
+		EventAggregator.PlayerDataLoaded.Subscribe(onPlayerDataLoaded);
 		SetDebuging();
 	}
 
@@ -218,7 +218,7 @@ public class Settings : MonoBehaviour
 	/// Expects the player data as the first event argument; the saved preference overrides the
 	/// inspector sensitivity.
 	/// </summary>
-	void onPlayerrDataLoaded(params object[] p)
+	void onPlayerDataLoaded(params object[] p)
 	{
 		var data = p[0] as PlayerData;
 		var prefs = data.Prefs;
