@@ -270,7 +270,7 @@ public class Settings : MonoBehaviour
 	[SerializeField]int SettingsVersion;
 	#region Temporary
 	[ContextMenu("Save To File"), EditorButton("Save To File")]
-	public void SaveLoFile()
+	public void SaveToFile()
 	{
 		var files = Directory.GetFiles(@"Assets/Resources/PermanentData/Settings/","*.txt");
 		// The next file index is one above the largest integer found in any existing file name
