@@ -62,9 +62,9 @@ public class _DataTesting : MonoBehaviour
     /// </summary>
     private void createNewDataSample()
     {
-        List<subNastedData> subItems1 = new List<subNastedData>();
-        subItems1.Add(new subNastedData(3, TimeState.Proceccing));
-        subItems1.Add(new subNastedData(6, TimeState.Unlocked));
+        List<subNestedData> subItems1 = new List<subNestedData>();
+        subItems1.Add(new subNestedData(3, TimeState.Proceccing));
+        subItems1.Add(new subNestedData(6, TimeState.Unlocked));
         nestedData nd1 = new nestedData(12, subItems1);
         nestedData nd2 = new nestedData(23, subItems1);
 
@@ -101,8 +101,8 @@ public class data
 public class nestedData
 {
     public int count;
-    public List<subNastedData> subItems;
-    public nestedData(int count, List<subNastedData> items)
+    public List<subNestedData> subItems;
+    public nestedData(int count, List<subNestedData> items)
     {
         this.count = count;
         subItems = items;
@@ -110,12 +110,12 @@ public class nestedData
 
 }
 [System.Serializable]
-public class subNastedData
+public class subNestedData
 {
     [SerializeField]
     private TimeState state;
     public int count;
-    public subNastedData(int count, TimeState state)
+    public subNestedData(int count, TimeState state)
     {
         this.count = count;
         this.state = state;
