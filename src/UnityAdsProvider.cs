@@ -6,7 +6,7 @@ public class UnityAdsProvider : IAdProvider
         get { return false; }
     }
 
-    public void Show(AdPlacement placement, System.Action inFinish, System.Action onFailed)
+    public void Show(AdPlacement placement, System.Action onFinish, System.Action onFailed)
     {
     }
 }
