@@ -7,23 +7,23 @@ using UnityEngine.UI;
 /// </summary>
 public class AHHTestScript {
 
-	public static void showText(Text[] str)
+	public static void showText(Text[] texts)
 	{
-		showText (str, "");
+		showText (texts, "");
 	}
 	/// <summary>
 	/// Sends a header, one "index--name--text" line per Text, then a footer. A null array or
 	/// element throws.
 	/// </summary>
-	public static void showText(Text[] str, string  strname)
+	public static void showText(Text[] texts, string  strname)
 	{
 		
 		new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg","-------------text----------------"+strname);
 		// An empty array returns after the header, so no footer is sent.
-		if(str.Length==0)return;
-		for( int i=0;i<str.Length;i++)
+		if(texts.Length==0)return;
+		for( int i=0;i<texts.Length;i++)
         {
-			Text text = str[i];
+			Text text = texts[i];
 
 			new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg",i+"--"+text.name+"--"+text.text);
 		}
@@ -34,29 +34,29 @@ public class AHHTestScript {
 	/// <summary>
 	/// Same layout as showText, with the footer likewise skipped for an empty array.
 	/// </summary>
-	static public  void showButton(Button[] str)
+	static public  void showButton(Button[] buttons)
 	{
 		
 		new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg","--------------button---------------");
-		if(str.Length==0)return;
-		for( int i=0;i<str.Length;i++)
+		if(buttons.Length==0)return;
+		for( int i=0;i<buttons.Length;i++)
 		{
-			Button text = str[i];
+			Button button = buttons[i];
 			// Appends the Transform found for child "Text", not a label string. A missing child
 			// adds nothing.
-			new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg",i+"--"+text.name+" text:"+text.transform.Find("Text"));
+			new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg",i+"--"+button.name+" text:"+button.transform.Find("Text"));
 		}
 		new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg","---------------------------------");
 	}
 
-	static public void showImage(Image[] str)
+	static public void showImage(Image[] images)
 	{
 		new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg","--------------image---------------");
-		if(str.Length==0)return;
-		for( int i=0;i<str.Length;i++)
+		if(images.Length==0)return;
+		for( int i=0;i<images.Length;i++)
 		{
-			Image text = str[i];
-			new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg",i+"  "+text.name+" width:"+text.rectTransform.rect.width +"  height:"+text.rectTransform.rect.height);
+			Image image = images[i];
+			new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg",i+"  "+image.name+" width:"+image.rectTransform.rect.width +"  height:"+image.rectTransform.rect.height);
 		}
 		new AndroidJavaClass("com.zalnerio.pro.MainActivity").CallStatic ("ShowMsg","---------------------------------");
 	}
