@@ -15,8 +15,8 @@ public class BigNumber
     public static string Get(long num)
     {
         int digitsCount = 1;
-        long num2 = num;
-        while (num2 >= 10) { num2 /= 10; digitsCount++; }
+        long rest = num;
+        while (rest >= 10) { rest /= 10; digitsCount++; }
 
         int nameIndex = 0;
         int d = 0;
