@@ -103,8 +103,8 @@ public class Preloader : MonoBehaviour
 	{
 		get
 		{
-			Vector2 crd = PreloaderScreenRoot.GetComponentInParent<CanvasScaler>().referenceResolution;
-			return  crd.y / crd.x;
+			Vector2 size = PreloaderScreenRoot.GetComponentInParent<CanvasScaler>().referenceResolution;
+			return  size.y / size.x;
 		}
 	}
 
