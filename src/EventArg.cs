@@ -14,14 +14,13 @@ public class EventArg
 
     public void Subscribe(Action<object[]> callback)
     {
-        var action = callback;
         if (isPublishing)
         {
-            callbacksToAdd.Add(action);
+            callbacksToAdd.Add(callback);
         }
         else
         {
-            callbacks.Add(action);
+            callbacks.Add(callback);
         }
     }
 

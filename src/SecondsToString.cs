@@ -9,8 +9,7 @@ public static class SecondsToString  {
 	public static string GetString(double seconds)
     {
         TimeSpan t = TimeSpan.FromSeconds(seconds);
-        string answer = Math.Floor(t.TotalHours) + "h:" + Math.Floor((double)t.Minutes) + "m:" + Math.Floor((double)t.Seconds) + "s";
-        return answer;
+        return Math.Floor(t.TotalHours) + "h:" + Math.Floor((double)t.Minutes) + "m:" + Math.Floor((double)t.Seconds) + "s";
     }
 
 

@@ -28,8 +28,7 @@ public static class TimerService
         {
             // Each read adds another TimerController component, so callers should keep the result
             // rather than read New again.
-            var timer = timerServiceContainer.AddComponent<TimerController>();
-            return timer;
+            return timerServiceContainer.AddComponent<TimerController>();
         }
     }
 }
