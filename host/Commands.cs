@@ -107,7 +107,7 @@ static class Commands
         {
             foreach (var w in a.Skip(3).Where(w => w.Contains('=')))
             {
-                var f = B.Field(c, w[..w.IndexOf('=')]);
+                var f = SceneBuilder.Field(c, w[..w.IndexOf('=')]);
                 f.SetValue(c, Value(w[(w.IndexOf('=') + 1)..], f.FieldType));
             }
             var before = Fields(c);

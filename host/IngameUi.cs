@@ -1,5 +1,5 @@
 // The Ingame scene's UI as its scene file holds it: the canvas (HUD, tray, windows, popups, goal, character, overlays)
-// and the tutorial objects, with the fields the scripts read set as the inspector would; B.Wake wakes them.
+// and the tutorial objects, with the fields the scripts read set as the inspector would; SceneBuilder.Wake wakes them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +13,7 @@ static class IngameUi
     // The HUD's automation timer, for AutomationController.view.
     public static AutomationTimerView AutomationTimer;
 
-    static GameObject U(string name, GameObject parent, params Type[] comps) => B.Go(name, parent, comps.Prepend(typeof(RectTransform)).ToArray());
+    static GameObject U(string name, GameObject parent, params Type[] comps) => SceneBuilder.Go(name, parent, comps.Prepend(typeof(RectTransform)).ToArray());
     static T C<T>(string name, GameObject parent, params Type[] more) where T : Component => U(name, parent, more.Prepend(typeof(T)).ToArray()).GetComponent<T>();
     static GameObject Off(GameObject g) { g.SetActive(false); return g; }
     static T Off<T>(T c) where T : Component { c.gameObject.SetActive(false); return c; }
@@ -50,7 +50,7 @@ static class IngameUi
         v.gameObject.SetActive(open);
         v.RootGO = v.gameObject;
         v.FocusingItems = new GameObject[0];
-        B.Set(c, "view", v);
+        SceneBuilder.Set(c, "view", v);
         return v;
     }
 
@@ -67,7 +67,7 @@ static class IngameUi
     {
         var l = view.AddComponent<CashListView>();
         l.List = new List<CashView>();
-        B.Set(l, "pinnedCashViewList", pinned.Select(c => { var p = Cash<PinnedCashView>(c.ToString(), parent); p.Currency = c; return p; }).ToList());
+        SceneBuilder.Set(l, "pinnedCashViewList", pinned.Select(c => { var p = Cash<PinnedCashView>(c.ToString(), parent); p.Currency = c; return p; }).ToList());
         var extra = U("AdditionalWallets", parent, typeof(GridLayoutGroup));
         var sample = Off(Cash<CashView>("CashSample", extra).gameObject);
         if (progress)
@@ -77,8 +77,8 @@ static class IngameUi
             bar.ProgressBarTransform = (RectTransform)U("Bar", bar.BackGroundTransform.gameObject, typeof(Image)).transform;
             bar.BorderSize = 4;
         }
-        B.Set(l, "sampleCashGO", sample);
-        B.Set(l, "additionalWalletsRootTransform", extra.transform);
+        SceneBuilder.Set(l, "sampleCashGO", sample);
+        SceneBuilder.Set(l, "additionalWalletsRootTransform", extra.transform);
         return l;
     }
 
@@ -120,12 +120,12 @@ static class IngameUi
         // The icon is no raycast target: a press hits the item's own image, the touch trigger that SetItemState turns off.
         var icon = C<Image>("Icon", g);
         icon.raycastTarget = false;
-        B.Set(v, "image", icon);
-        B.Set(v, "touchTriggerImage", g.GetComponent<Image>());
+        SceneBuilder.Set(v, "image", icon);
+        SceneBuilder.Set(v, "touchTriggerImage", g.GetComponent<Image>());
         var press = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
         press.callback.AddPersistentListener(c.OnPointerDown);
         g.GetComponent<EventTrigger>().triggers.Add(press);
-        var area = B.Go(type + "Area", cam.transform, typeof(SphereCollider), typeof(ObjectItemAggregator));
+        var area = SceneBuilder.Go(type + "Area", cam.transform, typeof(SphereCollider), typeof(ObjectItemAggregator));
         Ray a = cam.ScreenPointToRay(px), b = cam.ScreenPointToRay(px + new Vector2(100, 0));
         area.transform.position = a.GetPoint(1);
         area.GetComponent<SphereCollider>().radius = (b.GetPoint(1) - a.GetPoint(1)).magnitude / area.transform.lossyScale.x;
@@ -152,21 +152,21 @@ static class IngameUi
         var v = g.GetComponent<SharedPopupView>();
         v.RootGO = g;
         v.FocusingItems = new GameObject[0];
-        B.Set(v, "title", Txt("Title", g));
-        B.Set(v, "upperContentText", Off(Txt("UpperText", g)));
-        B.Set(v, "lowerContentText", Off(Txt("LowerText", g)));
-        B.Set(v, "contentTransform", Off(U("Content", g)).transform);
-        B.Set(v, "defButton", Off(Btn("DefaultButton", g, null, true)));
-        B.Set(v, "rewardButton", Off(Btn("RewardButton", g, null, true)));
+        SceneBuilder.Set(v, "title", Txt("Title", g));
+        SceneBuilder.Set(v, "upperContentText", Off(Txt("UpperText", g)));
+        SceneBuilder.Set(v, "lowerContentText", Off(Txt("LowerText", g)));
+        SceneBuilder.Set(v, "contentTransform", Off(U("Content", g)).transform);
+        SceneBuilder.Set(v, "defButton", Off(Btn("DefaultButton", g, null, true)));
+        SceneBuilder.Set(v, "rewardButton", Off(Btn("RewardButton", g, null, true)));
         var c = Prefab("Prefabs/UI/SharedPopupController", typeof(SharedPopupController)).GetComponent<SharedPopupController>();
         c.SubWindows = new List<WindowController>();
-        B.Set(c, "sharedPopupTemplate", g);
+        SceneBuilder.Set(c, "sharedPopupTemplate", g);
         return c.gameObject;
     }
 
     public static void Build(Camera mainCamera, World world)
     {
-        var canvas = B.Root("UiController", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(UiModel), typeof(UiController));
+        var canvas = SceneBuilder.Root("UiController", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(UiModel), typeof(UiController));
         canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f);
         var ui = canvas.GetComponent<UiController>();
         ui.Canvas = canvas.GetComponent<Canvas>();
@@ -175,8 +175,8 @@ static class IngameUi
         canvas.GetComponent<UiModel>().GlobalMapBlurBackGround = Spr("GlobalMapBlurBackground");
 
         var blur = ui.Blur = C<CreateBlurBackground>("Blur", canvas);
-        B.Set(blur, "background", Off(C<Image>("BlurredImage", blur.gameObject)));
-        B.Set(blur, "mainCamera", mainCamera);
+        SceneBuilder.Set(blur, "background", Off(C<Image>("BlurredImage", blur.gameObject)));
+        SceneBuilder.Set(blur, "mainCamera", mainCamera);
 
         // The HUD: wallets, tray, automation, settings, map and debug buttons.
         var ingame = U("IngameView", canvas, typeof(IngameView));
@@ -188,10 +188,10 @@ static class IngameUi
             TrayItem(ObjectTypes.MarketBlock, tray, new Vector2(380, 150), mainCamera),
         };
         var automate = Btn("AutomationButton", ingame);
-        B.Set(automate.gameObject.AddComponent<AutomationButtonView>(), "automateButtonGO", automate);
+        SceneBuilder.Set(automate.gameObject.AddComponent<AutomationButtonView>(), "automateButtonGO", automate);
         AutomationTimer = Off(C<AutomationTimerView>("AutomationTimer", ingame));
-        B.Set(AutomationTimer, "automationButtonGO", automate.gameObject);
-        B.Set(AutomationTimer, "counterField", Txt("Time", AutomationTimer.gameObject));
+        SceneBuilder.Set(AutomationTimer, "automationButtonGO", automate.gameObject);
+        SceneBuilder.Set(AutomationTimer, "counterField", Txt("Time", AutomationTimer.gameObject));
         var debug = C<DebugButton>("DebugButton", ingame, typeof(Image), typeof(Button));
         debug.GetComponent<Button>().onClick.AddPersistentListener(debug.ShowBtns);
         debug.DebugBtnsRoot = Off(U("DebugButtons", debug.gameObject));
@@ -205,7 +205,7 @@ static class IngameUi
             ("ShadowResolutionHigh", () => shadows.SetShadowResolution(2)), ("CloseFit", () => shadows.SetFit(0)),
             ("ShadowDistanceUp", () => shadows.IncreaseShadowDistance(10)), ("ShadowDistanceReset", shadows.ResetShadowDistance) })
             Btn(name, shadows.gameObject, call);
-        B.Set(ingame.GetComponent<IngameView>(), "debugButton", debug.gameObject);
+        SceneBuilder.Set(ingame.GetComponent<IngameView>(), "debugButton", debug.gameObject);
 
         var goal = C<GoalView>("GoalView", canvas);
         goal.Animator = Anim(goal.gameObject, null, "Idle", "TextTypeGoalShowUp", "ProgressTypeGoalShowUp", "TextTypeGoalExit", "ProgressTypeGoalExit");
@@ -229,8 +229,8 @@ static class IngameUi
         C<LongTapView>("LongTap", canvas, typeof(Image));
         C<LongTapController>("LongTapController", canvas);
         var ingameController = C<IngameController>("IngameController", canvas);
-        B.Set(ingameController, "ingameView", ingame.GetComponent<IngameView>());
-        B.Set(ingameController, "objectItems", items);
+        SceneBuilder.Set(ingameController, "ingameView", ingame.GetComponent<IngameView>());
+        SceneBuilder.Set(ingameController, "objectItems", items);
 
         // Full-screen windows.
         var windows = U("Windows", canvas);
@@ -242,7 +242,7 @@ static class IngameUi
         building.ScrollGO = scroll.gameObject;
         building.ContentGO = content;
         building.TemplateItemGO = Item<ItemView>("Item_template", content, scroll).gameObject;
-        B.Set(building, "NoContentMessageGO", Off(U("NoContentMessage", building.RootGO, typeof(Text))));
+        SceneBuilder.Set(building, "NoContentMessageGO", Off(U("NoContentMessage", building.RootGO, typeof(Text))));
         Btn("CloseButton", building.RootGO, ui.CloseCurrentWindow);
 
         var market = Win<MarketScreenController, MarketScreenView>(WindowName.MarketPlace, windows, out _);
@@ -301,7 +301,7 @@ static class IngameUi
         var dialogue = Win<DialogueScreenController, MessageView>(WindowName.Dialogue, windows, out var dialogueController);
         var taps = dialogue.RootGO.AddComponent<MessageViewInputAggregator>();
         taps.DialogueScreenController = dialogueController;
-        B.Set(dialogue, "aggregator", taps);
+        SceneBuilder.Set(dialogue, "aggregator", taps);
         dialogue.BoyIMG = C<Image>("Boy", dialogue.RootGO);
         dialogue.BoyAnimator = Anim(dialogue.BoyIMG.gameObject, null, "ShowUp");
         var bubble = U("Bubble", dialogue.RootGO, typeof(Image));
@@ -312,36 +312,36 @@ static class IngameUi
         var popups = U("Popups", canvas);
         ui.PopupsRoot = popups.transform;
         var daily = Win<DailyDoubleController, DailyDoubleView>(WindowName.DailyDouble, popups, out _);
-        B.Set(daily, "ContentUpperText", Txt("Text", daily.RootGO));
-        B.Set(daily, "DailyDoubleButtonGO", Btn("DailyDoubleButton", daily.RootGO).gameObject);
-        B.Set(daily, "ConfirmButtonGO", Btn("ConfirmButton", daily.RootGO).gameObject);
+        SceneBuilder.Set(daily, "ContentUpperText", Txt("Text", daily.RootGO));
+        SceneBuilder.Set(daily, "DailyDoubleButtonGO", Btn("DailyDoubleButton", daily.RootGO).gameObject);
+        SceneBuilder.Set(daily, "ConfirmButtonGO", Btn("ConfirmButton", daily.RootGO).gameObject);
         Cashes(daily.RootGO, U("Cashes", daily.RootGO), false);
 
         var locked = Win<LockedCityScreenController, LockedCityView>(WindowName.LockedCity, popups, out var lockedController);
-        B.Set(locked, "cityTitle", Txt("Title", locked.RootGO));
-        B.Set(locked, "BuyCityButtonGO", Btn("BuyCityButton", locked.RootGO, lockedController.BuyCity).gameObject);
-        B.Set(locked, "UnactiveButtonGO", Btn("UnactiveButton", locked.RootGO).gameObject);
+        SceneBuilder.Set(locked, "cityTitle", Txt("Title", locked.RootGO));
+        SceneBuilder.Set(locked, "BuyCityButtonGO", Btn("BuyCityButton", locked.RootGO, lockedController.BuyCity).gameObject);
+        SceneBuilder.Set(locked, "UnactiveButtonGO", Btn("UnactiveButton", locked.RootGO).gameObject);
         Cashes(locked.RootGO, locked.RootGO, true);
 
         var city = Win<CityScreenController, CityScreenView>(WindowName.City, popups, out var cityController);
-        B.Set(city, "cityTitle", Txt("Title", city.RootGO));
-        B.Set(city, "buildingsCountField", Txt("BuildingsCount", city.RootGO));
-        B.Set(city, "AdditionalWalletsRoot", Cashes(city.RootGO, city.RootGO, false, Currency.Soft, Currency.Hard).Layout.gameObject);
+        SceneBuilder.Set(city, "cityTitle", Txt("Title", city.RootGO));
+        SceneBuilder.Set(city, "buildingsCountField", Txt("BuildingsCount", city.RootGO));
+        SceneBuilder.Set(city, "AdditionalWalletsRoot", Cashes(city.RootGO, city.RootGO, false, Currency.Soft, Currency.Hard).Layout.gameObject);
         Btn("EnterButton", city.RootGO, cityController.EnterCity);
         mapController.SubWindows.AddRange(new WindowController[] { cityController, lockedController });
 
         var area = Win<AreaScreenController, AreaScreenView>(WindowName.Area, popups, out _);
-        B.Set(area, "TitleField", Txt("Title", area.RootGO));
-        B.Set(area, "PriceField", Txt("Price", area.RootGO));
-        B.Set(area, "buyButton", Btn("BuyButton", area.RootGO));
-        B.Set(area, "RewardedButton", Btn("RewardedButton", area.RootGO));
+        SceneBuilder.Set(area, "TitleField", Txt("Title", area.RootGO));
+        SceneBuilder.Set(area, "PriceField", Txt("Price", area.RootGO));
+        SceneBuilder.Set(area, "buyButton", Btn("BuyButton", area.RootGO));
+        SceneBuilder.Set(area, "RewardedButton", Btn("RewardedButton", area.RootGO));
 
         var automation = Win<AutomationScreenController, AutomationScreenView>(WindowName.Automation, popups, out _);
-        B.Set(automation, "actionButton", Btn("AutomateButton", automation.RootGO));
+        SceneBuilder.Set(automation, "actionButton", Btn("AutomateButton", automation.RootGO));
 
         U("SharedPopups", popups);
-        B.Set(ui, "sharedPopupControllers", U("SharedPopupControllers", canvas).transform);
-        B.Set(ui, "sharedPopupGO", SharedPopup());
+        SceneBuilder.Set(ui, "sharedPopupControllers", U("SharedPopupControllers", canvas).transform);
+        SceneBuilder.Set(ui, "sharedPopupGO", SharedPopup());
 
         Btn("SettingsButton", ingame, settings.OnSettingsButtonPressed);
         // Hidden until the tutorial shows it (a UiElement unlock).
@@ -349,11 +349,11 @@ static class IngameUi
         ui.CrossButtonRootGO = Off(Btn("CrossButton", canvas, ui.CloseCurrentWindow).gameObject);
         ui.CustomBackgroundGO = Off(U("CustomBackground", canvas, typeof(Image)));
         debug.CansoleGO = Off(U("Console", canvas, typeof(Text), typeof(DebugConsoleController)));
-        B.Set(debug.CansoleGO.GetComponent<DebugConsoleController>(), "TextField", debug.CansoleGO.GetComponent<Text>());
+        SceneBuilder.Set(debug.CansoleGO.GetComponent<DebugConsoleController>(), "TextField", debug.CansoleGO.GetComponent<Text>());
 
         var processing = C<ProcessingView>("Processing", canvas, typeof(ProcessingController));
-        B.Set(processing, "ProcessingRootGO", Off(U("ProcessingRoot", processing.gameObject, typeof(Image))));
-        B.Set(processing.GetComponent<ProcessingController>(), "view", processing);
+        SceneBuilder.Set(processing, "ProcessingRootGO", Off(U("ProcessingRoot", processing.gameObject, typeof(Image))));
+        SceneBuilder.Set(processing.GetComponent<ProcessingController>(), "view", processing);
 
         // Covers the screen until the init state ends and it fades out.
         var overlap = U("OverlapLayer", canvas, typeof(OverlapLayerController), typeof(Animation));
@@ -363,17 +363,17 @@ static class IngameUi
         // The tutorial's views: the arrow on a UI target, the hand on a building to collect, the hand dragging from the tray, the
         // arrows to a 3D target (they cast on a screen-sized box, kept out of the game's rays). Hidden until a step shows them.
         var arrow = C<TapOnTargetView>("TapOnTargetView", canvas);
-        B.Set(arrow, "ArrowTemplate", Off(U("Arrow", arrow.gameObject, typeof(Image))));
+        SceneBuilder.Set(arrow, "ArrowTemplate", Off(U("Arrow", arrow.gameObject, typeof(Image))));
         var hand = C<CollectCurrencyView>("CollectCurrencyView", canvas);
         hand.enabled = false;
-        B.Set(hand, "animator", Anim(hand.gameObject, null, "ShowUp", "Exit"));
-        B.Set(hand, "handContainerGO", Off(U("Hand", hand.gameObject, typeof(Image))));
+        SceneBuilder.Set(hand, "animator", Anim(hand.gameObject, null, "ShowUp", "Exit"));
+        SceneBuilder.Set(hand, "handContainerGO", Off(U("Hand", hand.gameObject, typeof(Image))));
         var drag = C<DragNDropView>("DragNDropView", canvas);
         drag.enabled = false;
         drag.HandAnimator = Anim(drag.gameObject, null, "Idle", "ShowUp", "Drag");
         drag.HandAnimator.behaviours.Add(new DragNDropBehaviour());
         drag.HandContainerGO = Off(U("Hand", drag.gameObject, typeof(Image)));
-        B.Set(drag, "itemContainer", U("Item", drag.gameObject, typeof(Image)));
+        SceneBuilder.Set(drag, "itemContainer", U("Item", drag.gameObject, typeof(Image)));
         var arrows = C<TapOn3DTargetView>("TapOn3DTargetView", canvas, typeof(BoxCollider));
         arrows.enabled = false;
         arrows.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
@@ -387,11 +387,11 @@ static class IngameUi
         // The tutorial: its steps under TutorialModel (ids in child order), each step kind once, then the step controllers. The
         // features start locked (TutorialModel's flags off, the map button hidden); a step's Features unlock some when it is done,
         // its FeatureMuteData mutes some while it runs. After the upgrade all is open; the last step only says so.
-        var controller = B.Root("Controller");
-        var model = B.Go("TutorialModel", controller, typeof(TutorialModel)).GetComponent<TutorialModel>();
+        var controller = SceneBuilder.Root("Controller");
+        var model = SceneBuilder.Go("TutorialModel", controller, typeof(TutorialModel)).GetComponent<TutorialModel>();
         T Step<T>(string name, string goal, params FeatureType[] unlocks) where T : StepModel
         {
-            var s = B.Go(name, model.gameObject, typeof(T)).GetComponent<T>();
+            var s = SceneBuilder.Go(name, model.gameObject, typeof(T)).GetComponent<T>();
             (s.Features, s.UIElementsGOs, s.Goaltext) = (unlocks.ToList(), new GameObject[0], goal);
             // A shown goal comes and goes with its animation; the next step starts once it has gone.
             s.isGoalVisiable = s.hasShowUpAnimation = s.hasCompleteAnimation = goal != null;
@@ -409,31 +409,31 @@ static class IngameUi
         var marketStep = Step<DragNDropModel>("BuildMarket", "Tutorial.Goal.BuildMarket", FeatureType.MarketScreen);
         marketStep.ConditionContainer = marketStep.gameObject.AddComponent<IsAMarketBlock>();
         marketStep.gameObject.AddComponent<PathModifier>();
-        marketStep.Path = B.Go("Path", marketStep.gameObject).transform;
-        B.Go("Start", marketStep.Path).transform.position = items[1].transform.position;
-        B.Go("End", marketStep.Path);
+        marketStep.Path = SceneBuilder.Go("Path", marketStep.gameObject).transform;
+        SceneBuilder.Go("Start", marketStep.Path).transform.position = items[1].transform.position;
+        SceneBuilder.Go("End", marketStep.Path);
         marketStep.ItemSprite = Spr("MarketBlock");
         marketStep.Mute(FeatureType.Area);
         var open = Step<TapOn3DTargetModel>("OpenMarket", "Tutorial.Goal.OpenMarket");
         open.ObjectType = TapOn3DTargetModel.ObjectTypes.MarketDashboardButton;
         open.Mute(FeatureType.Build);
         var buy = Step<TapOnTargetModel>("BuyButcher", "Tutorial.Goal.Buy", FeatureType.BuildingScreen);
-        B.Set(buy.gameObject.AddComponent<MarketItemFinder>(), "ItemSpecialization", Currency.Meat);
+        SceneBuilder.Set(buy.gameObject.AddComponent<MarketItemFinder>(), "ItemSpecialization", Currency.Meat);
         buy.ArrowPos = new Vector3(0, 80);
         Step<SetSpecializationModel>("SetButcher", "Tutorial.Goal.Set", FeatureType.Hints).Specialization = Currency.Meat;
         var upgrade = Step<UpgradeSpecializationModel>("UpgradeButcher", "Tutorial.Goal.Upgrade", FeatureType.UiElement);
         (upgrade.Specialization, upgrade.RequiredValue, upgrade.isProgressBarTextVisible, upgrade.UIElementsGOs) = (Currency.Meat, 2, true, new[] { mapButton });
         Step<OnScreenMessageModel>("Done", null).MessageText = "Tutorial.Done";
 
-        B.Go("TutorialController", controller, typeof(TutorialController)).GetComponent<TutorialController>().model = model;
+        SceneBuilder.Go("TutorialController", controller, typeof(TutorialController)).GetComponent<TutorialController>().model = model;
         foreach (var t in new[] { typeof(MessageController), typeof(WaitForEventController), typeof(CollectCurrencyController), typeof(DragNDropController),
             typeof(TapOn3DTargetController), typeof(TapOnTargetController), typeof(SetSpecializationController), typeof(UpgradeSpecializationController), typeof(OnScreenMessageController) })
-            B.Go(t.Name, controller, t);
-        B.Set(B.Set(controller.GetComponentInChildren<CollectCurrencyController>(true), "view", hand), "collectDelayTime", 1f);
-        var goals = B.Go("GoalController", controller, typeof(GoalController)).GetComponent<GoalController>();
+            SceneBuilder.Go(t.Name, controller, t);
+        SceneBuilder.Set(SceneBuilder.Set(controller.GetComponentInChildren<CollectCurrencyController>(true), "view", hand), "collectDelayTime", 1f);
+        var goals = SceneBuilder.Go("GoalController", controller, typeof(GoalController)).GetComponent<GoalController>();
         goals.textTypeGoalView = textGoal;
         goals.progressTypeGoalView = progressGoal;
         goals.progressTypeGoalStagedView = stagedGoal;
-        B.Set(goal, "controller", goals);
+        SceneBuilder.Set(goal, "controller", goals);
     }
 }

@@ -35,32 +35,32 @@ static class Prefabs
 
         var block = Prefab(ui + "Dashboards/Block_DashBoard");
         var bd = block.AddComponent<Block_DashBoard>();
-        bd.PriceToBuildGO = B.Go("PriceToBuild", block, typeof(TextMesh));
-        bd.tapeGO = B.Go("Tape", block, typeof(Image));
+        bd.PriceToBuildGO = SceneBuilder.Go("PriceToBuild", block, typeof(TextMesh));
+        bd.tapeGO = SceneBuilder.Go("Tape", block, typeof(Image));
 
         Dashboard<HouseBuilding_Dashboard_script>(ui + "Dashboards/Building_Dashboard");
         var market = Dashboard<MarketBuilding_Dashboard_Script>(ui + "Dashboards/Hard_Dashboard");
         // The market button: a press on it opens the market (the inspector's call with its static argument).
-        market.MarketPlaceBtnGO = B.Go("MarketPlaceButton", market.gameObject, typeof(Image), typeof(UnityEngine.EventSystems.EventTrigger));
+        market.MarketPlaceBtnGO = SceneBuilder.Go("MarketPlaceButton", market.gameObject, typeof(Image), typeof(UnityEngine.EventSystems.EventTrigger));
         var open = new UnityEngine.EventSystems.EventTrigger.Entry();
         open.callback.AddBoolPersistentListener(market.OpenMarketScreen, true);
         market.MarketPlaceBtnGO.GetComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(open);
 
         // An area entrance: the controller and its countdown sit on a child, which keeps counting while
         // the view under it (buy button or countdown display) is hidden.
-        var entrance = B.Go("Entrance", Prefab(ui + "Dashboards/Area"), typeof(AreaController), typeof(AreaTimerController), typeof(TimerView), typeof(ProgressBarView));
-        var view = B.Go("View", entrance, typeof(AreaView));
+        var entrance = SceneBuilder.Go("Entrance", Prefab(ui + "Dashboards/Area"), typeof(AreaController), typeof(AreaTimerController), typeof(TimerView), typeof(ProgressBarView));
+        var view = SceneBuilder.Go("View", entrance, typeof(AreaView));
         view.SetActive(false);
-        var button = B.Go("BuyButton", view, typeof(Image), typeof(Button));
-        var timer = B.Go("Timer", view);
-        B.Set(entrance.GetComponent<ProgressBarView>(), "Fill", B.Go("Fill", timer, typeof(Image)).GetComponent<Image>());
-        B.Set(entrance.GetComponent<TimerView>(), "meshCounterField", B.Go("Counter", timer, typeof(TextMesh)).GetComponent<TextMesh>());
+        var button = SceneBuilder.Go("BuyButton", view, typeof(Image), typeof(Button));
+        var timer = SceneBuilder.Go("Timer", view);
+        SceneBuilder.Set(entrance.GetComponent<ProgressBarView>(), "Fill", SceneBuilder.Go("Fill", timer, typeof(Image)).GetComponent<Image>());
+        SceneBuilder.Set(entrance.GetComponent<TimerView>(), "meshCounterField", SceneBuilder.Go("Counter", timer, typeof(TextMesh)).GetComponent<TextMesh>());
         var countdown = entrance.GetComponent<AreaTimerController>();
         countdown.enabled = false;
-        B.Set(countdown, "progressBarView", entrance.GetComponent<ProgressBarView>());
+        SceneBuilder.Set(countdown, "progressBarView", entrance.GetComponent<ProgressBarView>());
         var areaView = view.GetComponent<AreaView>();
-        B.Set(areaView, "buttonGO", button); B.Set(areaView, "timerGO", timer); B.Set(areaView, "button", button.GetComponent<Button>());
-        B.Set(B.Set(entrance.GetComponent<AreaController>(), "view", areaView), "timerController", countdown);
+        SceneBuilder.Set(areaView, "buttonGO", button); SceneBuilder.Set(areaView, "timerGO", timer); SceneBuilder.Set(areaView, "button", button.GetComponent<Button>());
+        SceneBuilder.Set(SceneBuilder.Set(entrance.GetComponent<AreaController>(), "view", areaView), "timerController", countdown);
     }
 
     public static GameObject Prefab(string path, params Type[] components)
@@ -76,7 +76,7 @@ static class Prefabs
     {
         var go = Prefab(path, typeof(BoxCollider), typeof(Block_Anim_Script));
         go.tag = Settings.T_Block;
-        var model = B.Go("Model", go, typeof(Animation), typeof(MeshFilter), typeof(MeshRenderer));
+        var model = SceneBuilder.Go("Model", go, typeof(Animation), typeof(MeshFilter), typeof(MeshRenderer));
         model.GetComponent<Animation>().AddClip(new AnimationClip { name = "Take 001", length = 0.3f }, "Take 001");
         model.GetComponent<MeshFilter>().sharedMesh = Box(0.5f, 0.5f);
         model.GetComponent<MeshRenderer>().sharedMaterial = AssetsOpen;
@@ -86,16 +86,16 @@ static class Prefabs
     {
         var go = Prefab(path);
         var d = go.AddComponent<T>();
-        d.IdleFieldGO = B.Go("IdleField", go);
-        d.ProgressBarImg = B.Go("ProgressBar", d.IdleFieldGO, typeof(Image));
-        d.Revenue = B.Go("Revenue", d.IdleFieldGO, typeof(TextMesh));
-        d.lvl = B.Go("Lvl", d.IdleFieldGO, typeof(TextMesh));
-        var icon = B.Go("Currency", d.IdleFieldGO, typeof(Animation), typeof(Image));
+        d.IdleFieldGO = SceneBuilder.Go("IdleField", go);
+        d.ProgressBarImg = SceneBuilder.Go("ProgressBar", d.IdleFieldGO, typeof(Image));
+        d.Revenue = SceneBuilder.Go("Revenue", d.IdleFieldGO, typeof(TextMesh));
+        d.lvl = SceneBuilder.Go("Lvl", d.IdleFieldGO, typeof(TextMesh));
+        var icon = SceneBuilder.Go("Currency", d.IdleFieldGO, typeof(Animation), typeof(Image));
         d.CurrencyAnim = icon.GetComponent<Animation>();
         d.CurrencyAnim.clip = new AnimationClip { name = "Pulse", length = 0.5f };
         d.CurrencyIcon = icon.GetComponent<Image>();
-        d.CurrencyBacgIcon = B.Go("CurrencyBack", icon, typeof(Image)).GetComponent<Image>();
-        B.Set(d, "collectParticles", B.Go("CollectParticles", go, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+        d.CurrencyBacgIcon = SceneBuilder.Go("CurrencyBack", icon, typeof(Image)).GetComponent<Image>();
+        SceneBuilder.Set(d, "collectParticles", SceneBuilder.Go("CollectParticles", go, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
         return d;
     }
 
@@ -105,10 +105,10 @@ static class Prefabs
     {
         var ground = Prefab($"Prefabs/EnvironmentPrefabs/GroundAreas/{city.Name}Ground");
         var env = Prefab($"Prefabs/EnvironmentPrefabs/{city.Name}Environment");
-        var dynamicAssets = B.Go("DynamicAssets", env);
-        var staticAssets = B.Go("StaticAssets", env);
-        var walls = B.Go("AreaEntranceColliders", env);
-        B.Go("Common", staticAssets);
+        var dynamicAssets = SceneBuilder.Go("DynamicAssets", env);
+        var staticAssets = SceneBuilder.Go("StaticAssets", env);
+        var walls = SceneBuilder.Go("AreaEntranceColliders", env);
+        SceneBuilder.Go("Common", staticAssets);
         city.InitialArea.City = city;
         District(ground, dynamicAssets, "InitialArea", city.InitialArea.Positions);
         foreach (var a in city.Areas)
@@ -116,8 +116,8 @@ static class Prefabs
             a.Model.City = city;
             string name = "Area_" + a.Model.Id;
             var (lo, hi) = District(ground, dynamicAssets, name, a.Model.Positions);
-            B.Go(name, staticAssets);
-            var wall = B.Go(name, walls, typeof(BoxCollider));
+            SceneBuilder.Go(name, staticAssets);
+            var wall = SceneBuilder.Go(name, walls, typeof(BoxCollider));
             wall.tag = "LevelBound";
             var box = wall.GetComponent<BoxCollider>();
             box.center = new Vector3((lo.x + hi.x) / 2, 1, (lo.y + hi.y) / 2);
@@ -128,12 +128,12 @@ static class Prefabs
     static (Vector2 lo, Vector2 hi) District(GameObject ground, GameObject assets, string name, List<IntVector2> cells)
     {
         Vector2 lo = new(cells.Min(c => c.x), cells.Min(c => c.y)), hi = new(cells.Max(c => c.x), cells.Max(c => c.y));
-        var district = B.Go(name == "InitialArea" ? "Ground_InitialArea" : "Ground_" + name.Split('_')[1], ground, typeof(MeshRenderer));
+        var district = SceneBuilder.Go(name == "InitialArea" ? "Ground_InitialArea" : "Ground_" + name.Split('_')[1], ground, typeof(MeshRenderer));
         district.GetComponent<MeshRenderer>().sharedMaterial = GroundOpen;
-        var box = B.Go("Mesh", district, typeof(BoxCollider)).GetComponent<BoxCollider>();
+        var box = SceneBuilder.Go("Mesh", district, typeof(BoxCollider)).GetComponent<BoxCollider>();
         box.center = new Vector3((lo.x + hi.x) / 2, 0, (lo.y + hi.y) / 2);
         box.size = new Vector3(hi.x - lo.x + 1, 0.2f, hi.y - lo.y + 1);
-        var tree = B.Go("Tree", B.Go(name, assets), typeof(MeshFilter), typeof(MeshRenderer));
+        var tree = SceneBuilder.Go("Tree", SceneBuilder.Go(name, assets), typeof(MeshFilter), typeof(MeshRenderer));
         tree.transform.position = new Vector3(lo.x + 1, 0.5f, lo.y + 1);
         tree.GetComponent<MeshFilter>().sharedMesh = Box(0.3f, 0.3f);
         tree.GetComponent<MeshRenderer>().sharedMaterial = AssetsOpen;

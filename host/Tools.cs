@@ -6,20 +6,20 @@ static class Tools
 {
     public static void Build()
     {
-        B.Root("TransferModel", typeof(TransferModel));
-        B.Root("MouseEventHandler", typeof(BoxCollider), typeof(MouseEventHandler)).transform.position = new Vector3(-3, 0.5f, -3);
-        B.Root("_DataTesting", typeof(_DataTesting));
-        B.Root("CryptoTool", typeof(CryptoTool));
-        B.Root("DebugRelationIDAssigner", typeof(DebugRelationIDAssigner));
+        SceneBuilder.Root("TransferModel", typeof(TransferModel));
+        SceneBuilder.Root("MouseEventHandler", typeof(BoxCollider), typeof(MouseEventHandler)).transform.position = new Vector3(-3, 0.5f, -3);
+        SceneBuilder.Root("_DataTesting", typeof(_DataTesting));
+        SceneBuilder.Root("CryptoTool", typeof(CryptoTool));
+        SceneBuilder.Root("DebugRelationIDAssigner", typeof(DebugRelationIDAssigner));
 
         // The flood fill's probe, a prefab the saver's inspector holds; its collider turns on once its cell is taken.
         var probe = new GameObject("DebugBlock");
         Resources.Register("Editor/DebugBlock", probe);
         var box = probe.AddComponent<BoxCollider>();
         box.enabled = false;
-        B.Set(probe.AddComponent<DebugBlock>(), "_collider", box);
-        var saver = B.Root("AreaRegionSaver", typeof(AreaRegionSaver)).GetComponent<AreaRegionSaver>();
+        SceneBuilder.Set(probe.AddComponent<DebugBlock>(), "_collider", box);
+        var saver = SceneBuilder.Root("AreaRegionSaver", typeof(AreaRegionSaver)).GetComponent<AreaRegionSaver>();
         (saver.IsEnabled, saver.maxIterationsCount, saver.DebugBlock) = (true, 1000, probe);
-        saver.Container = B.Go("Container", saver.gameObject);
+        saver.Container = SceneBuilder.Go("Container", saver.gameObject);
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-static class B
+static class SceneBuilder
 {
     static readonly List<GameObject> roots = new List<GameObject>();
 
