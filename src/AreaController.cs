@@ -54,7 +54,7 @@ public class AreaController : MonoBehaviour
         SetState(TimeState.Proceccing);
     }
 
-    private void ondButtonClick()
+    private void onButtonClick()
     {
         UiController.ShowWindow(WindowName.Area, model, new System.Action(OnAreaBuy));
     }
@@ -106,7 +106,7 @@ public class AreaController : MonoBehaviour
         {
             StartTimer();
         }
-        view.AddButtonCallback(() => ondButtonClick());
+        view.AddButtonCallback(() => onButtonClick());
 
         // Area 0 of city 0 hides its whole entrance object.
         if (model.Id == 0 && model.City.ID == 0)
