@@ -55,7 +55,7 @@ public class TutorialController : Singleton<TutorialController>
 
         // Step controllers report results through these events, not by calling this class.
         EventAggregator.TutorialStepSucceed.Subscribe(OnStepSucced);
-        EventAggregator.TutorialStepFailed.Subscribe(OnStepFailded);
+        EventAggregator.TutorialStepFailed.Subscribe(OnStepFailed);
 
         model.Initialize();
     }
@@ -64,7 +64,7 @@ public class TutorialController : Singleton<TutorialController>
     /// <summary>
     /// Fails step back one; failing on step 0 makes the index -1, and the array access throws.
     /// </summary>
-    void OnStepFailded()
+    void OnStepFailed()
     {
         moveBack();
         StartStep(model.CurrentStepModel);
@@ -103,7 +103,7 @@ public class TutorialController : Singleton<TutorialController>
         catch (Exception e)
         {
             Debug.LogException(e);
-            OnStepFailded();
+            OnStepFailed();
         }
     }
 
