@@ -29,10 +29,10 @@ public class CollectCurrencyController : StepController {
     /// Reads the wallet of the step's city, not the current city.
     /// </summary>
     public override bool IsCompleted() {
-        return getCurrenctCash() >= collectCurrencyModel.RequiredValue;
+        return getCurrentCash() >= collectCurrencyModel.RequiredValue;
     }
 
-    long getCurrenctCash() {
+    long getCurrentCash() {
         return City.GetByID(model.CityID).Bank.GetWallet(collectCurrencyModel.Currency).Amount;
     }
 
@@ -41,7 +41,7 @@ public class CollectCurrencyController : StepController {
     /// again.
     /// </summary>
     void OnCurrencyChanged() {
-        GoalController.Instance.UpdateProgress(getCurrenctCash());
+        GoalController.Instance.UpdateProgress(getCurrentCash());
         if (IsCompleted()) {
             EndStep();
         }
@@ -124,7 +124,7 @@ public class CollectCurrencyController : StepController {
     /// An already met goal ends the step at once, with nothing shown or subscribed.
     /// </summary>
     public override void Run() {
-        GoalController.Instance.UpdateProgress(getCurrenctCash());
+        GoalController.Instance.UpdateProgress(getCurrentCash());
         if (IsCompleted()) {
             EndStep();
             return;
