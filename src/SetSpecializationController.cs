@@ -15,9 +15,9 @@ public class SetSpecializationController : StepController {
     /// Items of other types or specializations are ignored.
     /// </summary>
     protected void onItemBought(object[] parameters) {
-        var baseIntem = parameters[0] as Item;
-        if (baseIntem is BuildingItem) {
-            var item = baseIntem as BuildingItem;
+        var baseItem = parameters[0] as Item;
+        if (baseItem is BuildingItem) {
+            var item = baseItem as BuildingItem;
             if (item.Specialization == setSpecializationModel.Specialization) {
                 EventAggregator.ItemBought.UnsubscribeDelayed(onItemBought);
                 EndStep();

@@ -28,9 +28,9 @@ public class UpgradeSpecializationController : StepController {
     }
 
     protected void onItemBought(object[] parameters) {
-        var baseIntem = parameters[0] as Item;
-        if (baseIntem is SpecItem) {
-            var item = baseIntem as SpecItem;
+        var baseItem = parameters[0] as Item;
+        if (baseItem is SpecItem) {
+            var item = baseItem as SpecItem;
             if (item.Specialization == upgradeSpecializationModel.Specialization) {
                 Debug.Log("SpecItem.Step is " + item.Step);
                 Debug.Log("upgradeSpecializationModel.UpgradeIndex is " + upgradeSpecializationModel.RequiredValue);
