@@ -415,7 +415,7 @@ public class ProgressController : Singleton<ProgressController>
         IngameController.Instance.Initialize();
 
         MarketScreenController.Instance.Initialize();
-        PlaceBuidings();
+        PlaceBuildings();
         CameraController.Instance.PlaceCameraInInitialPos(World.CurrentCity.InitialCameraPosition);
         EconomyController.Instance.InvokeDailyDouble();
         EventAggregator.LevelLoaded.Publish();
@@ -465,7 +465,7 @@ public class ProgressController : Singleton<ProgressController>
         }
     }
 
-    private void PlaceBuidings()
+    private void PlaceBuildings()
     {
         PlaceBuildings(World.CurrentCity);
     }
