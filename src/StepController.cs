@@ -30,10 +30,10 @@ public class StepController : MonoBehaviour {
 		get {
 			// Uses the current step's ID as an index into Steps, so step 0 has no previous step
 			// and yields null.
-			var prevStep = Singleton<TutorialModel>.Instance.CurrentStepModel.ID;
-			if (prevStep == 0)
+			var currentID = Singleton<TutorialModel>.Instance.CurrentStepModel.ID;
+			if (currentID == 0)
 				return null;
-			return Singleton<TutorialModel>.Instance.Steps[prevStep - 1];
+			return Singleton<TutorialModel>.Instance.Steps[currentID - 1];
 		}
 	}
 	
