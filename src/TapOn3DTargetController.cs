@@ -118,9 +118,9 @@ public class TapOn3DTargetController : StepController
         base.EndStep();
     }
 
-    public void Initialize(TapOn3DTargetModel.ObjectTypes objectName)
+    public void Initialize(TapOn3DTargetModel.ObjectTypes objectType)
     {
-        switch (objectName)
+        switch (objectType)
         {
             case TapOn3DTargetModel.ObjectTypes.MarketDashboardButton:
 
