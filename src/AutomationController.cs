@@ -86,7 +86,7 @@ public class AutomationController : Singleton<AutomationController>
     {
         var timer = gameObject.AddComponent<TimerController>();
         // AutomationDuration is taken as hours, so a value of 2 gives 7200 seconds.
-        timer.Initialize(Settings.Instance.AutomationDuration * 3600,
+        timer.Initialize(Settings.Instance.AutomationDuration * Settings.SecondsPerHour,
             () =>
             {
                 onTimerRelease(city);
