@@ -30,7 +30,7 @@ public class DailyDoubleController : WindowController {
     public void Initialize (Wallet[] wallets, float multiplier) {
         this.multiplier = multiplier;
         cashes = getCashes (wallets);
-        var cashListView = (View as Component).GetComponent<CashListView>();
+        var cashListView = View.GetComponent<CashListView>();
         (View as DailyDoubleView).Initialize (World.CurrentCity.Name, mustSuggestDailyDouble, cashListView);
         cashListController = new CashListController (cashes, cashListView);
         cashListController.subscribeControllers ();

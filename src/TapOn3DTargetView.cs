@@ -76,8 +76,7 @@ public class TapOn3DTargetView : View {
 		// origin.
 		TargetTransform.localPosition = getScreenPosition();
 		var dir = OriginTransform.position - TargetTransform.position;
-		var ray = new Ray(TargetTransform.position, dir);
-		return ray;
+		return new Ray(TargetTransform.position, dir);
 	}
 
 	Vector3 getScreenPosition()
