@@ -307,7 +307,7 @@ public class BuildController : Singleton<BuildController>
             CurrentGridObject.Delete();
         }
 
-        СreateObject(currentPos);
+        CreateObject(currentPos);
 
         // Creation is refused outside the grid or on a level bound. In that case nothing is
         // published or animated for this move.
@@ -365,9 +365,9 @@ public class BuildController : Singleton<BuildController>
 
                 // The block is removed and a fresh object of the same type is created at the same
                 // cell, which becomes the object being moved. Selected type and specialization are
-                // set first because СreateObject and SelectedSpecialization read them.
+                // set first because CreateObject and SelectedSpecialization read them.
                 CurrentGridObject.Delete();
-                    СreateObject(cachedIdlePos);
+                    CreateObject(cachedIdlePos);
 
                     StateController.CurrentState = State.build;
                     // PriceToBuild is credited back on pick-up because buildAnObject charges it
@@ -743,7 +743,7 @@ public class BuildController : Singleton<BuildController>
     }
 
     #region Spawn
-    public void СreateObject(Vector3 pos)
+    public void CreateObject(Vector3 pos)
     {
         if (isInsideGrid(pos) && !isPlacedOnLevelBound())
         {
