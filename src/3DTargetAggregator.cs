@@ -30,7 +30,7 @@ public class TapOn3DColliderAggregator : TapOn3DBase
         Debug.Log("OnMouseUp");
       // Taps that exceeded the build controller's threshold are ignored, so a drag over the
       // collider does not finish the step.
-      if (!Singleton.Singleton<BuildController>.Instance.isTapTshreshholdExceeded())
+      if (!Singleton.Singleton<BuildController>.Instance.isTapThresholdExceeded())
         {
             TapOn3DTargetController.Instance.OnColliderPress();    
         }         

@@ -395,7 +395,7 @@ public class BuildController : Singleton<BuildController>
             {
                 // A release only counts as a tap when the pointer stayed within TapRadiusThreshold
                 // of where the press started. Longer movement is treated as a pan.
-                if (!isTapTshreshholdExceeded() &&
+                if (!isTapThresholdExceeded() &&
                     CurrentGridObject is Block)
                 {
                     var block = CurrentGridObject as Block;
@@ -548,7 +548,7 @@ public class BuildController : Singleton<BuildController>
         }
     }
 
-    public bool isTapTshreshholdExceeded()
+    public bool isTapThresholdExceeded()
     {
         if (Vector3.Magnitude(Input.mousePosition - cachedMouseCanvasPosition) > settings.TapRadiusThreshold)
         {
@@ -633,7 +633,7 @@ public class BuildController : Singleton<BuildController>
 
         // While the pointer stays inside the tap radius, hold time keeps growing. Once it leaves
         // the radius, the long-tap indicator is cleared and hold time stops growing.
-        if (!isTapTshreshholdExceeded())
+        if (!isTapThresholdExceeded())
         {
             currentHoldTime += Time.deltaTime;
 
