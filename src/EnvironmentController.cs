@@ -18,7 +18,7 @@ public class EnvironmentController : Singleton<EnvironmentController> {
 			view.ShowEnvironmentAssets (World.CurrentCity);
 			// Runs after both prefabs are instantiated, because registration looks up
 			// "DynamicAssets" and "StaticAssets" in the scene.
-			EnvironmentRegister.Instance.OnLevelInitizlized ();
+			EnvironmentRegister.Instance.OnLevelInitialized ();
 		} else {
 			view.ClearGround ();
 			view.ClearEnvironmentAssets ();

@@ -14,7 +14,7 @@ public class EnvironmentRegister : Singleton<EnvironmentRegister>
     /// Registration must precede batching so each piece keeps its own entry before static areas are
     /// merged, and walls are attached last, after the static areas exist.
     /// </summary>
-    public void OnLevelInitizlized()
+    public void OnLevelInitialized()
     {
         registerEnvironmentAssets();
         batchStaticAssets();
