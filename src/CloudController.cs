@@ -22,14 +22,14 @@ public class CloudController : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        EventAggregator.PlayerDataLoaded.Subscribe(onPlayerrDataLoaded);
+        EventAggregator.PlayerDataLoaded.Subscribe(onPlayerDataLoaded);
         cloudRenderer = CloudsGO.GetComponent<Renderer>();
     }
 
     /// <summary>
     /// The clouds follow the saved preference once player data arrives.
     /// </summary>
-    void onPlayerrDataLoaded(object[] p)
+    void onPlayerDataLoaded(object[] p)
     {
 		PlayerPreferences prefs = (p [0] as PlayerData).Prefs;
 		areCloudsEnabled = prefs.CloudsEnabled;
@@ -62,6 +62,6 @@ public class CloudController : MonoBehaviour
 
     void OnDestroy()
     {
-        EventAggregator.PlayerDataLoaded.Unsubscribe(onPlayerrDataLoaded);
+        EventAggregator.PlayerDataLoaded.Unsubscribe(onPlayerDataLoaded);
     }
 }
