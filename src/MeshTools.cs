@@ -13,7 +13,7 @@ public static class MeshTools
     // rootGo - must have empty transform props
     public static GameObject BatchOld(GameObject rootGo, bool destroyOriginal = false)
     {
-        var background = rootGo.transform.position;
+        var rootPosition = rootGo.transform.position;
         if (rootGo.transform.childCount == 0) return rootGo;
         rootGo.transform.position = Vector3.zero;
 
@@ -45,10 +45,10 @@ public static class MeshTools
         }
         else
         {
-            rootGo.transform.position = background;
+            rootGo.transform.position = rootPosition;
         }
 
-        newGo.transform.position = background; // fix to current position
+        newGo.transform.position = rootPosition; // fix to current position
 
         return newGo;
     }
