@@ -184,9 +184,9 @@ public class MarketBuilding : Building
         var buildingsCount = BuildController.MarketBuildingList.Count;
         // The value is truncated before being cubed, and the result scales with the number of
         // markets; at a height of 3, 20^3 = 8000 per unit.
-        int num = (int) Math.Pow(Math.E, HighPoint);
+        int heightFactor = (int) Math.Pow(Math.E, HighPoint);
         return (long) Specialization.BaseSettingPrice 
-        * (long) Math.Pow(num, 3)
+        * (long) Math.Pow(heightFactor, 3)
         * (int) Math.Pow(Blocks.Count, 2)
         * (buildingsCount*4);
     }
