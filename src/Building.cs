@@ -126,7 +126,7 @@ public class Building
 
     private static float NthRoot(double A, float N)
     {
-        return (float)Math.Pow((double)A, 1.0D / N);
+        return (float)Math.Pow(A, 1.0D / N);
     }
 
     #endregion
