@@ -470,7 +470,6 @@ public class Building
 
     public Vector3 GetAveragePos()
     {
-        var averagePos = Vector3.zero;
         var sum = Vector3.zero;
         var count = 0;
         foreach (var block in Blocks)
@@ -479,8 +478,7 @@ public class Building
             count++;
         }
 
-        averagePos = new Vector3(sum.x / count, sum.y / count, sum.z / count);
-        return averagePos;
+        return new Vector3(sum.x / count, sum.y / count, sum.z / count);
     }
 
     public virtual void SetCollectAmount()

@@ -53,8 +53,7 @@ public class City
                 }
             }
             // InitialArea must yield at least one cell, or this index throws.
-            var t = available[0];
-            Debug.Log(t.x + " " + available[0].y);
+            Debug.Log(available[0].x + " " + available[0].y);
             return available;
         }
     }

@@ -42,9 +42,7 @@ public class Graph
 
         for (int i = 0; i < nodesCount; i++)
         {
-            Node node = new Node(i);
-
-            Nodes[i] = node;
+            Nodes[i] = new Node(i);
         }
 
 
@@ -227,8 +225,7 @@ public class Graph
                 }
                 else
                 {
-                    Path newPath = new Path(arrivedPath);          //иначе мы создаем дубликат старого пути
-                    currentPath = newPath;
+                    currentPath = new Path(arrivedPath);          //иначе мы создаем дубликат старого пути
                     currentPath.AddNode(nextNode);          //добвляем в путь следующую ноду
 
                     setPathState(currentPath);         //выюираем статус пути

@@ -25,8 +25,7 @@ public class Market
             {
                 continue;
             }
-            var si = new SpecItem(wallet.Currency, 1);
-            SpecItems.Add(si);
+            SpecItems.Add(new SpecItem(wallet.Currency, 1));
         }
         // BuildingItems must already exist. It is not recreated, so each call appends another soft
         // item.

@@ -140,8 +140,7 @@ public abstract class Materializer
     }
     protected string GetDecoreGOPath(string decoreName)
     {
-        string path = GetBasePath() + "Decore/" + decoreName;
-        return path;
+        return GetBasePath() + "Decore/" + decoreName;
     }
 
     public virtual void DrawBlockGO()
