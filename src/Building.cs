@@ -652,8 +652,8 @@ public class Building
         batchContainer.transform.SetParent(GO.transform, false);
         animation = batchContainer.GetComponent<Animation>();
         animation.clip = referenceAnimation.clip;
-        // The clip is added under the name that JumpUp plays; the two strings must match.
-        animation.AddClip(referenceAnimation.clip, "Builded");
+        // The clip is added under the name that JumpUp plays.
+        animation.AddClip(referenceAnimation.clip, onBuildAnim);
 
         blocksContainer = new GameObject("Blocks");
         blocksContainer.transform.SetParent(GO.transform, false);
