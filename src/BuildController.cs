@@ -307,7 +307,7 @@ public class BuildController : Singleton<BuildController>
             CurrentGridObject.Delete();
         }
 
-        СreateObject(currentPos);
+        CreateObject(currentPos);
 
         // Creation is refused outside the grid or on a level bound. In that case nothing is
         // published or animated for this move.
@@ -365,9 +365,9 @@ public class BuildController : Singleton<BuildController>
 
                 // The block is removed and a fresh object of the same type is created at the same
                 // cell, which becomes the object being moved. Selected type and specialization are
-                // set first because СreateObject and SelectedSpecialization read them.
+                // set first because CreateObject and SelectedSpecialization read them.
                 CurrentGridObject.Delete();
-                    СreateObject(cachedIdlePos);
+                    CreateObject(cachedIdlePos);
 
                     StateController.CurrentState = State.build;
                     // PriceToBuild is credited back on pick-up because buildAnObject charges it
@@ -395,7 +395,7 @@ public class BuildController : Singleton<BuildController>
             {
                 // A release only counts as a tap when the pointer stayed within TapRadiusThreshold
                 // of where the press started. Longer movement is treated as a pan.
-                if (!isTapTshreshholdExceeded() &&
+                if (!isTapThresholdExceeded() &&
                     CurrentGridObject is Block)
                 {
                     var block = CurrentGridObject as Block;
@@ -548,7 +548,7 @@ public class BuildController : Singleton<BuildController>
         }
     }
 
-    public bool isTapTshreshholdExceeded()
+    public bool isTapThresholdExceeded()
     {
         if (Vector3.Magnitude(Input.mousePosition - cachedMouseCanvasPosition) > settings.TapRadiusThreshold)
         {
@@ -633,7 +633,7 @@ public class BuildController : Singleton<BuildController>
 
         // While the pointer stays inside the tap radius, hold time keeps growing. Once it leaves
         // the radius, the long-tap indicator is cleared and hold time stops growing.
-        if (!isTapTshreshholdExceeded())
+        if (!isTapThresholdExceeded())
         {
             currentHoldTime += Time.deltaTime;
 
@@ -743,7 +743,7 @@ public class BuildController : Singleton<BuildController>
     }
 
     #region Spawn
-    public void СreateObject(Vector3 pos)
+    public void CreateObject(Vector3 pos)
     {
         if (isInsideGrid(pos) && !isPlacedOnLevelBound())
         {

@@ -126,7 +126,7 @@ public class Building
 
     private static float NthRoot(double A, float N)
     {
-        return (float)Math.Pow((double)A, 1.0D / N);
+        return (float)Math.Pow(A, 1.0D / N);
     }
 
     #endregion
@@ -470,7 +470,6 @@ public class Building
 
     public Vector3 GetAveragePos()
     {
-        var averagePos = Vector3.zero;
         var sum = Vector3.zero;
         var count = 0;
         foreach (var block in Blocks)
@@ -479,8 +478,7 @@ public class Building
             count++;
         }
 
-        averagePos = new Vector3(sum.x / count, sum.y / count, sum.z / count);
-        return averagePos;
+        return new Vector3(sum.x / count, sum.y / count, sum.z / count);
     }
 
     public virtual void SetCollectAmount()
@@ -654,8 +652,8 @@ public class Building
         batchContainer.transform.SetParent(GO.transform, false);
         animation = batchContainer.GetComponent<Animation>();
         animation.clip = referenceAnimation.clip;
-        // The clip is added under the name that JumpUp plays; the two strings must match.
-        animation.AddClip(referenceAnimation.clip, "Builded");
+        // The clip is added under the name that JumpUp plays.
+        animation.AddClip(referenceAnimation.clip, onBuildAnim);
 
         blocksContainer = new GameObject("Blocks");
         blocksContainer.transform.SetParent(GO.transform, false);
