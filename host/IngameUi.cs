@@ -274,7 +274,7 @@ static class IngameUi
             t.onValueChanged.AddPersistentListener(changed);
             return t;
         }
-        settings.QualitySlider = Slide("QualitySlider", 5, 0, settings.OnQualityhanged);
+        settings.QualitySlider = Slide("QualitySlider", 5, 0, settings.OnQualityChanged);
         settings.QualitySlider.wholeNumbers = true;
         settings.SensitivitySlider = Slide("SensitivitySlider", 2, 1, settings.OnSensitivityChange);
         settings.SensitivitySlider.minValue = 0.2f;

@@ -41,7 +41,7 @@ public class SettingsScreenView : FullScreenView
     /// Each handler applies its setting at once. The controller flag only defers the event, and a
     /// missing controller skips the flag.
     /// </summary>
-    public void OnQualityhanged()
+    public void OnQualityChanged()
     {
         QualityManager.SetQualityLevel((int)QualitySlider.value);
 
