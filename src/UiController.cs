@@ -241,7 +241,7 @@ public class UiController : MonoBehaviour
         {
             // blurWithCustomImage parents to CurrentWindow, so it has to run after the window is
             // added first.
-            blurWithCustomImage(getBlurSpriteeBy(name));
+            blurWithCustomImage(getBlurSpriteBy(name));
         }
     }
 
@@ -372,7 +372,7 @@ public class UiController : MonoBehaviour
     /// <summary>
     /// Only LockedCity and City have a custom background. Every other name returns null.
     /// </summary>
-    private Sprite getBlurSpriteeBy(WindowName name)
+    private Sprite getBlurSpriteBy(WindowName name)
     {
 
         switch (name)
