@@ -30,7 +30,7 @@ public class ItemView : MonoBehaviour
     public Sprite UnavailableBtnSprite;
     public Image BtnIMG;
 
-    private RectTransform rectTransfom;
+    private RectTransform rectTransform;
     public ScrollRect scrollRect;
     public RectTransform ScrollRectTransform;
     public ScrollWindowView ScrollWindowView;
@@ -88,7 +88,7 @@ public class ItemView : MonoBehaviour
 
     private void Awake()
     {
-        rectTransfom = GetComponent<RectTransform>();
+        rectTransform = GetComponent<RectTransform>();
 
         // Random per item, so items in the list do not tilt in unison.
         rotBase = UnityEngine.Random.Range(-5f, 5f);
@@ -124,7 +124,7 @@ public class ItemView : MonoBehaviour
 
     void Start()
     {
-        handleTranform();
+        handleTransform();
     }
 
     /// <summary>
@@ -158,18 +158,18 @@ public class ItemView : MonoBehaviour
 
     void Update()
     {
-        handleTranform();
+        handleTransform();
     }
 
     /// <summary>
     /// Scales the item by its distance from the scroll centre: at the centre t is 0 and scale is 1,
     /// at half the scroll width t is 1 and scale is 0, and beyond that the scale goes negative.
     /// </summary>
-    void handleTranform()
+    void handleTransform()
     {
         float scrollWidth = ScrollRectTransform.rect.width;
 
-        float rectDist = Vector3.Magnitude(ScrollRectTransform.position - rectTransfom.position);
+        float rectDist = Vector3.Magnitude(ScrollRectTransform.position - rectTransform.position);
         // Half the scroll width in world units; for example a width of 800 at 100 pixels per unit
         // gives a window of 4.
         float window = (scrollWidth / 2) / UiController.Instance.Canvas.referencePixelsPerUnit;
