@@ -8,7 +8,7 @@ public class GlobalMapController : WindowController
 
     System.Collections.Generic.List<City> UnlockedCities;
 
-    GlobalBank globaBank;
+    GlobalBank globalBank;
 
     public GameObject CitiesRootGO;
 
@@ -53,9 +53,9 @@ public class GlobalMapController : WindowController
     {
         base.Invoke();
 
-        globaBank = Singleton.Singleton<World>.Instance.GlobalBank;
+        globalBank = Singleton.Singleton<World>.Instance.GlobalBank;
 
-        Initialize(globaBank);
+        Initialize(globalBank);
 
         showUpCities();
     }
@@ -72,8 +72,8 @@ public class GlobalMapController : WindowController
     void Initialize(GlobalBank globalBank)
     {
         CashListView view = View.GetComponent<CashListView>();
-        // Binds to the globaBank field that Invoke set just before this call.
-        cashListController = new CashListController(globaBank.Wallets, view);
+        // Binds to the globalBank field that Invoke set just before this call.
+        cashListController = new CashListController(this.globalBank.Wallets, view);
         cashListController.subscribeControllers();
     }
 
