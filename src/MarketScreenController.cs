@@ -55,8 +55,8 @@ public class MarketScreenController : WindowController
         {
             EconomyController.Instance.SetCurrencyLockState(item.Specialization, true);
 
-            var decoreItem = new BuildingItem(item.Specialization);
-            World.CurrentCity.Market.BuildingItems.Add(decoreItem);
+            var buildingItem = new BuildingItem(item.Specialization);
+            World.CurrentCity.Market.BuildingItems.Add(buildingItem);
         }
         else
         {

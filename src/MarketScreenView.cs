@@ -42,7 +42,7 @@ public class MarketScreenView : ScrollWindowView
     /// <summary>
     /// The parameters are not used; both categories are read from the current city's market.
     /// </summary>
-    public void Initialize(List<SpecItem> specItems, List<BuildingItem> decoreItems)
+    public void Initialize(List<SpecItem> specItems, List<BuildingItem> buildingItems)
     {
         var city = World.CurrentCity;
         SpawnCategory(city.Market.SpecItems);

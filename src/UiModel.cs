@@ -75,9 +75,9 @@ public class UiModel : Singleton.Singleton<UiModel>
         get
         {
             double x = Math.Pow(Screen.height, 2) + Math.Pow(Screen.width, 2);
-            double sorted = Math.Sqrt(x);
+            double diagonal = Math.Sqrt(x);
             // Diagonal in inches. If Screen.dpi is 0, the double division gives infinity.
-            return sorted / Screen.dpi;
+            return diagonal / Screen.dpi;
         }
     }
 }
