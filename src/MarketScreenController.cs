@@ -45,9 +45,9 @@ public class MarketScreenController : WindowController
     public void BuyItem(SpecItem item)
     {
         currentCity.Market.SpecItems.Remove(item);
-        var temp = new SpecItem(item.Specialization, item.Step + 1);
-        currentCity.Market.SpecItems.Add(temp);
-        (View as MarketScreenView).SpawnItem(temp);
+        var nextItem = new SpecItem(item.Specialization, item.Step + 1);
+        currentCity.Market.SpecItems.Add(nextItem);
+        (View as MarketScreenView).SpawnItem(nextItem);
 
         // Step 1 is the first purchase: it unlocks the currency and adds a building item to the
         // market. Any later step raises the revenue multiplier by this item's bonus.

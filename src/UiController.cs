@@ -277,7 +277,7 @@ public class UiController : MonoBehaviour
             return;
         }
         // Keeps the closed window so the new top can decide whether it must be shown again.
-        var tempRef = CurrentWindow;
+        var closedWindow = CurrentWindow;
         CurrentWindow.Close();
         WindowsQueue.RemoveFirst();
         if (WindowsQueue.Count != 0)
@@ -285,7 +285,7 @@ public class UiController : MonoBehaviour
             hideCustomBlurImage();
             // The new top is shown again unless the closed window was its subwindow or a shared
             // popup, since those opened over it without hiding it.
-            if (!(CurrentWindow.SubWindows.Contains(tempRef)) && !(tempRef is SharedPopupController))
+            if (!(CurrentWindow.SubWindows.Contains(closedWindow)) && !(closedWindow is SharedPopupController))
             {
                 CurrentWindow.Invoke();
             }
