@@ -72,7 +72,7 @@ public partial class BuildingScreenView : ScrollWindowView {
     /// </summary>
     public void SpawnItem (Item item) {
 
-        var go = Instantiate (TemplateItemGO, Vector3.one, Quaternion.Euler (Vector3.zero)) as GameObject;
+        var go = Instantiate (TemplateItemGO, Vector3.one, Quaternion.Euler (Vector3.zero));
         go.SetActive (true);
         var ItemView = go.GetComponent<ItemView>();
         ItemView.Initialize (item,this);

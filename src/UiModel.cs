@@ -53,7 +53,7 @@ public class UiModel : Singleton.Singleton<UiModel>
     {
         height = Screen.height;
         width = Screen.width;
-        CurrentAspectRatio = (float)height / width;
+        CurrentAspectRatio = height / width;
         // For a 1080-wide reference and a 1080x2340 screen: 2.1667 * 1080 = 2340. Ratio is
         // therefore reference width over screen width.
         MatchedHeight = CurrentAspectRatio * UiController.Instance.CanvasScaler.referenceResolution.x;
