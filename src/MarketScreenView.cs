@@ -68,8 +68,7 @@ public class MarketScreenView : ScrollWindowView
 
         foreach(var child in category)
         {
-            var item = child as Item;
-            SpawnItem(item);
+            SpawnItem(child);
         }
     }
 

@@ -159,8 +159,7 @@ public class UiController : MonoBehaviour
     /// </summary>
     public static void ShowWindow(WindowName name, params object[] args)
     {
-        var uiController = UiController.Instance;
-        uiController.OpenWindow(name, args);
+        UiController.Instance.OpenWindow(name, args);
     }
 
 
