@@ -159,8 +159,7 @@ public class UiController : MonoBehaviour
     /// </summary>
     public static void ShowWindow(WindowName name, params object[] args)
     {
-        var uiController = UiController.Instance;
-        uiController.OpenWindow(name, args);
+        UiController.Instance.OpenWindow(name, args);
     }
 
 
@@ -241,7 +240,7 @@ public class UiController : MonoBehaviour
         {
             // blurWithCustomImage parents to CurrentWindow, so it has to run after the window is
             // added first.
-            blurWithCustomImage(getBlurSpriteeBy(name));
+            blurWithCustomImage(getBlurSpriteBy(name));
         }
     }
 
@@ -277,7 +276,7 @@ public class UiController : MonoBehaviour
             return;
         }
         // Keeps the closed window so the new top can decide whether it must be shown again.
-        var tempRef = CurrentWindow;
+        var closedWindow = CurrentWindow;
         CurrentWindow.Close();
         WindowsQueue.RemoveFirst();
         if (WindowsQueue.Count != 0)
@@ -285,7 +284,7 @@ public class UiController : MonoBehaviour
             hideCustomBlurImage();
             // The new top is shown again unless the closed window was its subwindow or a shared
             // popup, since those opened over it without hiding it.
-            if (!(CurrentWindow.SubWindows.Contains(tempRef)) && !(tempRef is SharedPopupController))
+            if (!(CurrentWindow.SubWindows.Contains(closedWindow)) && !(closedWindow is SharedPopupController))
             {
                 CurrentWindow.Invoke();
             }
@@ -372,7 +371,7 @@ public class UiController : MonoBehaviour
     /// <summary>
     /// Only LockedCity and City have a custom background. Every other name returns null.
     /// </summary>
-    private Sprite getBlurSpriteeBy(WindowName name)
+    private Sprite getBlurSpriteBy(WindowName name)
     {
 
         switch (name)

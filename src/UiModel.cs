@@ -53,7 +53,7 @@ public class UiModel : Singleton.Singleton<UiModel>
     {
         height = Screen.height;
         width = Screen.width;
-        CurrentAspectRatio = (float)height / width;
+        CurrentAspectRatio = height / width;
         // For a 1080-wide reference and a 1080x2340 screen: 2.1667 * 1080 = 2340. Ratio is
         // therefore reference width over screen width.
         MatchedHeight = CurrentAspectRatio * UiController.Instance.CanvasScaler.referenceResolution.x;
@@ -75,9 +75,9 @@ public class UiModel : Singleton.Singleton<UiModel>
         get
         {
             double x = Math.Pow(Screen.height, 2) + Math.Pow(Screen.width, 2);
-            double sorted = Math.Sqrt(x);
+            double diagonal = Math.Sqrt(x);
             // Diagonal in inches. If Screen.dpi is 0, the double division gives infinity.
-            return sorted / Screen.dpi;
+            return diagonal / Screen.dpi;
         }
     }
 }
